@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members, so it adds no behaviour of its own.
+/// </summary>
+public class GoogleAnalytics : MonoBehaviour {
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Packet_ResCheckPackage : Packet
+{
+    /// <summary>
+    /// Result code returned for the package check.
+    /// </summary>
+    public int res;
+}

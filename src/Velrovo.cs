@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members and handles no Unity messages.
+/// </summary>
+public class Velrovo : MonoBehaviour {
+}
