@@ -102,7 +102,7 @@ public class Album : MonoBehaviour
         goMainInfo.GetComponent<MainInfo>().SetHomeBTSprite();
         GameObject goBottomInfo = GameObject.Find("BottomInfo(Clone)");
         goBottomInfo.GetComponent<BottomInfo>().SetMode(0);
-        BRIVONOR.Singleton<UserInfo>.I.SettingPlayMusicInfo();
+        BRIVONOR.Singleton<UserInfo>.I.SettingBuyMusicInfo();
 
         diskController.Init(_iDiscNum, ChangeDisc);
 

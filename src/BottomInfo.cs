@@ -9,7 +9,7 @@ public class BottomInfo : MonoBehaviour
 
     private int _curIndex;
 
-    public void SetMode(int modeIndex, bool isMain)
+    public void SetMode(int modeIndex, bool isMain = false)
     {
         if (isMain)
         {

@@ -65,6 +65,7 @@ public enum GAME_MODE
     UNKNOWN = -1,
     ALBUM, // 싱글모드
     MULTI, // 대전모드
+    SINGLE = ALBUM,
 }
 
 public enum BOAST_TYPE
@@ -92,6 +93,7 @@ public enum LANGUAGE
 	INDIAN,     // 인도
 	SCHINESE,   // 중국(간체)
 	TCHINESE,   // 중국(번체)
+	NULL = NONE,
 }
 
 public enum LANGUAGE2
@@ -130,6 +132,7 @@ public enum SOUND_INDEX
     RESULT_MARKER,                  //결과 최고콤보
     RANDOM_REWARD0,
     RANDOM_REWARD1,
+    COMBO_BEGINNER = COMBO_0,
 }
 
 /// <summary>
@@ -179,6 +182,7 @@ public enum JUDGE_GRADE
 	GREATE,
 	GOOD,
 	MISS,
+	COUNT,
 }
 
 /// <summary>
@@ -248,6 +252,7 @@ public enum POPUP_TYPE
     CLAUSE,
     APP_QUIT,
     IMAGE,
+    POPUP_PURCHASE = 19, POPUP_GOTO_BUY_DIAMOND = 66, POPUP_NETWORKERROR69 = 69, CONNECT_FAIL = 76, POPUP_NETWORKERROR77 = 77, POPUP_RELOAD = 50, // popup-data ids for OpenPopup(POPUP_TYPE, ...), not kinds
 }
 
 public enum GameDataType
@@ -309,6 +314,7 @@ public enum SKIN_PARTS
     FEVER,
     TOUCH,
     COUNT,
+    MAX = COUNT, NUM = COUNT, NOTE_LINE = NOTE, FEVER_TIME_AFTER = BG, FEVER_UI_AFTER = FEVER, // after the parts, so ToString() keeps the part names
 }
 
 public enum TRACK_TYPE

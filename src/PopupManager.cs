@@ -91,6 +91,11 @@ public class PopupManager : MonoBehaviour
 		return false;
 	}
 
+	public void OpenPopup(POPUP_TYPE eIndex, params object[] args)
+	{
+		OpenPopup((int)eIndex, args);
+	}
+
 	/// <summary>
 	/// popupdata.type picks the prefab; args go to that popup's SetData.
 	/// </summary>

@@ -15,6 +15,7 @@ public class TiersInfo : BRIVONOR.Singleton<TiersInfo> {
 		GOLD_TWO, // 8
 		GOLD_ONE, // 9
 		GOLD_STAR, // 10
+		NOT_AVAILABLE = NON,
 	}
 
 	private float maxBarSize = 200f;

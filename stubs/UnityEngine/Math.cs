@@ -1,0 +1,301 @@
+// Stand-in for the Unity engine's value types and math (Vector2, Vector3, Quaternion, Color, Rect, Bounds, Ray, RaycastHit, Mathf, Random).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Vector2
+	{
+		public float x;
+		public float y;
+
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
+		}
+	}
+
+	public struct Vector3
+	{
+		public float x;
+		public float y;
+		public float z;
+
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
+
+		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+
+		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+
+		public void Normalize()
+		{
+			float m = magnitude;
+			if (m > 1E-05f) this = this / m;
+			else this = zero;
+		}
+
+		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+
+		// Like the engine: equal when the difference is shorter than 1e-5.
+		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
+		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Vector3)) return false;
+			Vector3 v = (Vector3)other;
+			return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
+		}
+
+		public override int GetHashCode() { return HashCode.Combine(x, y, z); }
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
+		}
+	}
+
+	public struct Quaternion
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+
+		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		{
+			Vector3 n = axis;
+			n.Normalize();
+			double half = angle * Mathf.Deg2Rad * 0.5;
+			float s = (float)Math.Sin(half);
+			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
+		}
+
+		// The engine's order: around z, then x, then y.
+		public static Quaternion Euler(Vector3 euler)
+		{
+			return AngleAxis(euler.y, new Vector3(0f, 1f, 0f))
+				* AngleAxis(euler.x, new Vector3(1f, 0f, 0f))
+				* AngleAxis(euler.z, new Vector3(0f, 0f, 1f));
+		}
+
+		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
+
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				double sinX = 2.0 * (w * x - y * z);
+				double ex, ey, ez;
+				if (sinX > 0.99999) sinX = 1.0;
+				if (sinX < -0.99999) sinX = -1.0;
+				ex = Math.Asin(sinX);
+				if (Math.Abs(sinX) < 1.0)
+				{
+					ey = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
+					ez = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
+				}
+				else
+				{
+					ey = Math.Atan2(-2.0 * (x * z - w * y), 1.0 - 2.0 * (y * y + z * z));
+					ez = 0.0;
+				}
+				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
+			}
+			set { this = Euler(value); }
+		}
+
+		static float Wrap(double rad)
+		{
+			double deg = rad * Mathf.Rad2Deg % 360.0;
+			if (deg < 0.0) deg += 360.0;
+			if (deg >= 359.9999) deg = 0.0;
+			return (float)deg;
+		}
+
+		public static Quaternion operator *(Quaternion a, Quaternion b)
+		{
+			return new Quaternion(
+				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+				a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+				a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+		}
+
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
+			// v + 2w(u x v) + 2(u x (u x v)), u = (x, y, z)
+			float cx = q.y * v.z - q.z * v.y;
+			float cy = q.z * v.x - q.x * v.z;
+			float cz = q.x * v.y - q.y * v.x;
+			float ccx = q.y * cz - q.z * cy;
+			float ccy = q.z * cx - q.x * cz;
+			float ccz = q.x * cy - q.y * cx;
+			return new Vector3(
+				v.x + 2f * (q.w * cx + ccx),
+				v.y + 2f * (q.w * cy + ccy),
+				v.z + 2f * (q.w * cz + ccz));
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+		}
+	}
+
+	public struct Color
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
+
+		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+
+		// Like the engine: compared as a 4-vector with the same small tolerance as Vector3.
+		public static bool operator ==(Color l, Color r)
+		{
+			float dr = l.r - r.r, dg = l.g - r.g, db = l.b - r.b, da = l.a - r.a;
+			return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
+		}
+		public static bool operator !=(Color l, Color r) { return !(l == r); }
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Color)) return false;
+			Color c = (Color)other;
+			return r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
+		}
+
+		public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+		}
+	}
+
+	public struct Rect
+	{
+		float _x, _y, _width, _height;
+
+		public Rect(float x, float y, float width, float height) { _x = x; _y = y; _width = width; _height = height; }
+
+		public float x { get { return _x; } set { _x = value; } }
+		public float y { get { return _y; } set { _y = value; } }
+		public float width { get { return _width; } set { _width = value; } }
+		public float height { get { return _height; } set { _height = value; } }
+
+		public static bool operator ==(Rect a, Rect b) { return a._x == b._x && a._y == b._y && a._width == b._width && a._height == b._height; }
+		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
+
+		public override bool Equals(object other) { return other is Rect && this == (Rect)other; }
+		public override int GetHashCode() { return HashCode.Combine(_x, _y, _width, _height); }
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", _x, _y, _width, _height);
+		}
+	}
+
+	public struct Bounds
+	{
+		Vector3 _center;
+		Vector3 _extents;
+
+		public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
+
+		public Vector3 center { get { return _center; } set { _center = value; } }
+		public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
+		public Vector3 max { get { return _center + _extents; } }
+	}
+
+	public struct Ray
+	{
+		Vector3 _origin;
+		Vector3 _direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			_origin = origin;
+			direction.Normalize();
+			_direction = direction;
+		}
+
+		public Vector3 origin { get { return _origin; } set { _origin = value; } }
+		public Vector3 direction { get { return _direction; } set { value.Normalize(); _direction = value; } }
+	}
+
+	public struct RaycastHit
+	{
+		float _distance;
+
+		public float distance { get { return _distance; } set { _distance = value; } }
+	}
+
+	public struct Mathf
+	{
+		public const float PI = 3.14159274f;
+		public const float Deg2Rad = 0.0174532924f;
+		public const float Rad2Deg = 57.29578f;
+
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static int Abs(int value) { return Math.Abs(value); }
+		public static float Atan(float f) { return (float)Math.Atan(f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Tan(float f) { return (float)Math.Tan(f); }
+		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
+
+		public static float Lerp(float a, float b, float t)
+		{
+			if (t < 0f) t = 0f;
+			else if (t > 1f) t = 1f;
+			return a + (b - a) * t;
+		}
+	}
+
+	public static class Random
+	{
+		static readonly System.Random _random = new System.Random();
+
+		// int: max is excluded (min when the range is empty), float: both ends included.
+		public static int Range(int min, int max)
+		{
+			if (max <= min) return min;
+			return _random.Next(min, max);
+		}
+
+		public static float Range(float min, float max)
+		{
+			return min + (float)_random.NextDouble() * (max - min);
+		}
+
+		public static int RandomRange(int min, int max) { return Range(min, max); }
+	}
+}
