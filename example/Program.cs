@@ -11,8 +11,12 @@ public static class Program
 {
 	static readonly Assembly _game = typeof(MainSystemManager).Assembly;
 
+	const string FakeTime = "/usr/lib/x86_64-linux-gnu/faketime/libfaketime.so.1";
+
 	public static int Main(string[] args)
 	{
+		if (Environment.GetEnvironmentVariable("FAKETIME_TIMESTAMP_FILE") == null && File.Exists(FakeTime))
+			return WithDeviceClock(args);
 		Console.OutputEncoding = new UTF8Encoding(false);
 		Console.InputEncoding = new UTF8Encoding(false);
 		Start(args.Length > 0 ? args[0] : "Intro");
@@ -23,6 +27,30 @@ public static class Program
 			Command(line);
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// Runs the game again as a child whose wall clock (DateTime.Now) follows the game clock, as a device's would while
+	/// frames run without sleeping: libfaketime shifts the clock by the offset the engine writes to a file.
+	/// </summary>
+	static int WithDeviceClock(string[] args)
+	{
+		string clock = Path.GetTempFileName();
+		File.WriteAllText(clock, "+0");
+		string[] command = Environment.GetCommandLineArgs();
+		var psi = new System.Diagnostics.ProcessStartInfo(Environment.ProcessPath) { UseShellExecute = false };
+		if (Path.GetFileNameWithoutExtension(Environment.ProcessPath) == "dotnet") psi.ArgumentList.Add(command[0]);
+		foreach (string a in args) psi.ArgumentList.Add(a);
+		psi.Environment["LD_PRELOAD"] = FakeTime;
+		psi.Environment["FAKETIME_TIMESTAMP_FILE"] = clock;
+		psi.Environment["FAKETIME_NO_CACHE"] = "1";
+		psi.Environment["DONT_FAKE_MONOTONIC"] = "1";
+		using (var child = System.Diagnostics.Process.Start(psi))
+		{
+			child.WaitForExit();
+			File.Delete(clock);
+			return child.ExitCode;
+		}
 	}
 
 	/// <summary>Sets the scene table and builds the first scene.</summary>
@@ -37,7 +65,9 @@ public static class Program
 
 	/// <summary>
 	/// The scene table, what the scenes and prefabs give ("Class.field"): the length of a serialized array, or the
-	/// components of a GameObject field's object ("prefab:" when the field holds a prefab that is instantiated).
+	/// components of a GameObject field's object ("prefab:" when the field holds a prefab that is instantiated,
+	/// "active:" when the scene holds that object active); "Screen/child/path" -> the components of that child of a screen's template;
+	/// a game-class field's own child: "inactive" and/or "name:X" (its name in the prefab, last).
 	/// </summary>
 	static readonly string[][] SceneTable =
 	{
@@ -52,6 +82,85 @@ public static class Program
 		new[] { "PopupManager._goPopupMusicianInfo", "prefab:PopupMusicianInfo,UIPanel" },
 		new[] { "PopupManager._goPopupMusicianInfoMyRoom", "prefab:PopupMusicianInfo,UIPanel" },
 		new[] { "PopupManager._goPopupInfo", "prefab:PopupInfo,UIPanel" },
+		// main screens
+		new[] { "MainInfo.texts", "4" },
+		new[] { "MainInfo.settingPopup", "inactive" },
+		new[] { "SettingPopup.boxes", "3" },
+		new[] { "SettingPopup.boxes2", "LanguageBox" },
+		new[] { "SettingPopup.tapSprite", "3" },
+		new[] { "SettingPopup.tapText", "3" },
+		new[] { "SettingPopup.Graphic_text", "3" },
+		new[] { "SettingPopup.gamecenterIcon", "2" },
+		new[] { "SettingPopup._goHelpPage", "4" },
+		new[] { "SettingPopup._goHelpPage0", "parent:_goHelp,UnityEngine.TextMesh,text:[help page 1]" },
+		new[] { "SettingPopup._goHelpPage1", "parent:_goHelp,UnityEngine.TextMesh,text:[help page 2]" },
+		new[] { "SettingPopup._goHelpPage2", "parent:_goHelp,UnityEngine.TextMesh,text:[help page 3]" },
+		new[] { "SettingPopup._goHelpPage3", "parent:_goHelp,UnityEngine.TextMesh,text:[help page 4]" },
+		new[] { "BottomInfo.equalizers", "4" },
+		new[] { "BottomInfo.homeEqualizers", "4" },
+		new[] { "Album.TapBT", "3" },
+		new[] { "Album.TapBT_Text", "3" },
+		new[] { "Album._arrApplySkin", "5" },
+		new[] { "Album._uiTutorial", "UITutorial" },
+		new[] { "UITutorial.TutorialList", "9" },
+		new[] { "UITutorial.TutorialList0", "active:UnityEngine.TextMesh,text:[page 1]" },
+		new[] { "UITutorial.TutorialList1", "UnityEngine.TextMesh,text:[page 2]" },
+		new[] { "UITutorial.TutorialList2", "UnityEngine.TextMesh,text:[page 3]" },
+		new[] { "UITutorial.TutorialList3", "UnityEngine.TextMesh,text:[page 4]" },
+		new[] { "UITutorial.TutorialList4", "UnityEngine.TextMesh,text:[page 5]" },
+		new[] { "UITutorial.TutorialList5", "UnityEngine.TextMesh,text:[page 6]" },
+		new[] { "UITutorial.TutorialList6", "UnityEngine.TextMesh,text:[page 7]" },
+		new[] { "UITutorial.TutorialList7", "UnityEngine.TextMesh,text:[page 8]" },
+		new[] { "UITutorial.TutorialList8", "name:Skin" },
+		new[] { "UITutorial.text_Arr", "8" },
+		new[] { "DiskController.disks", "4" },
+		new[] { "DiskController.modeCount", "3" },
+		new[] { "KeyEffect.keyTextures", "3" },
+		new[] { "PopupMultiPlay.difficulty_text", "3" },
+		new[] { "AlbumSongBox._goNew", "UnityEngine.TextMesh,text:NEW" },
+		new[] { "AlbumSongBox._goLock", "UnityEngine.TextMesh,text:LOCK" },
+		new[] { "AlbumSongBox._goBuy", "UnityEngine.TextMesh,text:BUY" },
+		new[] { "BGM.arrayClip", "2" },
+		new[] { "EffectSound.arrayClip", "21" },
+		// online login
+		new[] { "MainInfo.texts", "4" },
+		// play
+		new[] { "Ready_Album/ReadyAnimation/SongInfo", "SongInfoUI" }, new[] { "Ready_Album/ReadyAnimation/Rank", "RankUI" }, new[] { "Ready_Album/ReadyAnimation/Graph", "GraphUI" },
+		new[] { "RankUI.ranks", "5" }, new[] { "Graph.pointObj", "5" }, new[] { "Graph.lineObj", "4" },
+		new[] { "RankUI.ranks0", "active:" }, new[] { "RankUI.ranks1", "active:" }, new[] { "RankUI.ranks2", "active:" }, new[] { "RankUI.ranks3", "active:" }, new[] { "RankUI.ranks4", "active:" },
+		new[] { "Music.bpms", "10" },
+		new[] { "GameLoad.circles", "2" }, new[] { "NoteGame.autoTrack", "7" }, new[] { "NoteGame.feverAnimations", "4" }, new[] { "NoteGame.noteSprites", "5" },
+		new[] { "NoteGame.pausePopup", "PausePopup" }, new[] { "NoteGame.failPopup", "inactive" },
+		new[] { "NoteGame.scoreNumber", "name:scoreNumber" },
+		// TEMP-PLAY begin (issue 3's arrays, for my runs until they land)
+		new[] { "KeyEffect.keyTextures", "3" }, new[] { "MainInfo.texts", "4" }, new[] { "DiskController.disks", "4" }, new[] { "Album.TapBT", "3" }, new[] { "Album.TapBT_Text", "3" }, new[] { "Album._arrApplySkin", "5" }, new[] { "BottomInfo.equalizers", "4" }, new[] { "SettingPopup.tapSprite", "3" }, new[] { "SettingPopup.Graphic_text", "3" }, new[] { "PopupMultiPlay.difficulty_text", "3" },
+		// TEMP-PLAY end
+		// shop
+		new[] { "PopupManager._goPopupVipInfo", "prefab:PopupVipInfo,UIPanel" },
+		new[] { "MainInfo.chargePopup", "inactive,name:ChargePopup" }, new[] { "ChargePopup.freeDiaPopup", "name:FreeDiaPopup" },
+		new[] { "EventPopup.purchaseBoxes", "3" },
+		new[] { "Ready_Album/ConsumableItem", "ConsumableItem" },
+		new[] { "ConsumableItem.item_life", "UnityEngine.TextMesh,text:ON" }, new[] { "ConsumableItem.item_perfect", "UnityEngine.TextMesh,text:ON" },
+		// TEMP-SHOP begin (issue 3's ChargePopup arrays, for my runs until they land)
+		new[] { "ChargePopup.buttons", "5" }, new[] { "ChargePopup.texts", "4" }, new[] { "ChargePopup.purchaseBoxes", "6" },
+		// TEMP-SHOP end
+		// versus
+		new[] { "PopupMultiPlay.cost_sprite", "3" }, new[] { "PopupMultiPlay.cost_text", "3" },
+		new[] { "PopupMultiPlay.difficulty_text", "3" }, new[] { "PopupMultiPlay.diskEffect", "3" },
+		new[] { "GameLoad.multi_falg_sprite", "2" }, new[] { "GameLoad.multi_tiers_sprite", "2" },
+		new[] { "GameLoad.multi_nicname", "2" }, new[] { "GameLoad.winpoint_text", "2" },
+		new[] { "NoteGame.multiScoreText", "2" }, new[] { "NoteGame.multiRankText", "2" },
+		new[] { "NoteGame.multiFalgSprite", "2" }, new[] { "NoteGame.multiTiersSprite", "2" },
+		new[] { "NoteGame.multiScoreText0", "text:0" }, new[] { "NoteGame.multiScoreText1", "text:0" },
+		new[] { "NoteGame._multiLosePopup", "inactive" },
+		new[] { "MultiResult.flagSprites", "2" }, new[] { "MultiResult.scoreTexts", "2" },
+		new[] { "MultiResult.gradeAnimations", "2" }, new[] { "MultiResult.gradeSprites", "2" },
+		new[] { "MultiResult.allComboAnimations", "2" }, new[] { "MultiResult.nickNameTexts", "2" },
+		new[] { "MultiResult.winPointTexts", "2" }, new[] { "MultiResult.tiersSprites", "2" },
+		// notices, preview, boast
+		new[] { "Notice.Tab_Arr", "3" },
+		new[] { "Notice.sprite_Obj", "active:" },
+		new[] { "MainInfo/Tip", "Tip" },
 	};
 
 	static Type T(string name) { return _game.GetType(name) ?? typeof(EngineHost).Assembly.GetType(name); }
@@ -74,7 +183,8 @@ public static class Program
 			foreach (string name in new[] { "PopupManager", "CNetwork", "BGManager", "EffectSound", "Indicator", "Mask", "GameCenter",
 				"BillingAction", "AudioAction", "FaceBookAction", "AdMob", "MultiPlayAction", "TouchAction", "LifeCycle", "NativeManager" })
 				roots.Add(Make(name, name));
-			roots.Add(Make("BGMAudio", "BGM"));
+			roots.Add(Make("BGMAudio", "UnityEngine.AudioSource", "BGM"));
+			roots[roots.Count - 1].GetComponent<AudioSource>().loop = true;	// the music source loops
 			roots.Add(Make("FPS", "FPSDisplay"));
 			GameObject manager = Make("MainSystemManager", "MainSystemManager");
 			MainSystemManager msm = manager.GetComponent<MainSystemManager>();
@@ -115,6 +225,12 @@ public static class Program
 			if (T(child) != null) go.AddComponent(T(child));
 			go.transform.SetParent(result.transform, false);
 		}
+		foreach (string[] entry in SceneTable.Where(e => e[0].Contains('/')))
+		{
+			string[] path = entry[0].Split('/', 2);
+			GameObject child = prefabs.First(p => p.name == path[0]).transform.Find(path[1]).gameObject;
+			foreach (string c in entry[1].Split(',')) child.AddComponent(T(c));
+		}
 		return prefabs;
 	}
 
@@ -149,8 +265,10 @@ public static class Program
 	/// <summary>What a tapped button does: call Method on each active instance of component Type.</summary>
 	static void Send(string typeName, string method, string arg)
 	{
-		Type type = T(typeName);
+		string[] at = typeName.Split('@', 2);	// "Type@path": only the one on the object at that path
+		Type type = T(at[0]);
 		var targets = type == null ? new UnityEngine.Object[0] : UnityEngine.Object.FindObjectsOfType(type);
+		if (at.Length > 1) targets = targets.OfType<Component>().Where(c => c.gameObject == GameObject.Find(at[1])).ToArray();
 		if (targets.Length == 0) { Console.WriteLine("send: no active " + typeName); return; }
 		foreach (Component c in targets.OfType<Component>())
 		{
@@ -182,6 +300,7 @@ public static class Program
 	/// <summary>Prints the texts and sprite names of the active objects, by object path.</summary>
 	static void Screen()
 	{
+		Console.WriteLine("[display " + UnityEngine.Screen.width + "x" + UnityEngine.Screen.height + "]");
 		foreach (GameObject root in EngineHost.LiveObjects().Where(g => g.transform.parent == null && g.activeInHierarchy).ToArray())
 			Print(root, root.name);
 	}
@@ -197,6 +316,7 @@ public static class Program
 			else if (c is UnityEngine.UI.Text ut) text = ut.text;
 			else if (c is tk2dBaseSprite sp && !string.IsNullOrEmpty(sp.spriteName)) text = "[sprite " + sp.spriteName + "]";
 			else if (c is UISprite us && !string.IsNullOrEmpty(us.spriteName)) text = "[sprite " + us.spriteName + "]";
+			else if (c is AudioSource au && au.isPlaying) text = "[sound" + (au.clip != null ? " " + au.clip.name : "") + "]";
 			if (!string.IsNullOrEmpty(text)) Console.WriteLine(path + ": " + text.Replace("\n", "\\n"));
 		}
 		foreach (Transform child in go.transform)

@@ -337,9 +337,6 @@ public class CNetwork : MonoBehaviour
 		if (packet_ResUseItem.res != 0)
 		{
 			DEBUG.Log("[Packet is failed]");
-			// When the server refuses, one disc is added back locally. This appears to return a
-			// disc the caller already deducted.
-			BRIVONOR.Singleton<UserInfo>.I.SetDisc(BRIVONOR.Singleton<UserInfo>.I.GetDisc() + 1);
 			return;
 		}
 		BRIVONOR.Singleton<UserInfo>.I.SetDiamond(packet_ResUseItem.dia);
@@ -398,6 +395,7 @@ public class CNetwork : MonoBehaviour
 		if (packet_ResAdReward.res != 0)
 		{
 			DEBUG.Log("[Packet is failed]");
+			return;
 		}
 		NativeCall_GoogleAnalytics.Instance.SetEventShowADFinished();
 		BRIVONOR.Singleton<UserInfo>.I.SetDiamond(packet_ResAdReward.total_dia);

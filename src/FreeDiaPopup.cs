@@ -145,9 +145,8 @@ public class FreeDiaPopup : MonoBehaviour
                 totalCount = maxAdCount;
             SetShowCount(totalCount);
 
-            // Only the seconds field of t2, 0 to 59, is subtracted, not the whole overdue
-            // remainder.
-            SetAdCountRegenTime(System.DateTime.Now.AddSeconds(chargeSeconds - t2.Seconds).Ticks);
+            // The seconds already elapsed in the current period are subtracted.
+            SetAdCountRegenTime(System.DateTime.Now.AddSeconds(chargeSeconds - t2.TotalSeconds % chargeSeconds).Ticks);
 
             count_text.text = "(" + GetShowCount().ToString() + "/" + maxAdCount + ")";
 

@@ -43,6 +43,7 @@ public class GameDataManager : BRIVONOR.Singleton<GameDataManager>
 		LoadJSON_RankData();			//  OK	랭크 스코어 데이터
 		LoadJSON_ScoreData();			//  OK	score base&max 데이터
 		LoadJSON_AchievementData();		//  OK	업적 데이터
+		LoadJSON_VipData();
 	}
 	// 파일 읽어오기
 	string GetStringFromJSON(string strPath)
@@ -113,6 +114,7 @@ public class GameDataManager : BRIVONOR.Singleton<GameDataManager>
 	// Vip data		
 	void LoadJSON_VipData()
 	{
+		_listVipData = MomoJson.DeserializeList<VipData>(GetStringFromJSON("GameData/vip.json"));
 	}
 	public VipData GetVipData(int iIndex)
 	{

@@ -240,9 +240,8 @@ public class MainInfo : MonoBehaviour
 
 			UserInfo.I.SetDisc(cur_disc_count);
 			// The next regen time is moved back by the seconds already elapsed in the current
-			// period; it uses span2.Seconds, which is 0 to 59, not TotalSeconds modulo the charge
-			// time.
-			UserInfo.I.SetDiscRegenTime(DateTime.Now.AddSeconds(MyGameInfo.I.GetDiscChargeTime() - span2.Seconds).Ticks);
+			// period.
+			UserInfo.I.SetDiscRegenTime(DateTime.Now.AddSeconds(MyGameInfo.I.GetDiscChargeTime() - span2.TotalSeconds % MyGameInfo.I.GetDiscChargeTime()).Ticks);
 			
 			texts[(int)TOP_UI_TEXT.DISK].text = string.Format("{0}", UserInfo.I.GetDisc());
 

@@ -224,7 +224,7 @@ public class MultiResult : MonoBehaviour
 
 		// Index 4 being zero marks a full combo. Neither side full: straight to the title. Both
 		// full: both marks, my animation drives the callback. Only mine: my mark. Otherwise the
-		// opponent's mark is shown, but the callback waits on my animation object.
+		// opponent's mark.
 		if(BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.judgement[4] > 0 && 
 		   !BRIVONOR.Singleton<UserInfo>.I.isEnemyAllCombo)
 		{
@@ -246,7 +246,7 @@ public class MultiResult : MonoBehaviour
 		else
 		{
 			allComboAnimations[1].gameObject.SetActive(true);
-			EffectMgr.Instance.Play( allComboAnimations[0], OnAllComboAniOver );
+			EffectMgr.Instance.Play( allComboAnimations[1], OnAllComboAniOver );
 		}
 	}
 	

@@ -9,7 +9,7 @@ using BRIVONOR;
 /// they come into view, are judged through O2Judgement and go back once done. The play ends one tune after
 /// the last note.
 /// </summary>
-public class NoteController : MonoBehaviour
+public class NoteController : MonoBehaviour, JudgementDelegate
 {
 	private const float BEAT_PER_TUNE = 4.0f;
 	private const float END_DELAY_TUNE = 1.0f;
@@ -17,6 +17,7 @@ public class NoteController : MonoBehaviour
 	private BaseJudgement _judgement;
 	private BaseNotePos _notePos;
 	private GameAudio _gameAudio;
+	private NoteGame _noteGame;
 
 	private ModeInfo _modeInfo;
 	private Dictionary<int, AudioClip> _dicAudio;
@@ -76,6 +77,7 @@ public class NoteController : MonoBehaviour
 	{
 		_modeInfo = modeInfo;
 		_dicAudio = dicAudio;
+		_noteGame = noteGame;
 		_playSpeed = playSpeed;
 		_timePerTune = 60.0f / bpm * BEAT_PER_TUNE;
 
@@ -115,7 +117,7 @@ public class NoteController : MonoBehaviour
 
 		_endTune += END_DELAY_TUNE;
 
-		_judgement = new O2Judgement(modeInfo.keyCount, wholeNote, _timePerTune, noteGame);
+		_judgement = new O2Judgement(modeInfo.keyCount, wholeNote, _timePerTune, this);
 		Singleton<UserInfo>.I.game_wholeNote = wholeNote;
 
 		_playTime = 0;
@@ -435,6 +437,36 @@ public class NoteController : MonoBehaviour
 	{
 		isPlaying = false;
 		_gameAudio.Stop();
+	}
+
+	/// <summary>
+	/// The judgement reports to the controller, which logs each grade with its lane and the note's time from the
+	/// music start, and passes everything on to NoteGame.
+	/// </summary>
+	public void OnJudgement(BaseNote note, JUDGE_GRADE judgeGrade, int judgeChangeIndex)
+	{
+		DEBUG.Log("[NoteController.OnJudgement][Lane:{0}][Note:{1:0.00}][{2}][{3}]", note._noteTrack, GetNoteTune(note._noteInfo) * _timePerTune, note._noteInfo.type, judgeGrade);
+		_noteGame.OnJudgement(note, judgeGrade, judgeChangeIndex);
+	}
+
+	public void OnScore(double totalScore, int comboCount)
+	{
+		_noteGame.OnScore(totalScore, comboCount);
+	}
+
+	public void OnLife(float lifePoint, float maxLife)
+	{
+		_noteGame.OnLife(lifePoint, maxLife);
+	}
+
+	public void OnFever(float feverPoint, bool isReset)
+	{
+		_noteGame.OnFever(feverPoint, isReset);
+	}
+
+	public void OnEndGame(bool isGameOver)
+	{
+		_noteGame.OnEndGame(isGameOver);
 	}
 
 	public IEnumerator RemoveNoteAll()

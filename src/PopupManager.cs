@@ -23,6 +23,7 @@ public class PopupManager : MonoBehaviour
     public GameObject _goPopupMusicianInfoMyRoom;
 
 	public GameObject _goPopupInfo;
+	public GameObject _goPopupVipInfo;
 
 	/// <summary>
 	/// Popups register themselves here; the last entry is treated as the top one for the back
@@ -189,6 +190,10 @@ public class PopupManager : MonoBehaviour
 			popupAppQuit.SetData();
 		}
 		break;
+		case POPUP_TYPE.VIP_INFO:
+			goPopup = (GameObject)Instantiate(_goPopupVipInfo);
+			goPopup.GetComponentInChildren<PopupVipInfo>().SetData();
+			break;
 		default:
 			break;
 		}

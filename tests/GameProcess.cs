@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 /// <summary>Starts the program as the README does (the example host), types commands, returns what it printed.</summary>
 public static class GameProcess
@@ -13,6 +14,8 @@ public static class GameProcess
 		return home;
 	}
 
+	static string RepoRoot([CallerFilePath] string here = "") { return Path.GetDirectoryName(Path.GetDirectoryName(here)); }
+
 	public static string Run(string home, string commands, Dictionary<string, string> env = null, string scene = null)
 	{
 		string exe = Path.Combine(AppContext.BaseDirectory, "Example.dll");
@@ -21,7 +24,7 @@ public static class GameProcess
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true,
 			UseShellExecute = false,
-			WorkingDirectory = AppContext.BaseDirectory,
+			WorkingDirectory = RepoRoot(),
 		};
 		psi.Environment["GAME_HOME"] = home;
 		psi.Environment["GAME_LANGUAGE"] = "English";

@@ -129,8 +129,12 @@ namespace com.cyrotix.nativemanager
 			return ((int)pos).ToString();
 		}
 
-		// The mirror opponent: its own UserInfo with a lower number (the player picks the chart),
-		// then the player's LoadCompelete, Score and Result sent back as its own.
+		// The player's Result of the match before, which the mirror plays back as its own.
+		static string _strLastResult;
+
+		// The mirror opponent: its own UserInfo with a lower number (the player picks the chart and sends NoteId,
+		// which the lower side only loads: no answer), then the player's LoadCompelete and Score sent back as its own;
+		// its Result is the player's Result of the match before (in the first match this one's: a tie).
 		static string MirrorReply(string[] msg)
 		{
 			switch (msg[0])
@@ -141,8 +145,11 @@ namespace com.cyrotix.nativemanager
 					return "UserInfo|Mirror|" + num + "|" + msg[3] + "|mirror|" + msg[5] + "|" + msg[6];
 				case "LoadCompelete":
 				case "Score":
-				case "Result":
 					return string.Join("|", msg);
+				case "Result":
+					string result = _strLastResult ?? string.Join("|", msg);
+					_strLastResult = string.Join("|", msg);
+					return result;
 			}
 			return null;
 		}

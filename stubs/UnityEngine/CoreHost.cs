@@ -26,7 +26,7 @@ namespace UnityEngine
 		/// <summary>The scene table: "ClassName.fieldName" -> length of a serialized array or list.</summary>
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 		/// <summary>The scene table: "ClassName.fieldName" -> the components a GameObject field's object holds;
-		/// "prefab:A,B" makes it a prefab (an asset, active) rather than a child.</summary>
+		/// "prefab:A,B" makes it a prefab (an asset, active) rather than a child; "text:T" gives a text part its starting text.</summary>
 		public static readonly Dictionary<string, string> FieldContents = new Dictionary<string, string>();
 		public static string LoadedLevel = "";
 
@@ -88,11 +88,13 @@ namespace UnityEngine
 		/// <summary>One frame of 1/60 s of game time.</summary>
 		public static void Step()
 		{
+			RunDestroys(); // what the host's commands destroyed between frames is gone before this frame
 			Time._unscaledDeltaTime = Time.FrameSeconds;
 			Time._deltaTime = Time.FrameSeconds * Time.timeScale;
 			Time._time += Time._deltaTime;
 			Time._realtime += Time.FrameSeconds;
 			Time._frameCount++;
+			FollowDeviceClock();
 
 			List<(string obj, string method, string arg)> messages;
 			lock (_messages) { messages = _messages.ToList(); _messages.Clear(); }
@@ -112,6 +114,21 @@ namespace UnityEngine
 			RunDestroys();
 			Input.HostEndFrame();
 			if (_pendingLevel != null) DoLoadLevel();
+		}
+
+		static readonly string _clockFile = Environment.GetEnvironmentVariable("FAKETIME_TIMESTAMP_FILE");
+		static readonly System.Diagnostics.Stopwatch _real = System.Diagnostics.Stopwatch.StartNew();
+		static double _clockOffset;
+
+		/// <summary>The device's wall clock (DateTime.Now) runs with the game clock: the host starts the game under
+		/// libfaketime, which reads the offset from this file.</summary>
+		static void FollowDeviceClock()
+		{
+			if (_clockFile == null) return;
+			double offset = Time._realtime - _real.Elapsed.TotalSeconds;
+			if (Math.Abs(offset - _clockOffset) < 0.05) return;
+			_clockOffset = offset;
+			File.WriteAllText(_clockFile, offset.ToString("+0.###;-0.###", System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		static IEnumerable<MonoBehaviour> Running()
@@ -402,6 +419,8 @@ namespace UnityEngine
 				}
 				else if (ft.IsArray && value == null)
 					f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), Length(owner, f.Name)));
+				else if (ft == typeof(int) && (int)value == 0)
+					f.SetValue(mb, Length(owner, f.Name)); // an inspector number the scene table gives
 			}
 		}
 
@@ -438,26 +457,35 @@ namespace UnityEngine
 				GameObject child = new GameObject(childName, prefab);
 				if (!prefab)
 				{
-					child._activeSelf = false;
+					child._activeSelf = contents.StartsWith("active:");
 					child.transform.SetParent(mb.transform, false);
 				}
-				foreach (string c in contents.Replace("prefab:", "").Split(',', StringSplitOptions.RemoveEmptyEntries))
-					child.AddComponent(FindType(c));
+				foreach (string c in contents.Replace("prefab:", "").Replace("active:", "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+					if (c.StartsWith("name:")) child.name = c.Substring(5);
+					else if (c.StartsWith("parent:")) child.transform.SetParent(mb.transform.Find(c.Substring(7)), false);
+					else if (c.StartsWith("text:")) { Component part = child.GetComponents<Component>().Last(); part.GetType().GetProperty("text").SetValue(part, c.Substring(5)); }
+					else child.AddComponent(FindType(c));
 				return child;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				// A game class is one object the scene shares; an engine or add-on part (a text, a sprite) is the field's own.
-				if (findExisting && type.Assembly != typeof(EngineHost).Assembly)
+				// A game class is one object the scene shares (unless the scene table gives the field its own); an engine or add-on part (a text, a sprite) is the field's own.
+				if (findExisting && type.Assembly != typeof(EngineHost).Assembly && Contents(mb.GetType(), childName) == "")
 				{
 					Component existing = mb.transform.root.gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(c => type.IsInstanceOfType(c));
 					if (existing != null) return existing;
 				}
 				if (type.IsAbstract || type.IsInterface) return null;
-				GameObject child = new GameObject(childName, false);
+				string contents = Contents(mb.GetType(), childName);
+				GameObject child = new GameObject(contents.Contains("name:") ? contents.Substring(contents.IndexOf("name:") + 5) : childName, false);
+				child._activeSelf = !contents.StartsWith("inactive");
 				child.transform.SetParent(mb.transform, false);
-				return type == typeof(Transform) ? child.transform : child.AddComponent(type);
+				Component part = type == typeof(Transform) ? child.transform : child.AddComponent(type);
+				if (contents.StartsWith("text:")) type.GetProperty("text").SetValue(part, contents.Substring(5));
+				return part;
 			}
+			if (type == typeof(Material)) return new Material((Material)null) { name = childName }; // a scene's material asset
+			if (type == typeof(AudioClip)) return AudioClip.Create(childName, 4410, 1, 44100, false, false); // a blank sound asset (0.1 s)
 			if (!type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
 			{
 				Object asset = (Object)Activator.CreateInstance(type);

@@ -19,10 +19,12 @@ namespace ServerStandIn
 		public const string API = "/obrorel/api";
 
 		public int Port;
+		public string Version = Environment.GetEnvironmentVariable("SERVER_VERSION") ?? "1.0.0";	// the store version /app/version answers
 
 		private HttpListener _listener = new HttpListener();
 		private Thread _thread;
 		private ServerState _state = new ServerState();
+		public ServerState State { get { return _state; } }		// for tests: what another device did to an account
 		private string _strCdnRoot = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "cdn"));
 
 		private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, TypeInfoResolver = new DefaultJsonTypeInfoResolver() };
@@ -145,7 +147,7 @@ namespace ServerStandIn
 				return new Dictionary<string, object>
 				{
 					{ "res", ServerState.RES_OK },
-					{ "ver", Environment.GetEnvironmentVariable("SERVER_VERSION") ?? "1.0.0" },
+					{ "ver", Version },
 					{ "url", "https://play.google.com/store/apps/details?id=com.example.rhythmgame" },
 				};
 

@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using ServerStandIn;
+using Xunit;
+
+/// <summary>Issue 4: online login through the server stand-in (in-process), the version check, connect failure, logout.</summary>
+public class OnlineLoginTests
+{
+	const string Login = "wait 5\nsend Load OnStart\nwait 3\n";
+
+	static int FreePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
+	static Dictionary<string, string> Env(GameServer server, string player = null)
+	{
+		var env = new Dictionary<string, string> { ["GAME_SERVER"] = "http://127.0.0.1:" + server.Port };
+		if (player != null) env["GAME_PLAYER"] = player;
+		return env;
+	}
+
+	static int IndexOf(string output, string text)
+	{
+		int i = output.IndexOf(text);
+		Assert.True(i >= 0, "missing: " + text);
+		return i;
+	}
+
+	[Fact]
+	public void OnlineLoginShowsTheServersDiamondsAndNicknameAndTheSamePlayerKeepsItsAccount()
+	{
+		using (GameServer server = new GameServer(FreePort()))
+		{
+			// Another device of player1 already watched an ad: the account holds 101 diamonds.
+			using (HttpClient http = new HttpClient())
+			{
+				string api = "http://127.0.0.1:" + server.Port + GameServer.API;
+				string uid = http.PostAsync(api + "/account/uid", new FormUrlEncodedContent(new Dictionary<string, string> { ["player_id"] = "player1" }))
+					.Result.Content.ReadAsStringAsync().Result.Split("\"account_uid\":")[1].TrimEnd('}');
+				http.PostAsync(api + "/game/play/ad", new FormUrlEncodedContent(new Dictionary<string, string> { ["account_uid"] = uid })).Wait();
+			}
+			string output = GameProcess.Run(GameProcess.NewHome(), Login + "screen\n", Env(server));
+			int[] steps =
+			{
+				IndexOf(output, "[LoginStep #1][OnStart]"), IndexOf(output, "[native] system.getNetworkCountry"), IndexOf(output, "[native] gamecenter.login"),
+				IndexOf(output, "[LoginStep #3][ReqAppVersion]"), IndexOf(output, "[LoginStep #5][ReqAccountID]"), IndexOf(output, "[LoginStep #7][ReqAccountDiamond]"),
+				IndexOf(output, "[LoginStep #9][ReqAccountMusics]"), IndexOf(output, "[LoginStep #11][ReqAccountSkins]"), IndexOf(output, "loading prefab - MAIN_INFO"),
+			};
+			Assert.Equal(steps, steps.OrderBy(i => i));
+			Assert.Contains("MainInfo(Clone)/texts0: Player1", output);
+			Assert.Contains("MainInfo(Clone)/texts1: 101", output);
+			Assert.Contains("MainInfo(Clone)/onlineAnimator: [sprite icon_online_0]", output);
+			// The store's prices reach every os_type 2 shop item.
+			Assert.Contains("\"productId\":\"dia_01\"", output.Split("[Receive_ProductInfo]")[1]);
+			Assert.DoesNotContain("[ProducntInfo][Setting failed", output);
+
+			// Another player gets an account of its own (the start balance); player1 again gets the same one.
+			Assert.Contains("MainInfo(Clone)/texts1: 100", GameProcess.Run(GameProcess.NewHome(), Login + "screen\n", Env(server, "player2|Player2")));
+			Assert.Contains("MainInfo(Clone)/texts1: 101", GameProcess.Run(GameProcess.NewHome(), Login + "screen\n", Env(server)));
+		}
+	}
+
+	[Fact]
+	public void ANewerStoreVersionOpensPopup94AndStopsTheLoginAndItsOkOpensTheStore()
+	{
+		using (GameServer server = new GameServer(FreePort()) { Version = "1.0.1" })
+		{
+			string output = GameProcess.Run(GameProcess.NewHome(), Login + "screen\nsend PopupBase OnOK\n", Env(server));
+			Assert.Contains("_labelContent: A new version is available. Please update.", output);
+			Assert.DoesNotContain("[LoginStep #5]", output);
+			Assert.DoesNotContain("MAIN_INFO", output);
+			Assert.True(IndexOf(output, "[native] velrovo.callMarket") < IndexOf(output, "Application.Quit"));
+		}
+	}
+
+	[Fact]
+	public void WithNoServerTheConnectFailPopupOpensAfter20Seconds()
+	{
+		var env = new Dictionary<string, string> { ["GAME_SERVER"] = "http://127.0.0.1:" + FreePort() };
+		// Load.Update measures the 20 s on the device's clock, so the user really waits before typing on.
+		string[] screens = GameProcess.Run(GameProcess.NewHome(), "wait 5\nsend Load OnStart\nwait 1\nscreen\nwait 21\nscreen\n", env).Split("> screen");
+		Assert.Contains("[Packet is not received:Packet_ReqAppVersion]", screens[0]);
+		Assert.DoesNotContain("_goPopupBase", screens[1]);
+		Assert.Contains("_labelContent: Could not connect to the server. Try online again from the title?", screens[2]);
+	}
+
+	[Fact]
+	public void GameCenterFailOrCancelLogsInOfflineAndCancelKeepsOfflineLogin()
+	{
+		using (GameServer server = new GameServer(FreePort()))
+		{
+			foreach (string answer in new[] { "fail", "cancel" })
+			{
+				string home = GameProcess.NewHome();
+				string output = GameProcess.Run(home, Login + "screen\n", Env(server, answer));
+				Assert.DoesNotContain("[LoginStep #3]", output);
+				Assert.Contains("MainInfo(Clone)/onlineAnimator: [sprite icon_offline]", output);
+				Assert.Equal(answer == "cancel", File.ReadAllText(Path.Combine(home, "PlayerPrefs.json")).Contains("\"OfflineLogin\": 1"));
+			}
+		}
+	}
+
+	[Fact]
+	public void SettingsLogOutAsksAndItsOkReturnsToTheTitleOffline()
+	{
+		using (GameServer server = new GameServer(FreePort()))
+		{
+			string output = GameProcess.Run(GameProcess.NewHome(),
+				Login + "send MainInfo OnSetup\nsend SettingPopup OnClickLogOut\nscreen\nsend PopupBase OnOK\nwait 3\nscreen\n", Env(server));
+			string[] parts = output.Split("> send PopupBase OnOK");
+			Assert.Contains("_labelContent: Do you want to log out?", parts[0]);
+			Assert.True(IndexOf(parts[1], "change prefab - LOAD") < IndexOf(parts[1], "[native] gamecenter.logout"));
+			Assert.Contains("Load(Clone)/buttonObj/Text: Touch to start", parts[1]);
+			Assert.DoesNotContain("MainInfo(Clone)", parts[1]);
+		}
+	}
+}
