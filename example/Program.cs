@@ -67,7 +67,8 @@ public static class Program
 	/// The scene table, what the scenes and prefabs give ("Class.field"): the length of a serialized array, or the
 	/// components of a GameObject field's object ("prefab:" when the field holds a prefab that is instantiated,
 	/// "active:" when the scene holds that object active); "Screen/child/path" -> the components of that child of a screen's template;
-	/// a game-class field's own child: "inactive" and/or "name:X" (its name in the prefab, last).
+	/// a game-class field's own child: "inactive" and/or "name:X" (its name in the prefab, last); a GameObject field's object
+	/// also "name:X", "parent:P" (under child P) and "text:T" (the text of the part listed before it); a number for an int field.
 	/// </summary>
 	static readonly string[][] SceneTable =
 	{
@@ -103,16 +104,18 @@ public static class Program
 		new[] { "Album._arrApplySkin", "5" },
 		new[] { "Album._uiTutorial", "UITutorial" },
 		new[] { "UITutorial.TutorialList", "9" },
-		new[] { "UITutorial.TutorialList0", "active:UnityEngine.TextMesh,text:[page 1]" },
-		new[] { "UITutorial.TutorialList1", "UnityEngine.TextMesh,text:[page 2]" },
-		new[] { "UITutorial.TutorialList2", "UnityEngine.TextMesh,text:[page 3]" },
-		new[] { "UITutorial.TutorialList3", "UnityEngine.TextMesh,text:[page 4]" },
-		new[] { "UITutorial.TutorialList4", "UnityEngine.TextMesh,text:[page 5]" },
-		new[] { "UITutorial.TutorialList5", "UnityEngine.TextMesh,text:[page 6]" },
-		new[] { "UITutorial.TutorialList6", "UnityEngine.TextMesh,text:[page 7]" },
-		new[] { "UITutorial.TutorialList7", "UnityEngine.TextMesh,text:[page 8]" },
+		new[] { "UITutorial.TutorialList0", "active:" },
 		new[] { "UITutorial.TutorialList8", "name:Skin" },
 		new[] { "UITutorial.text_Arr", "8" },
+		new[] { "UITutorial.text_Arr0", "parent:TutorialList0" },
+		new[] { "UITutorial.text_Arr1", "parent:TutorialList1" },
+		new[] { "UITutorial.text_Arr2", "parent:TutorialList2" },
+		new[] { "UITutorial.text_Arr3", "parent:TutorialList3" },
+		new[] { "UITutorial.text_Arr4", "parent:TutorialList4" },
+		new[] { "UITutorial.text_Arr5", "parent:TutorialList5" },
+		new[] { "UITutorial.text_Arr6", "parent:TutorialList6" },
+		new[] { "UITutorial.text_Arr7", "parent:TutorialList7" },
+		new[] { "UITutorial.goShop_text", "parent:TutorialList7" },
 		new[] { "DiskController.disks", "4" },
 		new[] { "DiskController.modeCount", "3" },
 		new[] { "KeyEffect.keyTextures", "3" },
@@ -120,6 +123,9 @@ public static class Program
 		new[] { "AlbumSongBox._goNew", "UnityEngine.TextMesh,text:NEW" },
 		new[] { "AlbumSongBox._goLock", "UnityEngine.TextMesh,text:LOCK" },
 		new[] { "AlbumSongBox._goBuy", "UnityEngine.TextMesh,text:BUY" },
+		new[] { "ChargePopup.buttons", "5" },
+		new[] { "ChargePopup.texts", "4" },
+		new[] { "ChargePopup.purchaseBoxes", "6" },
 		new[] { "BGM.arrayClip", "2" },
 		new[] { "EffectSound.arrayClip", "21" },
 		// online login
@@ -129,38 +135,42 @@ public static class Program
 		new[] { "RankUI.ranks", "5" }, new[] { "Graph.pointObj", "5" }, new[] { "Graph.lineObj", "4" },
 		new[] { "RankUI.ranks0", "active:" }, new[] { "RankUI.ranks1", "active:" }, new[] { "RankUI.ranks2", "active:" }, new[] { "RankUI.ranks3", "active:" }, new[] { "RankUI.ranks4", "active:" },
 		new[] { "Music.bpms", "10" },
+		new[] { "Music.bpms0", "UnityEngine.TextMesh,text:[bpm bar]" }, new[] { "Music.bpms1", "UnityEngine.TextMesh,text:[bpm bar]" }, new[] { "Music.bpms2", "UnityEngine.TextMesh,text:[bpm bar]" }, new[] { "Music.bpms3", "UnityEngine.TextMesh,text:[bpm bar]" }, new[] { "Music.bpms4", "UnityEngine.TextMesh,text:[bpm bar]" }, new[] { "Music.bpms5", "UnityEngine.TextMesh,text:[bpm bar]" }, new[] { "Music.bpms6", "UnityEngine.TextMesh,text:[bpm bar]" }, new[] { "Music.bpms7", "UnityEngine.TextMesh,text:[bpm bar]" }, new[] { "Music.bpms8", "UnityEngine.TextMesh,text:[bpm bar]" }, new[] { "Music.bpms9", "UnityEngine.TextMesh,text:[bpm bar]" },
+		new[] { "Graph.pointObj0", "UnityEngine.TextMesh,text:[point]" }, new[] { "Graph.pointObj1", "UnityEngine.TextMesh,text:[point]" }, new[] { "Graph.pointObj2", "UnityEngine.TextMesh,text:[point]" }, new[] { "Graph.pointObj3", "UnityEngine.TextMesh,text:[point]" }, new[] { "Graph.pointObj4", "UnityEngine.TextMesh,text:[point]" },
 		new[] { "GameLoad.circles", "2" }, new[] { "NoteGame.autoTrack", "7" }, new[] { "NoteGame.feverAnimations", "4" }, new[] { "NoteGame.noteSprites", "5" },
 		new[] { "NoteGame.pausePopup", "PausePopup" }, new[] { "NoteGame.failPopup", "inactive" },
-		new[] { "NoteGame.scoreNumber", "name:scoreNumber" },
-		// TEMP-PLAY begin (issue 3's arrays, for my runs until they land)
-		new[] { "KeyEffect.keyTextures", "3" }, new[] { "MainInfo.texts", "4" }, new[] { "DiskController.disks", "4" }, new[] { "Album.TapBT", "3" }, new[] { "Album.TapBT_Text", "3" }, new[] { "Album._arrApplySkin", "5" }, new[] { "BottomInfo.equalizers", "4" }, new[] { "SettingPopup.tapSprite", "3" }, new[] { "SettingPopup.Graphic_text", "3" }, new[] { "PopupMultiPlay.difficulty_text", "3" },
-		// TEMP-PLAY end
+		new[] { "NoteGame.scoreNumber", "name:scoreNumber" }, new[] { "AlbumResult.texts", "7" },
+		new[] { "PopupBuyMusic.music", "name:music" },
+		new[] { "NoteGame.tutorial", "UnityEngine.TextMesh,text:[first game tutorial]" }, new[] { "NoteGame.readyObject", "UnityEngine.TextMesh,text:[ready 3 2 1]" },
+		new[] { "PausePopup._goNoteSpeed", "active:" }, new[] { "PausePopup._goBtnPlayAgain", "active:" }, new[] { "PausePopup._goBtnResume", "active:" }, new[] { "PausePopup._goBtnQuit", "active:" },
+		new[] { "FailPopup._goPlayAgain", "active:" }, new[] { "FailPopup._goQuit", "active:" },
 		// shop
 		new[] { "PopupManager._goPopupVipInfo", "prefab:PopupVipInfo,UIPanel" },
 		new[] { "MainInfo.chargePopup", "inactive,name:ChargePopup" }, new[] { "ChargePopup.freeDiaPopup", "name:FreeDiaPopup" },
 		new[] { "EventPopup.purchaseBoxes", "3" },
 		new[] { "Ready_Album/ConsumableItem", "ConsumableItem" },
 		new[] { "ConsumableItem.item_life", "UnityEngine.TextMesh,text:ON" }, new[] { "ConsumableItem.item_perfect", "UnityEngine.TextMesh,text:ON" },
-		// TEMP-SHOP begin (issue 3's ChargePopup arrays, for my runs until they land)
-		new[] { "ChargePopup.buttons", "5" }, new[] { "ChargePopup.texts", "4" }, new[] { "ChargePopup.purchaseBoxes", "6" },
-		// TEMP-SHOP end
 		// versus
 		new[] { "PopupMultiPlay.cost_sprite", "3" }, new[] { "PopupMultiPlay.cost_text", "3" },
-		new[] { "PopupMultiPlay.difficulty_text", "3" }, new[] { "PopupMultiPlay.diskEffect", "3" },
+		new[] { "PopupMultiPlay.diskEffect", "3" },
 		new[] { "GameLoad.multi_falg_sprite", "2" }, new[] { "GameLoad.multi_tiers_sprite", "2" },
 		new[] { "GameLoad.multi_nicname", "2" }, new[] { "GameLoad.winpoint_text", "2" },
 		new[] { "NoteGame.multiScoreText", "2" }, new[] { "NoteGame.multiRankText", "2" },
 		new[] { "NoteGame.multiFalgSprite", "2" }, new[] { "NoteGame.multiTiersSprite", "2" },
-		new[] { "NoteGame.multiScoreText0", "text:0" }, new[] { "NoteGame.multiScoreText1", "text:0" },
+		new[] { "NoteGame.multiScoreText0", "parent:multiObj,text:0" }, new[] { "NoteGame.multiScoreText1", "parent:multiObj,text:0" },
+		new[] { "NoteGame.multiRankText0", "parent:multiObj" }, new[] { "NoteGame.multiRankText1", "parent:multiObj" },
 		new[] { "NoteGame._multiLosePopup", "inactive" },
 		new[] { "MultiResult.flagSprites", "2" }, new[] { "MultiResult.scoreTexts", "2" },
 		new[] { "MultiResult.gradeAnimations", "2" }, new[] { "MultiResult.gradeSprites", "2" },
 		new[] { "MultiResult.allComboAnimations", "2" }, new[] { "MultiResult.nickNameTexts", "2" },
 		new[] { "MultiResult.winPointTexts", "2" }, new[] { "MultiResult.tiersSprites", "2" },
 		// notices, preview, boast
-		new[] { "Notice.Tab_Arr", "3" },
+		new[] { "Notice.Tab_Arr", "3" }, new[] { "Notice.movePageBugtton_Obj", "UnityEngine.TextMesh,text:[< page >]" },
+		new[] { "Notice.Tab_Arr0", "UnityEngine.TextMesh,text:[tab 1]" }, new[] { "Notice.Tab_Arr1", "UnityEngine.TextMesh,text:[tab 2]" }, new[] { "Notice.Tab_Arr2", "UnityEngine.TextMesh,text:[tab 3]" },
+		new[] { "Music.downLoadButton", "UnityEngine.TextMesh,text:[preview download]" },
 		new[] { "Notice.sprite_Obj", "active:" },
 		new[] { "MainInfo/Tip", "Tip" },
+		new[] { "GraphUI.graphScreenShot", "inactive" }, new[] { "GraphScreenShot.music", "name:music" }, new[] { "Ready_Album/FacebookBoastPopup", "FacebookBoastPopup" },
 	};
 
 	static Type T(string name) { return _game.GetType(name) ?? typeof(EngineHost).Assembly.GetType(name); }

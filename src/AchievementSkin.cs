@@ -53,7 +53,7 @@ public class AchievementSkin : AchievementBase
 					break;
 					
 				case 6:
-					bool isEquip3 = BRIVONOR.Singleton<UserInfo>.I.IsEquipedSkinSetAll(SKIN_TYPE.RAINBOW);
+					bool isEquip3 = BRIVONOR.Singleton<UserInfo>.I.IsEquipedSkinSetAll(SKIN_TYPE.SNOW);
 					if(isEquip3)
 					{
 						NativeCall_GameCenter.Instance.UnLockAchievement(i);

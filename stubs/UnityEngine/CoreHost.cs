@@ -26,7 +26,7 @@ namespace UnityEngine
 		/// <summary>The scene table: "ClassName.fieldName" -> length of a serialized array or list.</summary>
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 		/// <summary>The scene table: "ClassName.fieldName" -> the components a GameObject field's object holds;
-		/// "prefab:A,B" makes it a prefab (an asset, active) rather than a child; "text:T" gives a text part its starting text.</summary>
+		/// "prefab:A,B" makes it a prefab (an asset, active) rather than a child; a text part's own child: "parent:P," under child P, "text:T" (last) its starting text.</summary>
 		public static readonly Dictionary<string, string> FieldContents = new Dictionary<string, string>();
 		public static string LoadedLevel = "";
 
@@ -479,9 +479,9 @@ namespace UnityEngine
 				string contents = Contents(mb.GetType(), childName);
 				GameObject child = new GameObject(contents.Contains("name:") ? contents.Substring(contents.IndexOf("name:") + 5) : childName, false);
 				child._activeSelf = !contents.StartsWith("inactive");
-				child.transform.SetParent(mb.transform, false);
+				child.transform.SetParent(contents.StartsWith("parent:") ? mb.transform.Find(contents.Substring(7).Split(',')[0]) : mb.transform, false);
 				Component part = type == typeof(Transform) ? child.transform : child.AddComponent(type);
-				if (contents.StartsWith("text:")) type.GetProperty("text").SetValue(part, contents.Substring(5));
+				if (contents.Contains("text:")) type.GetProperty("text").SetValue(part, contents.Substring(contents.IndexOf("text:") + 5));
 				return part;
 			}
 			if (type == typeof(Material)) return new Material((Material)null) { name = childName }; // a scene's material asset

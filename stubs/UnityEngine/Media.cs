@@ -162,7 +162,8 @@ namespace UnityEngine
 			return clip;
 		}
 
-		// A clip of compressed bytes (e.g. an mp3): kept as they are, nothing decodes them, so it has no length.
+		// A clip of compressed bytes (e.g. an mp3): kept as they are, nothing decodes them; an MPEG-1 Layer III
+		// file (no ID3 tag) gets the length its first frame header gives (bit rate, sample rate), other bytes none.
 		internal static AudioClip FromBytes(string name, byte[] bytes)
 		{
 			AudioClip clip = new AudioClip();
@@ -170,6 +171,12 @@ namespace UnityEngine
 			clip._bytes = bytes;
 			clip._channels = 1;
 			clip._data = new float[0];
+			if (bytes.Length > 4 && bytes[0] == 0xFF && (bytes[1] & 0xFE) == 0xFA)
+			{
+				int kbps = new[] { 0, 32, 40, 48, 56, 64, 80, 96, 112, 128, 160, 192, 224, 256, 320, 0 }[bytes[2] >> 4];
+				clip._frequency = new[] { 44100, 48000, 32000, 0 }[(bytes[2] >> 2) & 3];
+				if (kbps > 0) clip._samples = (int)(bytes.Length * 8L * clip._frequency / (kbps * 1000L));
+			}
 			return clip;
 		}
 

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using BRIVONOR;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue 5: the rules the play rests on, through the game's classes in this process: chart, WAV, judgement, score, life, fever, grades, packing.</summary>
+public class PlayRuleTests : JudgementDelegate, NoteParserDelegate
+{
+	// What NoteGame would hear, and what GameLoader would get.
+	List<JUDGE_GRADE> grades = new List<JUDGE_GRADE>();
+	double score; int combo; float life, fever; bool? over;
+	List<ModeInfo> modes; Dictionary<int, string> sounds;
+	public void OnJudgement(BaseNote note, JUDGE_GRADE judgeGrade, int judgeChangeIndex) { grades.Add(judgeGrade); }
+	public void OnScore(double totalScore, int comboCount) { score = totalScore; combo = comboCount; }
+	public void OnLife(float lifePoint, float maxLife) { life = lifePoint; }
+	public void OnFever(float feverPoint, bool isReset) { fever = feverPoint; }
+	public void OnEndGame(bool isGameOver) { over = isGameOver; }
+	public void OnResultNoteParser(string result, List<ModeInfo> listMode, Dictionary<int, string> dicAudioName) { modes = listMode; sounds = dicAudioName; }
+
+	static string Repo([CallerFilePath] string here = "") { return Path.GetDirectoryName(Path.GetDirectoryName(here)); }
+
+	static readonly Type Packing = typeof(NoteParser).Assembly.GetType("ObroRel.ObroRelMusicPacking");
+
+	static List<(string name, byte[] bytes)> Unpack(byte[] omp)
+	{
+		object[] a = { omp, null, null, null };
+		Assert.True((bool)Packing.GetMethods().First(m => m.Name == "UnpackingFile" && m.GetParameters().Length == 4).Invoke(Activator.CreateInstance(Packing, true), a));
+		return ((List<string>)a[1]).Select((n, i) => (n, ((List<byte[]>)a[3])[i])).ToList();
+	}
+
+	void Parse(string jam) { new GameObject("parser").AddComponent<NoteParser>().ParseNote(jam, this); }
+
+	static BaseNote Note()
+	{
+		BaseNote note = new GameObject("note").AddComponent<BaseNote>();
+		note.audioSource = note.gameObject.AddComponent<AudioSource>();
+		note._noteInfo = new NoteInfo { type = NOTE_TYPE.NORMAL, tune = 1 };
+		return note;
+	}
+
+	/// <summary>The shipped tables and 1004's 3-key EASY chart (level 1, 19 notes) as the album's choice leaves them.</summary>
+	public PlayRuleTests()
+	{
+		string home = Path.Combine(Path.GetTempPath(), "play-rules-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(home);
+		Environment.SetEnvironmentVariable("GAME_HOME", home);
+		EngineHost.RepoRoot = Repo();
+		Singleton<GameDataManager>.I.LoadGameData();
+		UserInfo.I.SettingMusicInfo();
+		UserInfo.I.SetDifficultyType(DIFFICULTY_TYPE.EASY);
+		UserInfo.I._musicinfoCurrPlay = UserInfo.I.GetMusicInfo(1004);
+		UserInfo.I._musicinfoCurrPlay._lCurrPlayMusicNoteID = 100431;
+	}
+
+	[Fact]
+	public void ChartTextParsesIntoModesTracksNotesAndSoundsAndTheShippedSongUnpacks()
+	{
+		Parse("# a comment\n\nSOUND 1 song.mp3\nSOUND 2 key a.wav\nMODE 4 1\nTRACK 3\n0 0 0\nTRACK 2\n0 1 0.25\r\n2\t2 0\n1 2 0.5\n3 2 0.75\nMODE 3 0\nTRACK 2\n");
+		Assert.Equal(new Dictionary<int, string> { [1] = "song.mp3", [2] = "key a.wav" }, sounds);
+		Assert.Equal(new[] { (4, 1, 3), (4, 1, 2), (3, 0, 2) }, modes.SelectMany(m => m.listTrack.Select(t => (m.keyCount, m.difficulty, t.type))));
+		Assert.Equal(new[] { (NOTE_TYPE.NORMAL, 1f, 0.25f), (NOTE_TYPE.LONG_START, 2f, 0f), (NOTE_TYPE.LONG_MIDDLE, 2f, 0.5f), (NOTE_TYPE.LONG_END, 2f, 0.75f) },
+			modes[0].listTrack[1].listNote.Select(n => (n.type, n.tune, n.grid)));
+
+		// 1004: the chart, the music and key sounds; 3 x 3 modes; 3-key EASY has 19 lane notes (12 taps, a long note of 7).
+		var files = Unpack(File.ReadAllBytes(Path.Combine(Repo(), "Assets", "StreamingAssets", "1004_hide_seek.omp")));
+		Assert.Equal(new[] { "1004_hide_seek.jam", "1004_hide_seek.mp3", "key0.wav", "key1.wav", "key2.wav", "key3.wav", "key4.wav" }, files.Select(f => f.name));
+		Parse(Encoding.ASCII.GetString(files[0].bytes));
+		Assert.Equal(9, modes.Count);
+		Assert.Equal(19, modes.Single(m => m.keyCount == 3 && m.difficulty == 0).listTrack.Where(t => t.type == (int)TRACK_TYPE.NOTE).Sum(t => t.listNote.Count));
+	}
+
+	[Fact]
+	public void WavReadsChannelsRateAndSamplesPastOtherChunks()
+	{
+		var wav = new MemoryStream();
+		var w = new BinaryWriter(wav);
+		w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(0); w.Write(Encoding.ASCII.GetBytes("WAVEfmt ")); w.Write(16);
+		w.Write((short)1); w.Write((short)2); w.Write(22050); w.Write(22050 * 4); w.Write((short)4); w.Write((short)16);
+		w.Write(Encoding.ASCII.GetBytes("LIST")); w.Write(3); w.Write(new byte[] { 1, 2, 3, 0 }); // odd size, padded
+		w.Write(Encoding.ASCII.GetBytes("data")); w.Write(8); w.Write((short)0); w.Write((short)16384); w.Write((short)-32768); w.Write((short)32767);
+		WAV read = new WAV(wav.ToArray());
+		Assert.Equal((2, 2, 22050), (read.SampleCount, read.ChannelCount, read.Frequency));
+		Assert.Equal(new[] { 0f, 0.5f, -1f, 32767 / 32768f }, read.Buffer);
+	}
+
+	[Fact]
+	public void JudgementWindowsScoreLifeFeverTheEndAndGameOver()
+	{
+		// 120 BPM: a tune is 2 s, so the 40/80/160/180 ms windows are 0.02/0.04/0.08/0.09 tunes, early or late.
+		var judgement = new O2Judgement(3, 19, 2f, this);
+		Assert.Equal(100f, life);
+		foreach (float tune in new[] { -0.02f, 0.02f, 0.021f, -0.04f, 0.05f, 0.08f, 0.085f, -0.09f })
+			Assert.True(judgement.ShortNoteJudgement(Note(), tune));
+		Assert.Equal(new[] { JUDGE_GRADE.JAM, JUDGE_GRADE.JAM, JUDGE_GRADE.EXCELLENT, JUDGE_GRADE.EXCELLENT, JUDGE_GRADE.GREATE, JUDGE_GRADE.GREATE, JUDGE_GRADE.GOOD, JUDGE_GRADE.GOOD }, grades);
+		// Past the last window a key judges nothing; the note is missed once it has passed it.
+		BaseNote late = Note();
+		Assert.False(judgement.ShortNoteJudgement(late, 0.0905f) || judgement.KilledNoteJudgement(late, 0.09f));
+		Assert.True(judgement.KilledNoteJudgement(late, 0.0905f));
+		Assert.Equal(JUDGE_GRADE.MISS, grades.Last());
+		// Score: 300000 / 19 x judge weight (1, 0.9, 0.7, 0.5) (62 fever points: no fever score yet). A miss ends the combo,
+		// empties the fever and costs 100/21 life; a GOOD then gains 0.5 x 100/19 life and 10 x 0.5 fever.
+		Assert.Equal(8, combo);
+		Assert.True(Math.Abs(300000.0 / 19 * 6.2 - score) < 1, score.ToString());
+		Assert.Equal(0f, fever);
+		Assert.Equal(100 - 100f / 21, life, 3);
+		judgement.ShortNoteJudgement(Note(), 0.085f);
+		Assert.Equal((1, 5f), (combo, fever));
+		Assert.Equal(100 - 100f / 21 + 0.5f * 100f / 19, life, 3);
+		// The end: the counts and the max combo go to the result.
+		judgement.OnEnd(false);
+		Assert.Equal(new[] { 2, 2, 2, 3, 1 }, UserInfo.I.my_Result_Info.judgement);
+		Assert.Equal((8, (bool?)false), (UserInfo.I.my_Result_Info.maxCombo, over));
+		// 21 misses empty the life (22 in floats): game over.
+		var lost = new O2Judgement(3, 19, 2f, this);
+		for (int i = 0; i < 22; i++) lost.KilledNoteJudgement(Note(), 1);
+		Assert.Equal((0f, (bool?)true), (life, over));
+	}
+
+	[Fact]
+	public void ComboBonusFeverTiersGradesAndTheLastFiveRecords()
+	{
+		// Every 50th combo adds 0.8 x combo.
+		var o2score = new O2Score(100, this);
+		for (int i = 0; i < 50; i++) o2score.AddScore((int)JUDGE_GRADE.JAM);
+		Assert.Equal(50 * 3000 + 40, score, 3);
+		// Fever climbs by its tier's weight (10, 8, 6, 4) x judge weight up to 400; from tier 1 each hit earns fever score.
+		var o2fever = new O2Fever(19, o2score, this);
+		for (int i = 0; i < 10; i++) o2fever.AddFever((int)JUDGE_GRADE.JAM);
+		Assert.Equal(100f, fever);
+		o2fever.AddFever((int)JUDGE_GRADE.GOOD);
+		Assert.Equal(104f, fever);
+		for (int i = 0; i < 100; i++) o2fever.AddFever((int)JUDGE_GRADE.JAM);
+		Assert.Equal(400f, fever);
+		// Grades: rank_ser weights of score_ser max_score (300000 at level 1).
+		Assert.Equal(new[] { GAME_SCORE_GRADE.STAR, GAME_SCORE_GRADE.SSS, GAME_SCORE_GRADE.SS, GAME_SCORE_GRADE.S, GAME_SCORE_GRADE.A, GAME_SCORE_GRADE.D, GAME_SCORE_GRADE.E },
+			new[] { 300000, 285000, 284999, 255000, 240000, 150000, 0 }.Select(s => (GAME_SCORE_GRADE)UserInfo.I.GetGradeByScore(s, 1)));
+		// A chart keeps its last five scores.
+		for (int i = 1; i <= 6; i++) UserInfo.I.SetRecord(100432, i * 1000);
+		Assert.Equal(new[] { 2000, 3000, 4000, 5000, 6000 }, UserInfo.I.GetRecord(100432).scores);
+	}
+
+	[Fact]
+	public void PackingThenUnpackingGivesTheFilesBack()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "play-pack-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		string jam = Path.Combine(dir, "song.jam"), wav = Path.Combine(dir, "key0.wav"), omp = Path.Combine(dir, "song.omp");
+		File.WriteAllText(jam, "MODE 3 0\nTRACK 2\n0 1 0\n");
+		File.WriteAllBytes(wav, Enumerable.Range(0, 256).Select(i => (byte)i).ToArray());
+		Assert.True((bool)Packing.GetMethod("PackingFile").Invoke(Activator.CreateInstance(Packing, true), new object[] { omp, new[] { jam, wav } }));
+		byte[] packed = File.ReadAllBytes(omp);
+		Assert.Equal(-1, packed.AsSpan().IndexOf(File.ReadAllBytes(jam))); // stored bit-rotated
+		// Names are cut at '\' (Windows paths); these have none and come back whole.
+		var files = Unpack(packed);
+		Assert.Equal(new[] { jam, wav }, files.Select(f => f.name));
+		Assert.Equal(File.ReadAllBytes(jam), files[0].bytes);
+		Assert.Equal(File.ReadAllBytes(wav), files[1].bytes);
+	}
+}

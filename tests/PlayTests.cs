@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using ServerStandIn;
+using Xunit;
+
+/// <summary>Issue 5: play a song (ready, loading, notes, pause, game over, results, achievements, note-count recorder), typed.</summary>
+public class PlayTests
+{
+	const string Offline = "wait 5\nsend Load OnOffLineConnect\nwait 5\n";
+
+	/// <summary>"T command" at T s after the music start (frame start; GameResume logs it), a key going down on that frame;
+	/// frame is the frame count where these commands begin.</summary>
+	static string At(int frame, int start, params string[] timed)
+	{
+		var s = new StringBuilder();
+		foreach (string[] w in timed.Select(t => t.Split(' ', 2)))
+		{
+			bool key = Regex.IsMatch(w[1], "^(press|down|up) ");
+			int at = start + (int)Math.Round(double.Parse(w[0], CultureInfo.InvariantCulture) * 60) - (key ? 1 : 0);
+			if (at > frame) s.Append(string.Format(CultureInfo.InvariantCulture, "wait {0:0.#####}\n", (at - frame) / 60.0));
+			frame = Math.Max(frame, at) + (w[1].StartsWith("press") ? 2 : key ? 1 : 0);
+			s.Append(w[1] + "\n");
+		}
+		return s.ToString();
+	}
+
+	/// <summary>The 3-key EASY chart of every song, all on time: a note each 0.5 s from 2 s on D J K, then D held 8 to 9.5 s.</summary>
+	static readonly string[] AllOnTime =
+		{ "2 press D", "2.5 press J", "3 press K", "3.5 press D", "4 press J", "4.5 press K", "5 press D", "5.5 press J", "6 press K", "6.5 press D", "7 press J", "7.5 press K", "8 down D", "9.6 up D" };
+
+	/// <summary>The logged judgements: "lane time grade".</summary>
+	static string[] Judged(string output) { return Regex.Matches(output, @"OnJudgement\]\[Lane:(\d)\]\[Note:([\d.]+)\]\[\w+\]\[(\w+)\]").Select(m => m.Groups[1] + " " + m.Groups[2] + " " + m.Groups[3]).ToArray(); }
+
+	static void Has(string text, params string[] lines) { foreach (string line in lines) Assert.Contains(line, text); }
+
+	static string Prefs(string home) { return File.ReadAllText(Path.Combine(home, "PlayerPrefs.json")); }
+
+	[Fact]
+	public void ReadyShowsTheSongKeepsTheSpeedAndItsStartSpendsADiscAndLoadsTheSong()
+	{
+		string home = GameProcess.NewHome();
+		string output = GameProcess.Run(home, Offline + "send Album OnSongBox 0\nwait 1\nsend SongInfoUI OnSpeed 1\nscreen\nsend Ready OnStart\nscreen\n" +
+			"wait 3\nscreen\nwait 3\nscreen\nwait 5\nsend NoteGame CloseTutorial\nwait 3.1\n");
+		string[] screens = output.Split("> screen");
+		// Title, BPM (bpm_grade 3 lights the last three bars), no best score yet, the speed X2 -> X3 kept; offline the ranks stay empty.
+		Has(screens[1], "SongInfo/music/songTitleText: Hide and Seek", "SongInfo/music/bpms9: [bpm bar]", "SongInfo/_textScore: Score",
+			"SongInfo/speedText: X 3", "Rank/ranks0/Score: -", "MainInfo(Clone)/texts2: 5");
+		Assert.DoesNotContain("bpms6", screens[1]);
+		Has(output, "[ReqScoreTops]", "Assets!/assets/1004_hide_seek.omp", "[Speed:3][Key:3][Note:19]");
+		Has(Prefs(home), "\"GameSpeed\": 3");
+		Has(screens[2], "MainInfo(Clone)/texts2: 4"); // a disc spent
+		// GAMELOAD: the bar holds at 50 % while the rest of it runs for 5 s.
+		Has(screens[3], "GameLoad(Clone)/percentText: 50%");
+		Assert.InRange(int.Parse(Regex.Match(screens[4], @"percentText: (\d+)%").Groups[1].Value), 51, 99);
+	}
+
+	[Fact]
+	public void PlayJudgesKeysByTheirTimingCountsComboAndScoreHoldsLongNotesAndShowsTheResult()
+	{
+		string home = GameProcess.NewHome();
+		// The first game's tutorial waits; closing it starts the 3 s countdown; the music starts 182 frames on.
+		string output = GameProcess.Run(home, Offline + "send Album OnSongBox 0\nwait 2\nsend Ready OnStart\nwait 11\nscreen\nsend NoteGame CloseTutorial\nwait 1\nscreen\n" +
+			At(1440, 1562, "2 press D", "2.55 press J", "2.95 press K", "3.6 press D", "4.6667 press K", "5 press D", "5.5 press J", "5.6 screen",
+				"6 press K", "6.5 press D", "7 press J", "7.5 press K", "8 down D", "8.6 screen", "9.6 up D") +
+			"wait 6\nscreen\nsend PopupBuyMusic OnOK\nsend AlbumResult OnExit\nwait 2\nscreen\nsend Album OnSongBox 0\nwait 1\nscreen\n");
+		string[] screens = output.Split("> screen");
+		Has(screens[1], "NoteGame(Clone)/tutorial: [first game tutorial]");
+		Has(screens[2], "NoteGame(Clone)/readyObject: [ready 3 2 1]");
+		Has(output, "[NoteController.GameResume][Time:26.03");
+		// On time JAM, 50 ms early or late EXCELLENT, 100 ms GREAT, 167 ms GOOD, none MISS; the long note: head, middles held, end.
+		Assert.Equal(new[] { "0 2.00 JAM", "1 2.50 EXCELLENT", "2 3.00 EXCELLENT", "0 3.50 GREATE", "1 4.00 MISS", "2 4.50 GOOD", "0 5.00 JAM", "1 5.50 JAM",
+			"2 6.00 JAM", "0 6.50 JAM", "1 7.00 JAM", "2 7.50 JAM", "0 8.00 JAM", "0 8.25 JAM", "0 8.50 JAM", "0 8.75 JAM", "0 9.00 JAM", "0 9.25 JAM", "0 9.50 JAM" }, Judged(output));
+		// The miss broke the combo (3 since); 300000 / 19 per note by judge weight, fever score from 100 fever points.
+		Has(screens[3], "NoteGame(Clone)/comboNumber: 3", "NoteGame(Clone)/scoreNumber: 94736", "NoteGame(Clone)/lifeText: 100/100");
+		Has(screens[4], "NoteGame(Clone)/comboNumber: 10", "_noteController/note/middleNoteSprite: [sprite note0_2]"); // D held
+		// RESULT: score, JAM..MISS counts, max combo, grade SS (90 % of max_score); 1004 unlocks turn 2 (1007).
+		Has(screens[5], "AlbumResult/scoreNumber: 270000", "AlbumResult/texts1: 14", "AlbumResult/texts2: 2", "AlbumResult/texts3: 1", "AlbumResult/texts4: 1",
+			"AlbumResult/texts5: 1", "AlbumResult/texts6: 14", "AlbumResult/gradeSprite: [sprite Rank2]", "_goUnlockInfo/Text: A new 3-key chart is unlocked!", "_goPlayAgain/Text: Play Again");
+		Has(Prefs(home), "\"3KeySSCount\": 1", "\"FirstNoteGame\": 1");
+		Assert.DoesNotContain("LOCK", screens[6]);
+		// The ready screen again: the new best, its grade, one record in the graph.
+		Has(screens[7], "SongInfo/_textScore: 270,000", "SongInfo/_sprGrade: [sprite Rank2]", "Graph/pointObj0: [point]");
+		Assert.DoesNotContain("pointObj1", screens[7]);
+	}
+
+	[Fact]
+	public void PauseResumesWhereItStoppedReplaySpendsADiscUntilNoneIsLeftAndQuitGoesToTheAlbum()
+	{
+		// Offline the ready screen's rank request keeps the indicator (and Escape) off for 20 s.
+		string replay = "press Escape\nsend PausePopup OnPlayAgain\nwait 12\n";
+		string output = GameProcess.Run(GameProcess.NewHome(), Offline + "send Album OnSongBox 0\nwait 20\nsend Ready OnStart\nwait 11\nsend NoteGame CloseTutorial\n" +
+			At(2460, 2642, "2 press D", "2.2 press Escape", "2.3 screen") + "wait 5\nsend PausePopup OnResume\n" + At(3080, 3130, "2.5 press J", "2.6 press Escape") +
+			"send PausePopup OnPlayAgain\nwait 12\n" + replay + replay + replay + "press Escape\nsend PausePopup OnPlayAgain\nscreen\nsend PopupBase OnOK\n" +
+			"send PausePopup OnQuit\nwait 3\nscreen\nsend Album OnSongBox 0\nwait 1\nsend Ready OnStart\nscreen\n");
+		string[] screens = output.Split("> screen");
+		Has(screens[1], "NoteGame(Clone)/pausePopup/_textTitle: Pause", "pausePopup/_goBtnResume/Text: Resume");
+		// Resume counts 3 s down and the music and the notes go on from the pause (2.2 s): the next note is still to hit.
+		Has(output, "[native] sound.resume ");
+		Assert.Equal(2.2, double.Parse(Regex.Match(output.Split("> send PausePopup OnResume")[1], @"\[PlayTime:([\d.]+)\]").Groups[1].Value, CultureInfo.InvariantCulture), 3);
+		Assert.Equal(new[] { "0 2.00 JAM", "1 2.50 JAM" }, Judged(output.Split("send PausePopup OnPlayAgain")[0]));
+		// Four replays spend the four discs left; the fifth is refused (popup 23) and the game stays paused.
+		Assert.Equal(5, Regex.Matches(output, "change prefab - GAMELOAD").Count);
+		Has(screens[2], "_labelContent: You have no discs. Wait for a disc to recharge or buy one in the shop.", "NoteGame(Clone)/pausePopup");
+		// Quit: the album with no disc; the ready screen's start refuses too (popup 67).
+		Has(output.Split("send PausePopup OnQuit")[1], "loading prefab - ALBUM");
+		Has(screens[3], "MainInfo(Clone)/texts2: 0");
+		Has(screens[4], "_labelContent: Not enough discs. Go to the shop?");
+	}
+
+	[Fact]
+	public void MissingEveryNoteEmptiesTheLifeIntoGameOverWhoseRetrySpendsADiscAndOkGoesBack()
+	{
+		// 4 keys HARD: 24 taps and 2 long notes, a miss costs 100/21 of the life.
+		string output = GameProcess.Run(GameProcess.NewHome(), Offline + "send Album OnChangeKey\nsend Album OnChangeDifficulty\nsend Album OnChangeDifficulty\n" +
+			"send Album OnSongBox 0\nwait 20\nsend Ready OnStart\nwait 11\npress Escape\nwait 12\nscreen\nsend FailPopup OnRetry\nwait 25\nscreen\nsend FailPopup OnOk\nwait 2\nscreen\n");
+		string[] screens = output.Split("> screen");
+		string[] first = Judged(output.Split("> send FailPopup OnRetry")[0]);
+		Assert.Equal(Enumerable.Repeat("MISS", 22), first.Select(j => j.Split(' ')[2]));
+		Has(screens[1], "NoteGame(Clone)/lifeText: 0/100", "NoteGame(Clone)/failPopup/msgText: Game Over", "failPopup/_goPlayAgain/Text: Play Again");
+		Assert.DoesNotContain("RESULT", output);
+		// Retry loads the song again (a disc) and is over again; OK goes to the album (5 - 2 discs).
+		Assert.Equal(2, Regex.Matches(output, "change prefab - GAMELOAD").Count);
+		Has(screens[2], "NoteGame(Clone)/failPopup/msgText: Game Over");
+		Has(output.Split("send FailPopup OnOk")[1], "loading prefab - ALBUM");
+		Has(screens[3], "MainInfo(Clone)/texts2: 3");
+	}
+
+	[Fact]
+	public void OnlineABoughtSongDownloadsOnceRanksItsScoreAndUnlocksAchievements()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		using (GameServer server = new GameServer(port))
+		{
+			string home = GameProcess.NewHome();
+			// The Snow skin set (20 diamonds) bought and worn, then the paid song 1021 (10) bought and played all on time.
+			string snow = "send MainInfo OnShop 2\nsend ChargePopup OnShopItem 6003\nwait 1\nsend PopupPrice OnOK\nwait 1\nsend ChargePopup OnMovePage 1\n" +
+				"send ChargePopup OnMovePage 1\nsend PurchaseBox@MainInfo(Clone)/ChargePopup/purchaseBoxes0 OnApply\npress Escape\n";
+			string output = GameProcess.Run(home, "wait 5\nsend Load OnStart\nwait 5\n" + snow + "send Album OnSongBox 2\nwait 1\nsend PopupBuyMusic OnBuyMusic\nwait 1\n" +
+				"send PopupPrice OnOK\nwait 2\nsend Album OnSongBox 2\nwait 2\nscreen\nsend Ready OnStart\nwait 11\nsend NoteGame CloseTutorial\n" + At(1742, 1924, AllOnTime) +
+				"wait 6\nscreen\nsend AlbumResult OnExit\nwait 2\nsend Album OnSongBox 2\nwait 2\nscreen\nsend MainInfo OnAchievement\nsend MainInfo OnMultiplayRank\n" +
+				"send Ready OnStart\nwait 11\nscreen\n", new Dictionary<string, string> { ["GAME_SERVER"] = "http://127.0.0.1:" + port });
+			string[] screens = output.Split("> screen");
+			Has(screens[1], "MainInfo(Clone)/texts1: 70", "Rank/ranks0/Id: -");
+			Has(output, "[ResBuyMusic]", "[LoadSkin][SkinURL:http://media.example/music/skin/skin3_note_103.assetbundle]");
+			// From the CDN the first time, kept, and read from the device the second time.
+			Assert.Single(Regex.Matches(output, "bundle url - http://cdn.rhythm-server.example/music/omp/1021_do_it_arcon.omp"));
+			Assert.True(File.Exists(Path.Combine(home, "1021_do_it_arcon.omp")));
+			Assert.Equal(2, Regex.Matches(output, "change prefab - GAME\n").Count);
+			Has(screens[4], "NoteGame(Clone)/musicSprite: [sprite 1021_do_it_arcon]");
+			// A full combo, STAR; the score goes to the server (rank list) and the leaderboard.
+			Assert.Equal(19, Judged(output).Count(j => j.EndsWith("JAM")));
+			Has(screens[2], "AlbumResult/scoreNumber: 382000", "AlbumResult/texts1: 19", "AlbumResult/texts5: 0", "AlbumResult/gradeSprite: [sprite Rank0]");
+			Has(output, "[ResScoreUpdate]", "[native] gamecenter.submitScore LEADERBOARD_ID_ALLSCORE|382000");
+			Has(screens[3], "Rank/ranks0/Id: Player1", "Rank/ranks0/Score: 382,000", "SongInfo/_textScore: 382,000");
+			// Achievements: 3 a skin owned, 6 the whole Snow set worn, 13 a paid song, 20 a first 3-key STAR; the menu's two buttons.
+			Has(output, "gamecenter.achievementUnLock achievement_03", "gamecenter.achievementUnLock achievement_06", "gamecenter.achievementUnLock achievement_13",
+				"gamecenter.achievementUnLock achievement_20", "[native] gamecenter.showAchievementUI", "[native] gamecenter.showLeaderBoardUI");
+			Has(Prefs(home), "\"3KeySTARCount\": 1");
+		}
+	}
+
+	[Fact]
+	public void TheNoteCountRecorderWritesEachSongsSevenCounts()
+	{
+		string home = GameProcess.NewHome();
+		Has(GameProcess.Run(home, "wait 3\n", null, "NoteInfoRecorder"), "RECORD_END");
+		string[] lines = File.ReadAllLines(Path.Combine(home, "noteInfo.txt"));
+		Assert.Equal(17 * 8, lines.Length);
+		// Name, 3-key EASY, 4 and 5 keys EASY to HARD.
+		Assert.Equal(new[] { "1004_hide_seek", "19", "19", "23", "36", "19", "23", "36" }, lines.Take(8));
+		Assert.Equal(new[] { "1021_do_it_arcon", "1181_goat_fantasia" }, new[] { lines[16], lines[128] });
+	}
+}
