@@ -147,21 +147,21 @@ public class PlayTests
 				"send ChargePopup OnMovePage 1\nsend PurchaseBox@MainInfo(Clone)/ChargePopup/purchaseBoxes0 OnApply\npress Escape\n";
 			string output = GameProcess.Run(home, "wait 5\nsend Load OnStart\nwait 5\n" + snow + "send Album OnSongBox 2\nwait 1\nsend PopupBuyMusic OnBuyMusic\nwait 1\n" +
 				"send PopupPrice OnOK\nwait 2\nsend Album OnSongBox 2\nwait 2\nscreen\nsend Ready OnStart\nwait 11\nsend NoteGame CloseTutorial\n" + At(1742, 1924, AllOnTime) +
-				"wait 6\nscreen\nsend AlbumResult OnExit\nwait 2\nsend Album OnSongBox 2\nwait 2\nscreen\nsend MainInfo OnAchievement\nsend MainInfo OnMultiplayRank\n" +
-				"send Ready OnStart\nwait 11\nscreen\n", new Dictionary<string, string> { ["GAME_SERVER"] = "http://127.0.0.1:" + port });
+				"wait 6\nscreen\nsend AlbumResult OnPlayAgain\nwait 11\nscreen\npress Escape\nsend PausePopup OnQuit\nwait 2\nsend Album OnSongBox 2\nwait 2\nscreen\n" +
+				"send MainInfo OnAchievement\nsend MainInfo OnMultiplayRank\n", new Dictionary<string, string> { ["GAME_SERVER"] = "http://127.0.0.1:" + port });
 			string[] screens = output.Split("> screen");
 			Has(screens[1], "MainInfo(Clone)/texts1: 70", "Rank/ranks0/Id: -");
 			Has(output, "[ResBuyMusic]", "[LoadSkin][SkinURL:http://media.example/music/skin/skin3_note_103.assetbundle]");
-			// From the CDN the first time, kept, and read from the device the second time.
+			// From the CDN the first time, kept, and read from the device the second time (play again).
 			Assert.Single(Regex.Matches(output, "bundle url - http://cdn.rhythm-server.example/music/omp/1021_do_it_arcon.omp"));
 			Assert.True(File.Exists(Path.Combine(home, "1021_do_it_arcon.omp")));
 			Assert.Equal(2, Regex.Matches(output, "change prefab - GAME\n").Count);
-			Has(screens[4], "NoteGame(Clone)/musicSprite: [sprite 1021_do_it_arcon]");
+			Has(screens[3], "NoteGame(Clone)/musicSprite: [sprite 1021_do_it_arcon]");
 			// A full combo, STAR; the score goes to the server (rank list) and the leaderboard.
 			Assert.Equal(19, Judged(output).Count(j => j.EndsWith("JAM")));
 			Has(screens[2], "AlbumResult/scoreNumber: 382000", "AlbumResult/texts1: 19", "AlbumResult/texts5: 0", "AlbumResult/gradeSprite: [sprite Rank0]");
 			Has(output, "[ResScoreUpdate]", "[native] gamecenter.submitScore LEADERBOARD_ID_ALLSCORE|382000");
-			Has(screens[3], "Rank/ranks0/Id: Player1", "Rank/ranks0/Score: 382,000", "SongInfo/_textScore: 382,000");
+			Has(screens[4], "Rank/ranks0/Id: Player1", "Rank/ranks0/Score: 382,000", "SongInfo/_textScore: 382,000");
 			// Achievements: 3 a skin owned, 6 the whole Snow set worn, 13 a paid song, 20 a first 3-key STAR; the menu's two buttons.
 			Has(output, "gamecenter.achievementUnLock achievement_03", "gamecenter.achievementUnLock achievement_06", "gamecenter.achievementUnLock achievement_13",
 				"gamecenter.achievementUnLock achievement_20", "[native] gamecenter.showAchievementUI", "[native] gamecenter.showLeaderBoardUI");

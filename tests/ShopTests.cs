@@ -96,13 +96,16 @@ public class ShopTests
 		using (GameServer server = Server())
 		{
 			string output = GameProcess.Run(GameProcess.NewHome(), Online + "send MainInfo OnShop 1\n" + Buy(3002) + "screen\nsend ChargePopup OnShopTab 2\n"
-				+ Buy(6001) + Buy(5201) + "screen\nsend ChargePopup OnMovePage 1\nscreen\n", Env(server));
+				+ Buy(6001) + Buy(5201) + "screen\nsend ChargePopup OnMovePage 1\nscreen\nsend PurchaseBox@" + Box + "1 OnApply\nscreen\n", Env(server));
 			Assert.Contains(Dia + "90", Screen(output, 1));
 			Assert.Contains(Disc + "9", Screen(output, 1));	// 5 + 3 + bonus 1
 			Assert.Contains(Dia + "65", Screen(output, 2));
 			Assert.Contains(Box + "0/_goApply/Text: Use", Screen(output, 2));	// the Dragon set and its parts are owned
 			Assert.Contains(Box + "1/_goApply/Text: Use", Screen(output, 3));	// Rainbow Note
 			Assert.DoesNotContain(Box + "2/_goApply", Screen(output, 3));
+			Assert.Contains(Box + "1/_goApply/Text: Equipped", Screen(output, 4));
+			Assert.Contains("Album(Clone)/_arrApplySkin0: [sprite skin102_1]", Screen(output, 4));
+			Assert.Contains("Album(Clone)/_arrApplySkin1: [sprite skin100_2]", Screen(output, 4));
 
 			server.State.GetOrCreate("player2")._iDiamond = 4;
 			var env = Env(server);
