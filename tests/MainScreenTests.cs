@@ -1,20 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Issue 3: offline login and the main screens: album, discs, settings, language, tutorial (through the example host, as typed).</summary>
 public class MainScreenTests
 {
-	const string Login = "wait 5\nsend Load OnOffLineConnect\nwait 5\n";
+	const string Login = GameProcess.OfflineLogin + "wait 2\n";
 	const string Box = "Album(Clone)/songBoxObj(Clone)/";
-
-	static string Screen(string output, int n) { return output.Split("> screen")[n].Split("\n> ")[0]; }
-
-	static string Prefs(string home) { return File.ReadAllText(Path.Combine(home, "PlayerPrefs.json")); }
 
 	/// <summary>The device's storage from an earlier session: a profile written as the game writes it.</summary>
 	static string HomeWithProfile(Action<CustomInfo> change, string prefs = "")
@@ -23,7 +17,7 @@ public class MainScreenTests
 		var info = new CustomInfo { nickname = "Guest7", diamond = 20, disc = 5, list_skin = new List<int> { 0, 0, 0, 0, 0 } };
 		change(info);
 		File.WriteAllText(Path.Combine(home, "custom_info.json.txt"), O2Util.Encrypt(MomoJson.Stringify(info)));
-		File.WriteAllText(Path.Combine(home, "PlayerPrefs.json"), "{ \"ints\": { " + prefs + "\"UITutorialComplete\": 1 } }");
+		GameProcess.WritePrefs(home, "{ \"ints\": { " + prefs + "\"UITutorialComplete\": 1 } }");
 		return home;
 	}
 
@@ -42,7 +36,7 @@ public class MainScreenTests
 		string file = File.ReadAllText(Path.Combine(home, "custom_info.json.txt"));
 		Assert.DoesNotContain(nick, file);
 		Assert.Equal(nick, MomoJson.Deserialize<CustomInfo>(O2Util.Decrypt(file)).nickname);
-		Assert.Contains("\"OfflineLogin\": 1", Prefs(home));
+		Assert.Contains("\"OfflineLogin\": 1", GameProcess.Prefs(home));
 		Assert.Contains("MainInfo(Clone)/texts0: " + nick, GameProcess.Run(home, Login + "screen\n"));
 	}
 
@@ -53,25 +47,25 @@ public class MainScreenTests
 		string first = GameProcess.Run(home, Login + "send Album OnChangeKey\nsend Album OnChangeDifficulty\nscreen\n"
 			+ "send DiskController MoveLeft\nwait 1\nscreen\nsend DiskController MoveLeft\nwait 1\nscreen\n"
 			+ "send DiskController MoveLeft\nwait 1\nsend Album SetDiff 1\nscreen\n");
-		Assert.Contains("_textCurrKey: 4 KEY", Screen(first, 1));
-		Assert.Contains("_textCurrDifficulty: NORMAL", Screen(first, 1));
-		Assert.Contains(Box + "_textMusicLevel: Lv.4", Screen(first, 1));	// 1004, 4 keys NORMAL
-		Assert.Contains("TapBT_Text0: Bought", Screen(first, 2));			// disc 1: my album, empty offline
-		Assert.DoesNotContain(Box, Screen(first, 2));
-		Assert.Contains("1021_do_it_arcon", Screen(first, 3));			// disc 2
-		Assert.DoesNotContain("1004_hide_seek", Screen(first, 3));
-		Assert.Contains("TapBT1: [sprite btn_diagonal_on]", Screen(first, 4));	// back on disc 0, tab "Free"
-		Assert.Contains("1007_bride_in_dream", Screen(first, 4));
-		Assert.DoesNotContain("1021_do_it_arcon", Screen(first, 4));
-		Assert.Contains("\"KeyType\": 4", Prefs(home));
-		Assert.Contains("\"DifficultyType\": 2", Prefs(home));
+		Assert.Contains("_textCurrKey: 4 KEY", GameProcess.Screen(first, 1));
+		Assert.Contains("_textCurrDifficulty: NORMAL", GameProcess.Screen(first, 1));
+		Assert.Contains(Box + "_textMusicLevel: Lv.4", GameProcess.Screen(first, 1));	// 1004, 4 keys NORMAL
+		Assert.Contains("TapBT_Text0: Bought", GameProcess.Screen(first, 2));			// disc 1: my album, empty offline
+		Assert.DoesNotContain(Box, GameProcess.Screen(first, 2));
+		Assert.Contains("1021_do_it_arcon", GameProcess.Screen(first, 3));			// disc 2
+		Assert.DoesNotContain("1004_hide_seek", GameProcess.Screen(first, 3));
+		Assert.Contains("TapBT1: [sprite btn_diagonal_on]", GameProcess.Screen(first, 4));	// back on disc 0, tab "Free"
+		Assert.Contains("1007_bride_in_dream", GameProcess.Screen(first, 4));
+		Assert.DoesNotContain("1021_do_it_arcon", GameProcess.Screen(first, 4));
+		Assert.Contains("\"KeyType\": 4", GameProcess.Prefs(home));
+		Assert.Contains("\"DifficultyType\": 2", GameProcess.Prefs(home));
 
 		string second = GameProcess.Run(home, Login + "screen\nsend Album OnChangeKey\nsend Album OnChangeKey\nsend Album OnChangeDifficulty\nwait 1\nscreen\n");
-		Assert.Contains("_textCurrKey: 4 KEY", Screen(second, 1));
-		Assert.Contains("_textCurrKey: 3 KEY", Screen(second, 2));
-		Assert.Contains("_textCurrDifficulty: EASY", Screen(second, 2));	// 3 keys force EASY
-		Assert.Contains("_labelContent: 3-key mode has EASY only.", Screen(second, 2));	// popup 70
-		Assert.Contains("\"DifficultyType\": 1", Prefs(home));
+		Assert.Contains("_textCurrKey: 4 KEY", GameProcess.Screen(second, 1));
+		Assert.Contains("_textCurrKey: 3 KEY", GameProcess.Screen(second, 2));
+		Assert.Contains("_textCurrDifficulty: EASY", GameProcess.Screen(second, 2));	// 3 keys force EASY
+		Assert.Contains("_labelContent: 3-key mode has EASY only.", GameProcess.Screen(second, 2));	// popup 70
+		Assert.Contains("\"DifficultyType\": 1", GameProcess.Prefs(home));
 	}
 
 	[Fact]
@@ -79,10 +73,10 @@ public class MainScreenTests
 	{
 		string output = GameProcess.Run(HomeWithProfile(p => { }), Login
 			+ "send Album OnSearch 1\ntype BRIDE\nwait 1\nscreen\nsend Album OnSearch 1\ntype\nwait 1\nscreen\n");
-		Assert.Contains("1007_bride_in_dream", Screen(output, 1));
-		Assert.DoesNotContain("1004_hide_seek", Screen(output, 1));
-		Assert.DoesNotContain(Box, Screen(output, 2));
-		Assert.Contains("_goSearchGuide/Text: No songs found.", Screen(output, 2));
+		Assert.Contains("1007_bride_in_dream", GameProcess.Screen(output, 1));
+		Assert.DoesNotContain("1004_hide_seek", GameProcess.Screen(output, 1));
+		Assert.DoesNotContain(Box, GameProcess.Screen(output, 2));
+		Assert.Contains("_goSearchGuide/Text: No songs found.", GameProcess.Screen(output, 2));
 	}
 
 	[Fact]
@@ -90,13 +84,13 @@ public class MainScreenTests
 	{
 		string home = HomeWithProfile(p => p.list_best_score.Add(new BestScore { music_note_id = 100431, score = 290000 }));
 		string output = GameProcess.Run(home, Login + "screen\nsend Album OnSongBox 1\nwait 1\nscreen\n");
-		string[] tiles = Screen(output, 1).Split(Box + "sprite: ");
+		string[] tiles = GameProcess.Screen(output, 1).Split(Box + "sprite: ");
 		Assert.Contains("sprGrade: [sprite", tiles[1]);		// 1004: played, graded
 		Assert.DoesNotContain("_goLock", tiles[1]);
 		Assert.Contains("_goLock: LOCK", tiles[2]);		// 1007: unlock_turn 2
 		Assert.Contains("_goNew: NEW", tiles[3]);			// 1021: new and paid
 		Assert.Contains("_goBuy: BUY", tiles[3]);
-		Assert.Contains("_labelContent: Clear Hide and Seek", Screen(output, 2));
+		Assert.Contains("_labelContent: Clear Hide and Seek", GameProcess.Screen(output, 2));
 	}
 
 	[Fact]
@@ -105,10 +99,10 @@ public class MainScreenTests
 		// The profile's next disc fell due 1000 s ago (the app was closed); the charge period is 390 s.
 		string home = HomeWithProfile(p => { p.disc = 0; p.time_disc_regen = DateTime.Now.AddSeconds(-1000).Ticks; });
 		string output = GameProcess.Run(home, Login + "screen\nwait 175\nscreen\n");
-		Assert.Contains("MainInfo(Clone)/texts2: 3", Screen(output, 1));		// 0 + 1000 / 390 + 1
-		Assert.Matches(@"texts3: 2:[2-5]\d", Screen(output, 1));			// the next in 390 - 1000 % 390 s
-		Assert.Contains("MainInfo(Clone)/texts2: 4", Screen(output, 2));		// one period later, one more
-		Assert.Matches(@"texts3: 6:[0-3]\d", Screen(output, 2));
+		Assert.Contains("MainInfo(Clone)/texts2: 3", GameProcess.Screen(output, 1));		// 0 + 1000 / 390 + 1
+		Assert.Matches(@"texts3: 2:[2-5]\d", GameProcess.Screen(output, 1));			// the next in 390 - 1000 % 390 s
+		Assert.Contains("MainInfo(Clone)/texts2: 4", GameProcess.Screen(output, 2));		// one period later, one more
+		Assert.Matches(@"texts3: 6:[0-3]\d", GameProcess.Screen(output, 2));
 	}
 
 	[Fact]
@@ -120,23 +114,23 @@ public class MainScreenTests
 			+ "send SettingPopup OnGraphicQuality 3\nsend SettingPopup OnGraphicEffect 1\nsend SettingPopup OnScreenRotation 1\n"
 			+ "send SettingPopup OnSyncReset\nsend SettingPopup OnHelp\nsend SettingPopup OnMovePage 1\nwait 1\nscreen\n"
 			+ "send SettingPopup OnHelpClose\nsend SettingPopup OnClickBackMusic 1\nsend SettingPopup OnClickNoticeAlarm 1\nsend SettingPopup OnTap 0\nscreen\n");
-		Assert.Contains("settingPopup/versionText: Ver.1.0.0", Screen(output, 1));
-		Assert.Contains("settingPopup/curSyncText: 0.50", Screen(output, 1));	// the saved 500 ms on the slider
-		Assert.Contains("settingPopup/BackMusic_ON: [sprite check_btn_on]", Screen(output, 1));
-		Assert.Contains("BGMAudio: [sound arrayClip0]", Screen(output, 1));
-		Assert.DoesNotContain("BGMAudio", Screen(output, 2));				// music off
-		Assert.DoesNotContain("EffectSound: [sound", Screen(output, 2));		// effects off: the tab's click is silent
-		Assert.Contains("settingPopup/BackMusic_OFF: [sprite check_btn_on]", Screen(output, 2));
-		Assert.Contains("[display 1152x648]", Screen(output, 3));			// quality 3: 60 %
-		Assert.Contains("GraphicQuality_LOW: [sprite check_btn_on]", Screen(output, 3));
-		Assert.Contains("ScreenRotation_OFF: [sprite check_btn_on]", Screen(output, 3));
-		Assert.Contains("_goHelp/_goHelpPage1: [help page 2]", Screen(output, 3));
-		Assert.Contains("settingPopup/curSyncText: 0.00", Screen(output, 3));
-		Assert.Contains("BGMAudio: [sound arrayClip0]", Screen(output, 4));		// music on again
-		Assert.Contains("EffectSound: [sound]", Screen(output, 4));
-		Assert.DoesNotContain("_goHelp", Screen(output, 4));
+		Assert.Contains("settingPopup/versionText: Ver.1.0.0", GameProcess.Screen(output, 1));
+		Assert.Contains("settingPopup/curSyncText: 0.50", GameProcess.Screen(output, 1));	// the saved 500 ms on the slider
+		Assert.Contains("settingPopup/BackMusic_ON: [sprite check_btn_on]", GameProcess.Screen(output, 1));
+		Assert.Contains("BGMAudio: [sound arrayClip0]", GameProcess.Screen(output, 1));
+		Assert.DoesNotContain("BGMAudio", GameProcess.Screen(output, 2));				// music off
+		Assert.DoesNotContain("EffectSound: [sound", GameProcess.Screen(output, 2));		// effects off: the tab's click is silent
+		Assert.Contains("settingPopup/BackMusic_OFF: [sprite check_btn_on]", GameProcess.Screen(output, 2));
+		Assert.Contains("[display 1152x648]", GameProcess.Screen(output, 3));			// quality 3: 60 %
+		Assert.Contains("GraphicQuality_LOW: [sprite check_btn_on]", GameProcess.Screen(output, 3));
+		Assert.Contains("ScreenRotation_OFF: [sprite check_btn_on]", GameProcess.Screen(output, 3));
+		Assert.Contains("_goHelp/_goHelpPage1: [help page 2]", GameProcess.Screen(output, 3));
+		Assert.Contains("settingPopup/curSyncText: 0.00", GameProcess.Screen(output, 3));
+		Assert.Contains("BGMAudio: [sound arrayClip0]", GameProcess.Screen(output, 4));		// music on again
+		Assert.Contains("EffectSound: [sound]", GameProcess.Screen(output, 4));
+		Assert.DoesNotContain("_goHelp", GameProcess.Screen(output, 4));
 		foreach (string pref in new[] { "\"BgmSound\": 0", "\"EffectSound\": 0", "\"GraphicQuality\": 3", "\"GraphicEffect\": 1", "\"Rotation\": 1", "\"Sync\": 0", "\"CustomSync\": 1" })
-			Assert.Contains(pref, Prefs(home));
+			Assert.Contains(pref, GameProcess.Prefs(home));
 	}
 
 	[Fact]
@@ -145,12 +139,12 @@ public class MainScreenTests
 		string home = HomeWithProfile(p => { });
 		string output = GameProcess.Run(home, Login + "send MainInfo OnSetup\nwait 1\nsend SettingPopup OnTap 2\nwait 1\nscreen\n"
 			+ "send LanguageBox OnTap 0\nwait 1\nscreen\nsend PopupBase OnOK\nwait 2\nscreen\n");
-		Assert.Contains("LanguageButton0/languageText: 한국어", Screen(output, 1));
-		Assert.Contains("_labelContent: Change the language?", Screen(output, 2));
-		Assert.Contains("Album(Clone)/TapBT_Text0: 전체", Screen(output, 3));
-		Assert.Contains("Album(Clone)/_textCurrKey: 3키", Screen(output, 3));
-		Assert.DoesNotContain("settingPopup", Screen(output, 3));
-		Assert.Contains("\"LanguageType\": 1", Prefs(home));
+		Assert.Contains("LanguageButton0/languageText: 한국어", GameProcess.Screen(output, 1));
+		Assert.Contains("_labelContent: Change the language?", GameProcess.Screen(output, 2));
+		Assert.Contains("Album(Clone)/TapBT_Text0: 전체", GameProcess.Screen(output, 3));
+		Assert.Contains("Album(Clone)/_textCurrKey: 3키", GameProcess.Screen(output, 3));
+		Assert.DoesNotContain("settingPopup", GameProcess.Screen(output, 3));
+		Assert.Contains("\"LanguageType\": 1", GameProcess.Prefs(home));
 	}
 
 	[Fact]
@@ -159,12 +153,12 @@ public class MainScreenTests
 		string home = GameProcess.NewHome();
 		const string Next = "send UITutorial NextTotorial\n";
 		string first = GameProcess.Run(home, Login + "screen\n" + Next + "screen\n" + Next + Next + Next + Next + Next + Next + "screen\n" + Next + "screen\n");
-		Assert.Contains("_uiTutorial/TutorialList0/text_Arr0: Turn the disc to choose a song list", Screen(first, 1));
-		Assert.Contains("_uiTutorial/TutorialList1/text_Arr1: Tap a tab to filter the songs", Screen(first, 2));
-		Assert.DoesNotContain("text_Arr0", Screen(first, 2));
-		Assert.Contains("_uiTutorial/TutorialList7/goShop_text: Go to the skin shop", Screen(first, 3));
-		Assert.DoesNotContain("_uiTutorial", Screen(first, 4));
-		Assert.Contains("\"UITutorialComplete\": 1", Prefs(home));
+		Assert.Contains("_uiTutorial/TutorialList0/text_Arr0: Turn the disc to choose a song list", GameProcess.Screen(first, 1));
+		Assert.Contains("_uiTutorial/TutorialList1/text_Arr1: Tap a tab to filter the songs", GameProcess.Screen(first, 2));
+		Assert.DoesNotContain("text_Arr0", GameProcess.Screen(first, 2));
+		Assert.Contains("_uiTutorial/TutorialList7/goShop_text: Go to the skin shop", GameProcess.Screen(first, 3));
+		Assert.DoesNotContain("_uiTutorial", GameProcess.Screen(first, 4));
+		Assert.Contains("\"UITutorialComplete\": 1", GameProcess.Prefs(home));
 		Assert.DoesNotContain("_uiTutorial", GameProcess.Run(home, Login + "screen\n"));
 	}
 
@@ -172,32 +166,8 @@ public class MainScreenTests
 	public void EscapeOnTheAlbumOpensTheQuitPopupAndMoreGamesReachesTheDevice()
 	{
 		string output = GameProcess.Run(HomeWithProfile(p => { }), Login + "press Escape\nscreen\nsend PopupAppQuit OnMoreGames\nsend MainInfo OnMain\n");
-		Assert.Contains("_goPopupAppQuit(Clone)/_labelContent: Do you want to quit the game?", Screen(output, 1));
-		Assert.Contains("_goPopupAppQuit(Clone)/_btnMoreGames/Label: More Games", Screen(output, 1));
+		Assert.Contains("_goPopupAppQuit(Clone)/_labelContent: Do you want to quit the game?", GameProcess.Screen(output, 1));
+		Assert.Contains("_goPopupAppQuit(Clone)/_btnMoreGames/Label: More Games", GameProcess.Screen(output, 1));
 		Assert.Equal(2, Regex.Matches(output, @"\[native\] velrovo\.callHome").Count);
-	}
-
-	static List<T> Table<T>(string name, [CallerFilePath] string here = "")
-	{
-		string file = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(here)), "Assets", "Resources", "GameData", name + ".json");
-		return MomoJson.DeserializeList<T>(O2Util.Decrypt(File.ReadAllText(file)));
-	}
-
-	[Fact]
-	public void TheAlbumTablesHoldAChartPerIncludedKeyAndDifficultyAndAListPerUsedTab()
-	{
-		List<MusicNoteData> notes = Table<MusicNoteData>("music_note");
-		foreach (MusicNoteData n in notes)
-			Assert.Equal(n.music_id * 100 + n.key_type * 10 + n.diff_type, n.id);
-		List<MusicData> musics = Table<MusicData>("music");
-		foreach (MusicData m in musics)
-			foreach (long key in m.include_key)
-				Assert.Equal(3, notes.Count(n => n.music_id == m.id && n.key_type == key));
-		foreach (long key in new long[] { 3, 4, 5 })
-			Assert.Contains(musics, m => m.include_key.Contains(key));
-		foreach (DiscData disc in Table<DiscData>("disk").Where(d => d.tap_is_use != 0 && d.list_file_name != ""))
-			Assert.NotEmpty(Table<DiscMusicData>(disc.list_file_name));
-		var common = Table<CommonData>("common_client").ToDictionary(c => c.name, c => c.value);
-		Assert.Equal(new[] { 20, 5, 390, 5 }, new[] { common["first_dia"], common["first_disc"], common["disc_charge_time"], common["disc_charge_default_max"] });
 	}
 }

@@ -1,33 +1,11 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
 using ServerStandIn;
 using Xunit;
 
 /// <summary>Issue 4: online login through the server stand-in (in-process), the version check, connect failure, logout.</summary>
 public class OnlineLoginTests
 {
-	const string Login = "wait 5\nsend Load OnStart\nwait 3\n";
-
-	static int FreePort()
-	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		return port;
-	}
-
-	static Dictionary<string, string> Env(GameServer server, string player = null)
-	{
-		var env = new Dictionary<string, string> { ["GAME_SERVER"] = "http://127.0.0.1:" + server.Port };
-		if (player != null) env["GAME_PLAYER"] = player;
-		return env;
-	}
-
 	static int IndexOf(string output, string text)
 	{
 		int i = output.IndexOf(text);
@@ -38,17 +16,11 @@ public class OnlineLoginTests
 	[Fact]
 	public void OnlineLoginShowsTheServersDiamondsAndNicknameAndTheSamePlayerKeepsItsAccount()
 	{
-		using (GameServer server = new GameServer(FreePort()))
+		using (GameServer server = GameProcess.StartServer())
 		{
-			// Another device of player1 already watched an ad: the account holds 101 diamonds.
-			using (HttpClient http = new HttpClient())
-			{
-				string api = "http://127.0.0.1:" + server.Port + GameServer.API;
-				string uid = http.PostAsync(api + "/account/uid", new FormUrlEncodedContent(new Dictionary<string, string> { ["player_id"] = "player1" }))
-					.Result.Content.ReadAsStringAsync().Result.Split("\"account_uid\":")[1].TrimEnd('}');
-				http.PostAsync(api + "/game/play/ad", new FormUrlEncodedContent(new Dictionary<string, string> { ["account_uid"] = uid })).Wait();
-			}
-			string output = GameProcess.Run(GameProcess.NewHome(), Login + "screen\n", Env(server));
+			// Another device of player1 already earned a diamond: the account holds 101.
+			server.State.GetOrCreate("player1")._iDiamond = 101;
+			string output = GameProcess.Run(GameProcess.NewHome(), GameProcess.OnlineLogin + "screen\n", GameProcess.Online(server));
 			int[] steps =
 			{
 				IndexOf(output, "[LoginStep #1][OnStart]"), IndexOf(output, "[native] system.getNetworkCountry"), IndexOf(output, "[native] gamecenter.login"),
@@ -64,17 +36,18 @@ public class OnlineLoginTests
 			Assert.DoesNotContain("[ProducntInfo][Setting failed", output);
 
 			// Another player gets an account of its own (the start balance); player1 again gets the same one.
-			Assert.Contains("MainInfo(Clone)/texts1: 100", GameProcess.Run(GameProcess.NewHome(), Login + "screen\n", Env(server, "player2|Player2")));
-			Assert.Contains("MainInfo(Clone)/texts1: 101", GameProcess.Run(GameProcess.NewHome(), Login + "screen\n", Env(server)));
+			Assert.Contains("MainInfo(Clone)/texts1: 100", GameProcess.Run(GameProcess.NewHome(), GameProcess.OnlineLogin + "screen\n", GameProcess.Online(server, "player2|Player2")));
+			Assert.Contains("MainInfo(Clone)/texts1: 101", GameProcess.Run(GameProcess.NewHome(), GameProcess.OnlineLogin + "screen\n", GameProcess.Online(server)));
 		}
 	}
 
 	[Fact]
 	public void ANewerStoreVersionOpensPopup94AndStopsTheLoginAndItsOkOpensTheStore()
 	{
-		using (GameServer server = new GameServer(FreePort()) { Version = "1.0.1" })
+		using (GameServer server = GameProcess.StartServer())
 		{
-			string output = GameProcess.Run(GameProcess.NewHome(), Login + "screen\nsend PopupBase OnOK\n", Env(server));
+			server.Version = "1.0.1";
+			string output = GameProcess.Run(GameProcess.NewHome(), GameProcess.OnlineLogin + "screen\nsend PopupBase OnOK\n", GameProcess.Online(server));
 			Assert.Contains("_labelContent: A new version is available. Please update.", output);
 			Assert.DoesNotContain("[LoginStep #5]", output);
 			Assert.DoesNotContain("MAIN_INFO", output);
@@ -85,7 +58,7 @@ public class OnlineLoginTests
 	[Fact]
 	public void WithNoServerTheConnectFailPopupOpensAfter20Seconds()
 	{
-		var env = new Dictionary<string, string> { ["GAME_SERVER"] = "http://127.0.0.1:" + FreePort() };
+		var env = new Dictionary<string, string> { ["GAME_SERVER"] = "http://127.0.0.1:" + GameProcess.FreePort() };
 		// Load.Update measures the 20 s on the device's clock, so the user really waits before typing on.
 		string[] screens = GameProcess.Run(GameProcess.NewHome(), "wait 5\nsend Load OnStart\nwait 1\nscreen\nwait 21\nscreen\n", env).Split("> screen");
 		Assert.Contains("[Packet is not received:Packet_ReqAppVersion]", screens[0]);
@@ -96,15 +69,15 @@ public class OnlineLoginTests
 	[Fact]
 	public void GameCenterFailOrCancelLogsInOfflineAndCancelKeepsOfflineLogin()
 	{
-		using (GameServer server = new GameServer(FreePort()))
+		using (GameServer server = GameProcess.StartServer())
 		{
 			foreach (string answer in new[] { "fail", "cancel" })
 			{
 				string home = GameProcess.NewHome();
-				string output = GameProcess.Run(home, Login + "screen\n", Env(server, answer));
+				string output = GameProcess.Run(home, GameProcess.OnlineLogin + "screen\n", GameProcess.Online(server, answer));
 				Assert.DoesNotContain("[LoginStep #3]", output);
 				Assert.Contains("MainInfo(Clone)/onlineAnimator: [sprite icon_offline]", output);
-				Assert.Equal(answer == "cancel", File.ReadAllText(Path.Combine(home, "PlayerPrefs.json")).Contains("\"OfflineLogin\": 1"));
+				Assert.Equal(answer == "cancel", GameProcess.Prefs(home).Contains("\"OfflineLogin\": 1"));
 			}
 		}
 	}
@@ -112,10 +85,10 @@ public class OnlineLoginTests
 	[Fact]
 	public void SettingsLogOutAsksAndItsOkReturnsToTheTitleOffline()
 	{
-		using (GameServer server = new GameServer(FreePort()))
+		using (GameServer server = GameProcess.StartServer())
 		{
 			string output = GameProcess.Run(GameProcess.NewHome(),
-				Login + "send MainInfo OnSetup\nsend SettingPopup OnClickLogOut\nscreen\nsend PopupBase OnOK\nwait 3\nscreen\n", Env(server));
+				GameProcess.OnlineLogin + "send MainInfo OnSetup\nsend SettingPopup OnClickLogOut\nscreen\nsend PopupBase OnOK\nwait 3\nscreen\n", GameProcess.Online(server));
 			string[] parts = output.Split("> send PopupBase OnOK");
 			Assert.Contains("_labelContent: Do you want to log out?", parts[0]);
 			Assert.True(IndexOf(parts[1], "change prefab - LOAD") < IndexOf(parts[1], "[native] gamecenter.logout"));

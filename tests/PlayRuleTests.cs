@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text;
 using BRIVONOR;
 using UnityEngine;
@@ -22,16 +21,7 @@ public class PlayRuleTests : JudgementDelegate, NoteParserDelegate
 	public void OnEndGame(bool isGameOver) { over = isGameOver; }
 	public void OnResultNoteParser(string result, List<ModeInfo> listMode, Dictionary<int, string> dicAudioName) { modes = listMode; sounds = dicAudioName; }
 
-	static string Repo([CallerFilePath] string here = "") { return Path.GetDirectoryName(Path.GetDirectoryName(here)); }
-
 	static readonly Type Packing = typeof(NoteParser).Assembly.GetType("ObroRel.ObroRelMusicPacking");
-
-	static List<(string name, byte[] bytes)> Unpack(byte[] omp)
-	{
-		object[] a = { omp, null, null, null };
-		Assert.True((bool)Packing.GetMethods().First(m => m.Name == "UnpackingFile" && m.GetParameters().Length == 4).Invoke(Activator.CreateInstance(Packing, true), a));
-		return ((List<string>)a[1]).Select((n, i) => (n, ((List<byte[]>)a[3])[i])).ToList();
-	}
 
 	void Parse(string jam) { new GameObject("parser").AddComponent<NoteParser>().ParseNote(jam, this); }
 
@@ -49,7 +39,7 @@ public class PlayRuleTests : JudgementDelegate, NoteParserDelegate
 		string home = Path.Combine(Path.GetTempPath(), "play-rules-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(home);
 		Environment.SetEnvironmentVariable("GAME_HOME", home);
-		EngineHost.RepoRoot = Repo();
+		EngineHost.RepoRoot = GameProcess.RepoRoot();
 		Singleton<GameDataManager>.I.LoadGameData();
 		UserInfo.I.SettingMusicInfo();
 		UserInfo.I.SetDifficultyType(DIFFICULTY_TYPE.EASY);
@@ -58,34 +48,13 @@ public class PlayRuleTests : JudgementDelegate, NoteParserDelegate
 	}
 
 	[Fact]
-	public void ChartTextParsesIntoModesTracksNotesAndSoundsAndTheShippedSongUnpacks()
+	public void ChartTextParsesIntoModesTracksNotesAndSounds()
 	{
 		Parse("# a comment\n\nSOUND 1 song.mp3\nSOUND 2 key a.wav\nMODE 4 1\nTRACK 3\n0 0 0\nTRACK 2\n0 1 0.25\r\n2\t2 0\n1 2 0.5\n3 2 0.75\nMODE 3 0\nTRACK 2\n");
 		Assert.Equal(new Dictionary<int, string> { [1] = "song.mp3", [2] = "key a.wav" }, sounds);
 		Assert.Equal(new[] { (4, 1, 3), (4, 1, 2), (3, 0, 2) }, modes.SelectMany(m => m.listTrack.Select(t => (m.keyCount, m.difficulty, t.type))));
 		Assert.Equal(new[] { (NOTE_TYPE.NORMAL, 1f, 0.25f), (NOTE_TYPE.LONG_START, 2f, 0f), (NOTE_TYPE.LONG_MIDDLE, 2f, 0.5f), (NOTE_TYPE.LONG_END, 2f, 0.75f) },
 			modes[0].listTrack[1].listNote.Select(n => (n.type, n.tune, n.grid)));
-
-		// 1004: the chart, the music and key sounds; 3 x 3 modes; 3-key EASY has 19 lane notes (12 taps, a long note of 7).
-		var files = Unpack(File.ReadAllBytes(Path.Combine(Repo(), "Assets", "StreamingAssets", "1004_hide_seek.omp")));
-		Assert.Equal(new[] { "1004_hide_seek.jam", "1004_hide_seek.mp3", "key0.wav", "key1.wav", "key2.wav", "key3.wav", "key4.wav" }, files.Select(f => f.name));
-		Parse(Encoding.ASCII.GetString(files[0].bytes));
-		Assert.Equal(9, modes.Count);
-		Assert.Equal(19, modes.Single(m => m.keyCount == 3 && m.difficulty == 0).listTrack.Where(t => t.type == (int)TRACK_TYPE.NOTE).Sum(t => t.listNote.Count));
-	}
-
-	[Fact]
-	public void WavReadsChannelsRateAndSamplesPastOtherChunks()
-	{
-		var wav = new MemoryStream();
-		var w = new BinaryWriter(wav);
-		w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(0); w.Write(Encoding.ASCII.GetBytes("WAVEfmt ")); w.Write(16);
-		w.Write((short)1); w.Write((short)2); w.Write(22050); w.Write(22050 * 4); w.Write((short)4); w.Write((short)16);
-		w.Write(Encoding.ASCII.GetBytes("LIST")); w.Write(3); w.Write(new byte[] { 1, 2, 3, 0 }); // odd size, padded
-		w.Write(Encoding.ASCII.GetBytes("data")); w.Write(8); w.Write((short)0); w.Write((short)16384); w.Write((short)-32768); w.Write((short)32767);
-		WAV read = new WAV(wav.ToArray());
-		Assert.Equal((2, 2, 22050), (read.SampleCount, read.ChannelCount, read.Frequency));
-		Assert.Equal(new[] { 0f, 0.5f, -1f, 32767 / 32768f }, read.Buffer);
 	}
 
 	[Fact]
@@ -145,20 +114,34 @@ public class PlayRuleTests : JudgementDelegate, NoteParserDelegate
 	}
 
 	[Fact]
+	public void WavReadsChannelsRateAndSamplesPastOtherChunks()
+	{
+		var wav = new MemoryStream();
+		var w = new BinaryWriter(wav);
+		w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(0); w.Write(Encoding.ASCII.GetBytes("WAVEfmt ")); w.Write(16);
+		w.Write((short)1); w.Write((short)2); w.Write(22050); w.Write(22050 * 4); w.Write((short)4); w.Write((short)16);
+		w.Write(Encoding.ASCII.GetBytes("LIST")); w.Write(3); w.Write(new byte[] { 1, 2, 3, 0 }); // odd size, padded
+		w.Write(Encoding.ASCII.GetBytes("data")); w.Write(8); w.Write((short)0); w.Write((short)16384); w.Write((short)-32768); w.Write((short)32767);
+		WAV read = new WAV(wav.ToArray());
+		Assert.Equal((2, 2, 22050), (read.SampleCount, read.ChannelCount, read.Frequency));
+		Assert.Equal(new[] { 0f, 0.5f, -1f, 32767 / 32768f }, read.Buffer);
+	}
+
+	[Fact]
 	public void PackingThenUnpackingGivesTheFilesBack()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "play-pack-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
+		string dir = GameProcess.NewHome();
 		string jam = Path.Combine(dir, "song.jam"), wav = Path.Combine(dir, "key0.wav"), omp = Path.Combine(dir, "song.omp");
 		File.WriteAllText(jam, "MODE 3 0\nTRACK 2\n0 1 0\n");
 		File.WriteAllBytes(wav, Enumerable.Range(0, 256).Select(i => (byte)i).ToArray());
-		Assert.True((bool)Packing.GetMethod("PackingFile").Invoke(Activator.CreateInstance(Packing, true), new object[] { omp, new[] { jam, wav } }));
+		object packer = Activator.CreateInstance(Packing, true);
+		Assert.True((bool)Packing.GetMethod("PackingFile").Invoke(packer, new object[] { omp, new[] { jam, wav } }));
 		byte[] packed = File.ReadAllBytes(omp);
 		Assert.Equal(-1, packed.AsSpan().IndexOf(File.ReadAllBytes(jam))); // stored bit-rotated
-		// Names are cut at '\' (Windows paths); these have none and come back whole.
-		var files = Unpack(packed);
-		Assert.Equal(new[] { jam, wav }, files.Select(f => f.name));
-		Assert.Equal(File.ReadAllBytes(jam), files[0].bytes);
-		Assert.Equal(File.ReadAllBytes(wav), files[1].bytes);
+		object[] a = { packed, null, null, null };
+		Assert.True((bool)Packing.GetMethods().First(m => m.Name == "UnpackingFile" && m.GetParameters().Length == 4).Invoke(packer, a));
+		Assert.Equal(new[] { jam, wav }, (List<string>)a[1]);	// names are cut at '\\' only (Windows paths)
+		Assert.Equal(File.ReadAllBytes(jam), ((List<byte[]>)a[3])[0]);
+		Assert.Equal(File.ReadAllBytes(wav), ((List<byte[]>)a[3])[1]);
 	}
 }

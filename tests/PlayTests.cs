@@ -1,11 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Text.RegularExpressions;
 using ServerStandIn;
 using Xunit;
@@ -13,34 +9,12 @@ using Xunit;
 /// <summary>Issue 5: play a song (ready, loading, notes, pause, game over, results, achievements, note-count recorder), typed.</summary>
 public class PlayTests
 {
-	const string Offline = "wait 5\nsend Load OnOffLineConnect\nwait 5\n";
-
-	/// <summary>"T command" at T s after the music start (frame start; GameResume logs it), a key going down on that frame;
-	/// frame is the frame count where these commands begin.</summary>
-	static string At(int frame, int start, params string[] timed)
-	{
-		var s = new StringBuilder();
-		foreach (string[] w in timed.Select(t => t.Split(' ', 2)))
-		{
-			bool key = Regex.IsMatch(w[1], "^(press|down|up) ");
-			int at = start + (int)Math.Round(double.Parse(w[0], CultureInfo.InvariantCulture) * 60) - (key ? 1 : 0);
-			if (at > frame) s.Append(string.Format(CultureInfo.InvariantCulture, "wait {0:0.#####}\n", (at - frame) / 60.0));
-			frame = Math.Max(frame, at) + (w[1].StartsWith("press") ? 2 : key ? 1 : 0);
-			s.Append(w[1] + "\n");
-		}
-		return s.ToString();
-	}
-
-	/// <summary>The 3-key EASY chart of every song, all on time: a note each 0.5 s from 2 s on D J K, then D held 8 to 9.5 s.</summary>
-	static readonly string[] AllOnTime =
-		{ "2 press D", "2.5 press J", "3 press K", "3.5 press D", "4 press J", "4.5 press K", "5 press D", "5.5 press J", "6 press K", "6.5 press D", "7 press J", "7.5 press K", "8 down D", "9.6 up D" };
+	const string Offline = GameProcess.OfflineLogin + "wait 2\n";
 
 	/// <summary>The logged judgements: "lane time grade".</summary>
 	static string[] Judged(string output) { return Regex.Matches(output, @"OnJudgement\]\[Lane:(\d)\]\[Note:([\d.]+)\]\[\w+\]\[(\w+)\]").Select(m => m.Groups[1] + " " + m.Groups[2] + " " + m.Groups[3]).ToArray(); }
 
 	static void Has(string text, params string[] lines) { foreach (string line in lines) Assert.Contains(line, text); }
-
-	static string Prefs(string home) { return File.ReadAllText(Path.Combine(home, "PlayerPrefs.json")); }
 
 	[Fact]
 	public void ReadyShowsTheSongKeepsTheSpeedAndItsStartSpendsADiscAndLoadsTheSong()
@@ -54,7 +28,7 @@ public class PlayTests
 			"SongInfo/speedText: X 3", "Rank/ranks0/Score: -", "MainInfo(Clone)/texts2: 5");
 		Assert.DoesNotContain("bpms6", screens[1]);
 		Has(output, "[ReqScoreTops]", "Assets!/assets/1004_hide_seek.omp", "[Speed:3][Key:3][Note:19]");
-		Has(Prefs(home), "\"GameSpeed\": 3");
+		Has(GameProcess.Prefs(home), "\"GameSpeed\": 3");
 		Has(screens[2], "MainInfo(Clone)/texts2: 4"); // a disc spent
 		// GAMELOAD: the bar holds at 50 % while the rest of it runs for 5 s.
 		Has(screens[3], "GameLoad(Clone)/percentText: 50%");
@@ -67,7 +41,7 @@ public class PlayTests
 		string home = GameProcess.NewHome();
 		// The first game's tutorial waits; closing it starts the 3 s countdown; the music starts 182 frames on.
 		string output = GameProcess.Run(home, Offline + "send Album OnSongBox 0\nwait 2\nsend Ready OnStart\nwait 11\nscreen\nsend NoteGame CloseTutorial\nwait 1\nscreen\n" +
-			At(1440, 1562, "2 press D", "2.55 press J", "2.95 press K", "3.6 press D", "4.6667 press K", "5 press D", "5.5 press J", "5.6 screen",
+			GameProcess.At(1440, 1562, "2 press D", "2.55 press J", "2.95 press K", "3.6 press D", "4.6667 press K", "5 press D", "5.5 press J", "5.6 screen",
 				"6 press K", "6.5 press D", "7 press J", "7.5 press K", "8 down D", "8.6 screen", "9.6 up D") +
 			"wait 6\nscreen\nsend PopupBuyMusic OnOK\nsend AlbumResult OnExit\nwait 2\nscreen\nsend Album OnSongBox 0\nwait 1\nscreen\n");
 		string[] screens = output.Split("> screen");
@@ -83,7 +57,7 @@ public class PlayTests
 		// RESULT: score, JAM..MISS counts, max combo, grade SS (90 % of max_score); 1004 unlocks turn 2 (1007).
 		Has(screens[5], "AlbumResult/scoreNumber: 270000", "AlbumResult/texts1: 14", "AlbumResult/texts2: 2", "AlbumResult/texts3: 1", "AlbumResult/texts4: 1",
 			"AlbumResult/texts5: 1", "AlbumResult/texts6: 14", "AlbumResult/gradeSprite: [sprite Rank2]", "_goUnlockInfo/Text: A new 3-key chart is unlocked!", "_goPlayAgain/Text: Play Again");
-		Has(Prefs(home), "\"3KeySSCount\": 1", "\"FirstNoteGame\": 1");
+		Has(GameProcess.Prefs(home), "\"3KeySSCount\": 1", "\"FirstNoteGame\": 1");
 		Assert.DoesNotContain("LOCK", screens[6]);
 		// The ready screen again: the new best, its grade, one record in the graph.
 		Has(screens[7], "SongInfo/_textScore: 270,000", "SongInfo/_sprGrade: [sprite Rank2]", "Graph/pointObj0: [point]");
@@ -96,7 +70,7 @@ public class PlayTests
 		// Offline the ready screen's rank request keeps the indicator (and Escape) off for 20 s.
 		string replay = "press Escape\nsend PausePopup OnPlayAgain\nwait 12\n";
 		string output = GameProcess.Run(GameProcess.NewHome(), Offline + "send Album OnSongBox 0\nwait 20\nsend Ready OnStart\nwait 11\nsend NoteGame CloseTutorial\n" +
-			At(2460, 2642, "2 press D", "2.2 press Escape", "2.3 screen") + "wait 5\nsend PausePopup OnResume\n" + At(3080, 3130, "2.5 press J", "2.6 press Escape") +
+			GameProcess.At(2460, 2642, "2 press D", "2.2 press Escape", "2.3 screen") + "wait 5\nsend PausePopup OnResume\n" + GameProcess.At(3080, 3130, "2.5 press J", "2.6 press Escape") +
 			"send PausePopup OnPlayAgain\nwait 12\n" + replay + replay + replay + "press Escape\nsend PausePopup OnPlayAgain\nscreen\nsend PopupBase OnOK\n" +
 			"send PausePopup OnQuit\nwait 3\nscreen\nsend Album OnSongBox 0\nwait 1\nsend Ready OnStart\nscreen\n");
 		string[] screens = output.Split("> screen");
@@ -135,20 +109,16 @@ public class PlayTests
 	[Fact]
 	public void OnlineABoughtSongDownloadsOnceRanksItsScoreAndUnlocksAchievements()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		using (GameServer server = new GameServer(port))
+		using (GameServer server = GameProcess.StartServer())
 		{
 			string home = GameProcess.NewHome();
 			// The Snow skin set (20 diamonds) bought and worn, then the paid song 1021 (10) bought and played all on time.
 			string snow = "send MainInfo OnShop 2\nsend ChargePopup OnShopItem 6003\nwait 1\nsend PopupPrice OnOK\nwait 1\nsend ChargePopup OnMovePage 1\n" +
 				"send ChargePopup OnMovePage 1\nsend PurchaseBox@MainInfo(Clone)/ChargePopup/purchaseBoxes0 OnApply\npress Escape\n";
-			string output = GameProcess.Run(home, "wait 5\nsend Load OnStart\nwait 5\n" + snow + "send Album OnSongBox 2\nwait 1\nsend PopupBuyMusic OnBuyMusic\nwait 1\n" +
-				"send PopupPrice OnOK\nwait 2\nsend Album OnSongBox 2\nwait 2\nscreen\nsend Ready OnStart\nwait 11\nsend NoteGame CloseTutorial\n" + At(1742, 1924, AllOnTime) +
+			string output = GameProcess.Run(home, GameProcess.OnlineLogin + "wait 2\n" + snow + "send Album OnSongBox 2\nwait 1\nsend PopupBuyMusic OnBuyMusic\nwait 1\n" +
+				"send PopupPrice OnOK\nwait 2\nsend Album OnSongBox 2\nwait 2\nscreen\nsend Ready OnStart\nwait 11\nsend NoteGame CloseTutorial\n" + GameProcess.At(1742, 1924, GameProcess.AllOnTime) +
 				"wait 6\nscreen\nsend AlbumResult OnPlayAgain\nwait 11\nscreen\npress Escape\nsend PausePopup OnQuit\nwait 2\nsend Album OnSongBox 2\nwait 2\nscreen\n" +
-				"send MainInfo OnAchievement\nsend MainInfo OnMultiplayRank\n", new Dictionary<string, string> { ["GAME_SERVER"] = "http://127.0.0.1:" + port });
+				"send MainInfo OnAchievement\nsend MainInfo OnMultiplayRank\n", GameProcess.Online(server));
 			string[] screens = output.Split("> screen");
 			Has(screens[1], "MainInfo(Clone)/texts1: 70", "Rank/ranks0/Id: -");
 			Has(output, "[ResBuyMusic]", "[LoadSkin][SkinURL:http://media.example/music/skin/skin3_note_103.assetbundle]");
@@ -165,7 +135,7 @@ public class PlayTests
 			// Achievements: 3 a skin owned, 6 the whole Snow set worn, 13 a paid song, 20 a first 3-key STAR; the menu's two buttons.
 			Has(output, "gamecenter.achievementUnLock achievement_03", "gamecenter.achievementUnLock achievement_06", "gamecenter.achievementUnLock achievement_13",
 				"gamecenter.achievementUnLock achievement_20", "[native] gamecenter.showAchievementUI", "[native] gamecenter.showLeaderBoardUI");
-			Has(Prefs(home), "\"3KeySTARCount\": 1");
+			Has(GameProcess.Prefs(home), "\"3KeySTARCount\": 1");
 		}
 	}
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Xunit;
 
 /// <summary>Issue 2: boot, the title and its quit popup, the terms (through the example host, as typed).</summary>
@@ -14,7 +13,7 @@ public class StartTests
 		Assert.Contains("change prefab - LOAD", output);
 		Assert.Contains("Load(Clone)/_textCopyright: ⓒ2016 MOMO", output);
 		Assert.Contains("Load(Clone)/buttonObj/Text: Touch to start", output);
-		Assert.Contains("\"GraphicQuality\": 1", File.ReadAllText(Path.Combine(home, "PlayerPrefs.json")));
+		Assert.Contains("\"GraphicQuality\": 1", GameProcess.Prefs(home));
 	}
 
 	[Fact]
@@ -36,7 +35,7 @@ public class StartTests
 		var korean = new Dictionary<string, string> { ["GAME_LANGUAGE"] = "Korean" };
 		string first = GameProcess.Run(home, "wait 5\nscreen\nsend PopupClause OnOK\nwait 1\n", korean);
 		Assert.Contains("_goPopupClause(Clone)/_lableTitle_L: 이용약관", first);
-		Assert.Contains("\"CheckClause\": 1", File.ReadAllText(Path.Combine(home, "PlayerPrefs.json")));
+		Assert.Contains("\"CheckClause\": 1", GameProcess.Prefs(home));
 		string second = GameProcess.Run(home, "wait 5\nscreen\n", korean);
 		Assert.DoesNotContain("_goPopupClause", second);
 	}

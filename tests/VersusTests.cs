@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using ServerStandIn;
@@ -13,59 +10,28 @@ using Xunit;
 /// <summary>Issue 7: versus against the native stand-in's mirror opponent, online (server stand-in in-process).</summary>
 public class VersusTests
 {
-	const string Login = "wait 5\nsend Load OnStart\nwait 5\nsend Album OnMultiPlay\n";
+	const string Login = GameProcess.OnlineLogin + "wait 2\nsend Album OnMultiPlay\n";
 	const string Again = "send MultiResult OnPlayAgain\nwait 1\n";
-
-	// The 3-key EASY chart every song has: (seconds after the song starts, key); then D held from 8 s to 9.5 s.
-	static readonly (double t, string key)[] Easy =
-		{ (2, "D"), (2.5, "J"), (3, "K"), (3.5, "D"), (4, "J"), (4.5, "K"), (5, "D"), (5.5, "J"), (6, "K"), (6.5, "D"), (7, "J"), (7.5, "K") };
 
 	/// <summary>An EASY match typed from the tap on the group: the song starts 661 frames later when paid with a disc
 	/// (its 1 s effect), 601 with diamonds; the first `hits` notes are hit on time (all: a full combo); then the result.</summary>
-	static string Match(bool disc, int hits, string whilePlaying = "")
+	static string Match(bool disc, int hits, bool screenWhilePlaying = false)
 	{
-		var s = new StringBuilder("send PopupMultiPlay StartMultiPlay 0\n");
-		int lead = disc ? 661 : 601, frame = 0;
-		foreach (var n in Easy.Take(hits))
-		{
-			int at = lead + (int)(n.t * 60) - 1;
-			s.Append(Wait(at - frame) + "press " + n.key + "\n");
-			frame = at + 2;
-		}
-		if (hits == Easy.Length)
-			s.Append(whilePlaying + Wait(lead + 479 - frame) + "down D\nwait 1.48333\nup D\n");
-		return s.Append(hits == Easy.Length ? "wait 7\nscreen\n" : "wait 12\nscreen\n").ToString();
+		var timed = GameProcess.AllOnTime.Take(hits).ToList();
+		if (hits == 12)
+			timed.AddRange((screenWhilePlaying ? new[] { "7.5 screen" } : new string[0]).Concat(GameProcess.AllOnTime.Skip(12)));
+		return "send PopupMultiPlay StartMultiPlay 0\n" + GameProcess.At(0, disc ? 661 : 601, timed.ToArray()) + (hits == 12 ? "wait 7\nscreen\n" : "wait 12\nscreen\n");
 	}
-
-	static string Wait(int frames) { return string.Format(CultureInfo.InvariantCulture, "wait {0:0.#####}\n", frames / 60.0); }
-
-	static int FreePort()
-	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		return port;
-	}
-
-	static Dictionary<string, string> Env(GameServer server, string player = null)
-	{
-		var env = new Dictionary<string, string> { ["GAME_SERVER"] = "http://127.0.0.1:" + server.Port };
-		if (player != null) env["GAME_PLAYER"] = player;
-		return env;
-	}
-
-	static string Prefs(string home) { return File.ReadAllText(Path.Combine(home, "PlayerPrefs.json")); }
 
 	[Fact]
 	public void AMatchCostsADiscThreeTimesADayThenTwoDiamondsAndShowsTheOpponent()
 	{
-		using GameServer server = new GameServer(FreePort());
+		using GameServer server = GameProcess.StartServer();
 		string home = GameProcess.NewHome();
 		string[] chart = { @"NoteId\|1\d\d\d31", @"NoteId\|1\d\d\d42", @"NoteId\|1\d\d\d[45][23]" };
 		for (int i = 0; i < 4; i++)
 		{
-			string output = GameProcess.Run(home, Login + "screen\nsend PopupMultiPlay StartMultiPlay " + i % 3 + "\nwait 1.5\nscreen\n", Env(server));
+			string output = GameProcess.Run(home, Login + "screen\nsend PopupMultiPlay StartMultiPlay " + i % 3 + "\nwait 1.5\nscreen\n", GameProcess.Online(server));
 			Assert.Contains("[native] multiplay.startQuickGame " + (i % 3 + 1), output);
 			int mine = int.Parse(Regex.Matches(output, @"sendMessage UserInfo\|Player1\|(\d+)\|").Last().Groups[1].Value);
 			int mirror = int.Parse(Regex.Matches(output, @"UserInfo , Mirror , (\d+) ,").Last().Groups[1].Value);
@@ -81,15 +47,15 @@ public class VersusTests
 			Assert.Contains("GameLoad(Clone)/multi_falg_sprite1: [sprite us]", load);
 			Assert.Contains("GameLoad(Clone)/multi_tiers_sprite1: [sprite bronz_three]", load);
 		}
-		Assert.Contains("\"DiscPlayCount\": 3", Prefs(home));
-		Assert.Contains("MainInfo(Clone)/texts1: 98", GameProcess.Run(home, Login + "screen\n", Env(server)));
+		Assert.Contains("\"DiscPlayCount\": 3", GameProcess.Prefs(home));
+		Assert.Contains("MainInfo(Clone)/texts1: 98", GameProcess.Run(home, Login + "screen\n", GameProcess.Online(server)));
 	}
 
 	[Fact]
 	public void PlayStartsWhenBothHaveLoadedShowsBothScoresAndSendsScore()
 	{
-		using GameServer server = new GameServer(FreePort());
-		string output = GameProcess.Run(GameProcess.NewHome(), Login + Match(true, 12, "screen\n"), Env(server));
+		using GameServer server = GameProcess.StartServer();
+		string output = GameProcess.Run(GameProcess.NewHome(), Login + Match(true, 12, true), GameProcess.Online(server));
 		int sent = output.IndexOf("[native] multiplay.sendMessage LoadCompelete|");
 		int answered = output.IndexOf("call from LoadCompleteTrue");
 		Assert.InRange(sent, 0, answered);
@@ -104,54 +70,44 @@ public class VersusTests
 	}
 
 	[Fact]
-	public void TheTotalsDecideWinOrLoseAndMoveWinLosePointsAndTiersExp()
+	public void TheTotalsDecideWinOrLoseMoveWinLosePointsAndTiersExpAndThe50thUnlockTheAchievements()
 	{
-		using GameServer server = new GameServer(FreePort());
+		using GameServer server = GameProcess.StartServer();
 		string home = GameProcess.NewHome();
-		string output = GameProcess.Run(home, Login + Match(true, 12) + Again + "screen\n" + Match(true, 6), Env(server));
+		GameProcess.WritePrefs(home, "{ \"ints\": { \"WinPoint\": 49, \"LosePoint\": 49 } }");
+		string output = GameProcess.Run(home, Login + Match(true, 12) + Again + "screen\n" + Match(true, 6), GameProcess.Online(server));
 		string[] screens = output.Split("> screen");
 		string won = screens[1], again = screens[2], lost = screens[3];
 		string total = Regex.Match(won, @"MultiResult/scoreTexts0: ([\d,]+)").Groups[1].Value;
 		Assert.Contains("MultiResult/titleSprite: [sprite win]", won);
 		Assert.Contains("MultiResult/scoreTexts1: " + total, won);
-		Assert.Contains("MultiResult/winPointTexts0: Win Points 0(+1)", won);
+		Assert.Contains("MultiResult/winPointTexts0: Win Points 49(+1)", won);
 		Assert.Contains("MultiResult/nickNameTexts1: Mirror", won);
-		Assert.Contains("[native] gamecenter.submitScore LEADERBOARD_ID_WINPOINT|1", output);
+		Assert.Contains("[native] gamecenter.submitScore LEADERBOARD_ID_WINPOINT|50", output);
 		Assert.Contains("Album(Clone)/_multiPlay/exp_text: 1", again);
 		Assert.Contains("MultiResult/titleSprite: [sprite lose]", lost);
 		Assert.Contains("MultiResult/scoreTexts1: " + total, lost);
-		Assert.Contains("MultiResult/winPointTexts1: Win Points 1(+1)", lost);
+		Assert.Contains("MultiResult/winPointTexts1: Win Points 50(+1)", lost);
 		Assert.Single(Regex.Matches(output, "LEADERBOARD_ID_WINPOINT"));
-		string prefs = Prefs(home);
-		Assert.Contains("\"WinPoint\": 1", prefs);
-		Assert.Contains("\"LosePoint\": 1", prefs);
+		string prefs = GameProcess.Prefs(home);
+		Assert.Contains("\"WinPoint\": 50", prefs);
+		Assert.Contains("\"LosePoint\": 50", prefs);
 		Assert.Contains("\"TiersExp\": 0", prefs);
-	}
-
-	[Fact]
-	public void The50thWinAndThe50thLossUnlockTheirAchievements()
-	{
-		using GameServer server = new GameServer(FreePort());
-		string home = GameProcess.NewHome();
-		File.WriteAllText(Path.Combine(home, "PlayerPrefs.json"), "{ \"ints\": { \"WinPoint\": 49, \"LosePoint\": 49 } }");
-		string output = GameProcess.Run(home, Login + Match(true, 12) + Again + Match(true, 6), Env(server));
+		// The 50th win unlocks 7 and 8 (10 and 50 wins) and 11 (10 losses) again; the 50th loss 12.
 		string[] matches = output.Split("> send MultiResult OnPlayAgain");
-		Assert.Contains("MultiResult/titleSprite: [sprite win]", matches[0]);
-		Assert.Contains("[native] gamecenter.achievementUnLock achievement_07", matches[0]);
-		Assert.Contains("[native] gamecenter.achievementUnLock achievement_08", matches[0]);
-		Assert.Contains("[native] gamecenter.achievementUnLock achievement_11", matches[0]);
+		foreach (int id in new[] { 7, 8, 11 })
+			Assert.Contains("[native] gamecenter.achievementUnLock achievement_" + id.ToString("00"), matches[0]);
 		Assert.DoesNotContain("achievement_09", output);
 		Assert.DoesNotContain("achievement_12", matches[0]);
-		Assert.Contains("MultiResult/titleSprite: [sprite lose]", matches[1]);
 		Assert.Contains("[native] gamecenter.achievementUnLock achievement_12", matches[1]);
 	}
 
 	[Fact]
 	public void LeavingMidPlayLoses()
 	{
-		using GameServer server = new GameServer(FreePort());
+		using GameServer server = GameProcess.StartServer();
 		string output = GameProcess.Run(GameProcess.NewHome(), Login + "send PopupMultiPlay StartMultiPlay 0\nwait 15\n" +
-			"send LifeCycle onUserLeaveHint\nsend LifeCycle applicationWillEnterForeground\nwait 1\nscreen\nsend MultiLosePopup OnOk\nwait 1\n", Env(server));
+			"send LifeCycle onUserLeaveHint\nsend LifeCycle applicationWillEnterForeground\nwait 1\nscreen\nsend MultiLosePopup OnOk\nwait 1\n", GameProcess.Online(server));
 		Assert.Contains("NoteGame(Clone)/_multiLosePopup/msgText: You lost.", output);
 		Assert.Contains("loading prefab - ALBUM", output.Substring(output.IndexOf("> send MultiLosePopup OnOk")));
 	}
@@ -159,15 +115,15 @@ public class VersusTests
 	[Fact]
 	public void TheDaysThreeDiscPlaysCountFromTheDayTheyWerePlayed()
 	{
-		using GameServer server = new GameServer(FreePort());
+		using GameServer server = GameProcess.StartServer();
 		foreach (int days in new[] { 0, -1 })
 		{
 			string home = GameProcess.NewHome();
 			string date = DateTime.Now.AddDays(days).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
-			File.WriteAllText(Path.Combine(home, "PlayerPrefs.json"), "{ \"ints\": { \"DiscPlayCount\": 3 }, \"strings\": { \"MultiPlayDate\": \"" + date + "\" } }");
-			string output = GameProcess.Run(home, Login + "screen\n", Env(server));
+			GameProcess.WritePrefs(home, "{ \"ints\": { \"DiscPlayCount\": 3 }, \"strings\": { \"MultiPlayDate\": \"" + date + "\" } }");
+			string output = GameProcess.Run(home, Login + "screen\n", GameProcess.Online(server));
 			Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite " + (days == 0 ? "money_dia_50px]" : "disk]"), output);
-			Assert.Contains("\"DiscPlayCount\": " + (days == 0 ? 3 : 0), Prefs(home));
+			Assert.Contains("\"DiscPlayCount\": " + (days == 0 ? 3 : 0), GameProcess.Prefs(home));
 		}
 	}
 
@@ -176,12 +132,12 @@ public class VersusTests
 	[Fact]
 	public void RefusedOfflineAndWithoutANickname()
 	{
-		string offline = GameProcess.Run(GameProcess.NewHome(), "wait 5\nsend Load OnOffLineConnect\nwait 5\nsend Album OnMultiPlay\n" + Tap);
+		string offline = GameProcess.Run(GameProcess.NewHome(), GameProcess.OfflineLogin + "wait 2\nsend Album OnMultiPlay\n" + Tap);
 		Assert.Contains("_goPopupBase(Clone)/_labelContent: This needs an online connection.", offline);
 		Assert.DoesNotContain("multiplay.startQuickGame", offline);
 
-		using GameServer server = new GameServer(FreePort());
-		string nameless = GameProcess.Run(GameProcess.NewHome(), Login + Tap, Env(server, "player2|"));
+		using GameServer server = GameProcess.StartServer();
+		string nameless = GameProcess.Run(GameProcess.NewHome(), Login + Tap, GameProcess.Online(server, "player2|"));
 		Assert.Contains("_goPopupBase(Clone)/_labelContent: Versus needs a nickname. Please sign in.", nameless);
 		Assert.DoesNotContain("multiplay.startQuickGame", nameless);
 	}
@@ -189,24 +145,24 @@ public class VersusTests
 	[Fact]
 	public void RefusedWithNoDiscOrTooFewDiamonds()
 	{
-		using GameServer server = new GameServer(FreePort());
+		using GameServer server = GameProcess.StartServer();
 		// The five discs go on songs (the game closed while loading), then versus still wants a disc today.
 		string home = GameProcess.NewHome();
 		for (int i = 0; i < 5; i++)
-			GameProcess.Run(home, "wait 5\nsend Load OnStart\nwait 5\nsend Album OnSongBox 0\nwait 1\nsend Ready OnStart\nwait 2\n", Env(server, "p1|Disc"));
-		string discless = GameProcess.Run(home, Login + "screen\n" + Tap, Env(server, "p1|Disc"));
+			GameProcess.Run(home, GameProcess.OnlineLogin + "wait 2\nsend Album OnSongBox 0\nwait 1\nsend Ready OnStart\nwait 2\n", GameProcess.Online(server, "p1|Disc"));
+		string discless = GameProcess.Run(home, Login + "screen\n" + Tap, GameProcess.Online(server, "p1|Disc"));
 		Assert.Contains("MainInfo(Clone)/texts2: 0", discless);
 		Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite disk]", discless);
 		Assert.Contains("_goPopupBase(Clone)/_labelContent: Not enough discs. Go to the shop?", discless.Substring(discless.LastIndexOf("> screen")));
 		Assert.DoesNotContain("multiplay.startQuickGame", discless);
 
 		// All 100 diamonds go on discs in the shop, then the day's three disc matches are left mid-play.
-		var typed = new StringBuilder("wait 5\nsend Load OnStart\nwait 5\nsend MainInfo OnShop 1\n");
+		var typed = new StringBuilder(GameProcess.OnlineLogin + "wait 2\nsend MainInfo OnShop 1\n");
 		for (int i = 0; i < 5; i++) typed.Append("send ChargePopup OnShopItem 3003\nwait 1\nsend PopupPrice OnOK\nwait 1\n");
 		typed.Append("send ChargePopup Close\nwait 1\n");
 		for (int i = 0; i < 3; i++)
 			typed.Append("send Album OnMultiPlay\nsend PopupMultiPlay StartMultiPlay 0\nwait 15\nsend LifeCycle applicationWillEnterForeground\nsend MultiLosePopup OnOk\nwait 1\n");
-		string poor = GameProcess.Run(GameProcess.NewHome(), typed + "send Album OnMultiPlay\n" + Tap, Env(server, "p2|Poor"));
+		string poor = GameProcess.Run(GameProcess.NewHome(), typed + "send Album OnMultiPlay\n" + Tap, GameProcess.Online(server, "p2|Poor"));
 		string last = poor.Substring(poor.LastIndexOf("> send PopupMultiPlay"));
 		Assert.Equal(3, Regex.Matches(poor, "multiplay.startQuickGame").Count);
 		Assert.Contains("MainInfo(Clone)/texts1: 0", last);

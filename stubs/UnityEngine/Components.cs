@@ -49,13 +49,10 @@ namespace UnityEngine
 		public Texture mainTexture { get; set; }
 
 		public void SetColor(string propertyName, Color color) { _colors[propertyName] = color; }
-		public Color GetColor(string propertyName) { Color c; return _colors.TryGetValue(propertyName, out c) ? c : new Color(0f, 0f, 0f, 0f); }
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) { _offsets[propertyName] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return _offsets.TryGetValue(propertyName, out v) ? v : new Vector2(0f, 0f); }
 
 		public void SetTextureScale(string propertyName, Vector2 scale) { _scales[propertyName] = scale; }
-		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return _scales.TryGetValue(propertyName, out v) ? v : new Vector2(1f, 1f); }
 	}
 
 	public class TextMesh : Component
@@ -96,7 +93,6 @@ namespace UnityEngine
 		public AudioClip clip { get { return _clip; } set { _clip = value; } }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 
 		public bool isPlaying
 		{

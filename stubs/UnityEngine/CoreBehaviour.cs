@@ -43,8 +43,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return _deltaTime; } }
 		public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return _realtime; } }
-		public static float timeSinceLevelLoad { get { return _time; } }
-		public static int frameCount { get { return _frameCount; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float maximumDeltaTime { get; set; } = 1f / 3f;
 	}
@@ -53,7 +51,6 @@ namespace UnityEngine
 	{
 		internal bool _awoken, _started, _onEnableCalled;
 		internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
-		internal readonly List<(string method, float at, float repeat)> _invokes = new List<(string, float, float)>();
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -67,26 +64,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = EngineHost.FindMethod(GetType(), methodName);
-			if (m == null) return null;
-			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-			return StartCoroutine(m.Invoke(this, args) as IEnumerator);
-		}
-
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine._finished = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in _coroutines) if (c._root == routine) c._finished = true; }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in _coroutines) if (c._root != null && c._root.GetType().Name.Contains("<" + methodName + ">")) c._finished = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in _coroutines) c._finished = true; }
-
-		public void Invoke(string methodName, float time) { _invokes.Add((methodName, Time.time + time, -1f)); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { _invokes.Add((methodName, Time.time + time, repeatRate)); }
-		public void CancelInvoke() { _invokes.Clear(); }
-		public void CancelInvoke(string methodName) { _invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking() { return _invokes.Count > 0; }
-		public bool IsInvoking(string methodName) { return _invokes.Exists(i => i.method == methodName); }
 	}
 }

@@ -20,15 +20,12 @@ namespace UnityEngine
 
 		/// <summary>Builds the named scene; set by the host.</summary>
 		public static Action<string> SceneBuilder;
-		/// <summary>Called by Application.Quit; set by the host.</summary>
-		public static Action QuitHandler;
 		public static bool QuitRequested;
 		/// <summary>The scene table: "ClassName.fieldName" -> length of a serialized array or list.</summary>
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 		/// <summary>The scene table: "ClassName.fieldName" -> the components a GameObject field's object holds;
 		/// "prefab:A,B" makes it a prefab (an asset, active) rather than a child; a text part's own child: "parent:P," under child P, "text:T" (last) its starting text.</summary>
 		public static readonly Dictionary<string, string> FieldContents = new Dictionary<string, string>();
-		public static string LoadedLevel = "";
 
 		public static string RepoRoot
 		{
@@ -59,7 +56,6 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			QuitRequested = true;
-			QuitHandler?.Invoke();
 		}
 
 		public static void LoadLevel(string name) { _pendingLevel = name; }
@@ -93,7 +89,6 @@ namespace UnityEngine
 			Time._deltaTime = Time.FrameSeconds * Time.timeScale;
 			Time._time += Time._deltaTime;
 			Time._realtime += Time.FrameSeconds;
-			Time._frameCount++;
 			FollowDeviceClock();
 
 			List<(string obj, string method, string arg)> messages;
@@ -107,7 +102,6 @@ namespace UnityEngine
 
 			RunStarts();
 			foreach (MonoBehaviour mb in Running()) Call(mb, "Update");
-			foreach (MonoBehaviour mb in Running()) RunInvokes(mb);
 			foreach (MonoBehaviour mb in _behaviours.ToArray()) RunCoroutines(mb, false);
 			foreach (MonoBehaviour mb in Running()) Call(mb, "LateUpdate");
 			foreach (MonoBehaviour mb in _behaviours.ToArray()) RunCoroutines(mb, true);
@@ -152,19 +146,6 @@ namespace UnityEngine
 					object r = Call(mb, "Start");
 					if (r is IEnumerator e) mb.StartCoroutine(e);
 				}
-			}
-		}
-
-		static void RunInvokes(MonoBehaviour mb)
-		{
-			for (int i = 0; i < mb._invokes.Count; i++)
-			{
-				var inv = mb._invokes[i];
-				if (inv.at > Time.time) continue;
-				if (inv.repeat >= 0) mb._invokes[i] = (inv.method, inv.at + Math.Max(inv.repeat, Time.FrameSeconds), inv.repeat);
-				else mb._invokes.RemoveAt(i--);
-				CallMethod(mb, inv.method, null);
-				if (!Object.Alive(mb)) return;
 			}
 		}
 
@@ -356,14 +337,7 @@ namespace UnityEngine
 			_pendingLevel = null;
 			foreach (GameObject go in LiveObjects().ToArray())
 				if (go.transform.parent == null && !go._persistent) DestroyNow(go);
-			LoadedLevel = name;
 			SceneBuilder?.Invoke(name);
-		}
-
-		/// <summary>Brings a built scene object to life (the host calls it for each root it made inactive-free).</summary>
-		public static void Awaken(GameObject go)
-		{
-			if (go.InScene && go.activeInHierarchy) ChangeActive(go, true);
 		}
 
 		#endregion

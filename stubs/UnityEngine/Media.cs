@@ -196,16 +196,6 @@ namespace UnityEngine
 			Array.Copy(data, 0, _data, start, count);
 			return true;
 		}
-
-		public bool GetData(float[] data, int offsetSamples)
-		{
-			if (data == null || offsetSamples < 0) return false;
-			int start = offsetSamples * _channels;
-			int count = Math.Min(data.Length, _data.Length - start);
-			if (count <= 0) return false;
-			Array.Copy(_data, start, data, 0, count);
-			return true;
-		}
 	}
 
 	public class TextAsset : Object

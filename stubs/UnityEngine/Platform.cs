@@ -20,13 +20,11 @@ namespace UnityEngine
 	{
 		static string _loadedFrom;
 		static Dictionary<string, int> _ints;
-		static Dictionary<string, float> _floats;
 		static Dictionary<string, string> _strings;
 
 		class Store
 		{
 			public Dictionary<string, int> ints { get; set; }
-			public Dictionary<string, float> floats { get; set; }
 			public Dictionary<string, string> strings { get; set; }
 		}
 
@@ -40,56 +38,31 @@ namespace UnityEngine
 			Store store = null;
 			if (File.Exists(path)) store = JsonSerializer.Deserialize<Store>(File.ReadAllText(path));
 			_ints = store?.ints ?? new Dictionary<string, int>();
-			_floats = store?.floats ?? new Dictionary<string, float>();
 			_strings = store?.strings ?? new Dictionary<string, string>();
 		}
 
 		public static void Save()
 		{
 			Load();
-			Store store = new Store { ints = _ints, floats = _floats, strings = _strings };
+			Store store = new Store { ints = _ints, strings = _strings };
 			File.WriteAllText(_loadedFrom, JsonSerializer.Serialize(store, new JsonSerializerOptions { WriteIndented = true }));
 		}
 
 		static void Set<T>(Dictionary<string, T> into, string key, T value)
 		{
 			_ints.Remove(key);
-			_floats.Remove(key);
 			_strings.Remove(key);
 			into[key] = value;
 			Save();
 		}
 
 		public static void SetInt(string key, int value) { Load(); Set(_ints, key, value); }
-		public static void SetFloat(string key, float value) { Load(); Set(_floats, key, value); }
 		public static void SetString(string key, string value) { Load(); Set(_strings, key, value); }
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { Load(); int v; return _ints.TryGetValue(key, out v) ? v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { Load(); float v; return _floats.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { Load(); string v; return _strings.TryGetValue(key, out v) ? v : defaultValue; }
-
-		public static bool HasKey(string key) { Load(); return _ints.ContainsKey(key) || _floats.ContainsKey(key) || _strings.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			Load();
-			_ints.Remove(key);
-			_floats.Remove(key);
-			_strings.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Load();
-			_ints.Clear();
-			_floats.Clear();
-			_strings.Clear();
-			Save();
-		}
 	}
 
 	public static class Application
@@ -160,7 +133,6 @@ namespace UnityEngine
 	{
 		public static string deviceModel { get { return "Headless Device"; } }
 		public static string operatingSystem { get { return "Android OS 8.0.0 / API-26"; } }
-		public static string deviceUniqueIdentifier { get { return "0123456789abcdef0123456789abcdef"; } }
 	}
 
 	// Input comes only from the host (Host* members); the host calls HostEndFrame at the end of each frame.
@@ -169,38 +141,27 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
-		static readonly HashSet<int> _buttonsHeld = new HashSet<int>();
-		static readonly HashSet<int> _buttonsDown = new HashSet<int>();
-		static readonly HashSet<int> _buttonsUp = new HashSet<int>();
 
 		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
 
-		public static bool GetMouseButton(int button) { return _buttonsHeld.Contains(button); }
-		public static bool GetMouseButtonDown(int button) { return _buttonsDown.Contains(button); }
-		public static bool GetMouseButtonUp(int button) { return _buttonsUp.Contains(button); }
-
-		public static Vector3 mousePosition { get; private set; }
-
-		static Touch[] _touches = new Touch[0];
-		public static int touchCount { get { return _touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
+		// No mouse and no touch screen: the host types keys.
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static Vector3 mousePosition { get { return new Vector3(0f, 0f, 0f); } }
+		public static int touchCount { get { return 0; } }
+		public static Touch[] touches { get { return new Touch[0]; } }
 
 		// Host API (stand-in only).
 		public static void HostKeyDown(KeyCode key) { if (_held.Add(key)) _down.Add(key); }
 		public static void HostKeyUp(KeyCode key) { if (_held.Remove(key)) _up.Add(key); }
-		public static void HostMouseDown(int button, Vector3 position) { mousePosition = position; if (_buttonsHeld.Add(button)) _buttonsDown.Add(button); }
-		public static void HostMouseUp(int button, Vector3 position) { mousePosition = position; if (_buttonsHeld.Remove(button)) _buttonsUp.Add(button); }
-		public static void HostSetTouches(Touch[] touches) { _touches = touches ?? new Touch[0]; }
 
 		// Ends the frame: keys and buttons stay held, this frame's down / up flags are cleared.
 		public static void HostEndFrame()
 		{
 			_down.Clear();
 			_up.Clear();
-			_buttonsDown.Clear();
-			_buttonsUp.Clear();
 		}
 	}
 
