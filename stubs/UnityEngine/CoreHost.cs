@@ -203,7 +203,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
 
 		/// <summary>The method of that name with no parameter or one, the one with `parameters` parameters first.</summary>
-		public static MethodInfo FindMethod(Type type, string name, int parameters = 0)
+		internal static MethodInfo FindMethod(Type type, string name, int parameters = 0)
 		{
 			if (_methods.TryGetValue((type, name, parameters), out MethodInfo m)) return m;
 			for (Type t = type; t != null && m == null; t = t.BaseType)
@@ -221,7 +221,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a method by name with no argument or one (SendMessage, Invoke, the native callbacks).</summary>
-		public static void CallMethod(MonoBehaviour mb, string name, object value)
+		internal static void CallMethod(MonoBehaviour mb, string name, object value)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name, value == null ? 0 : 1);
 			if (m == null) return;
@@ -412,7 +412,7 @@ namespace UnityEngine
 			return "";
 		}
 
-		public static Type FindType(string name)
+		internal static Type FindType(string name)
 		{
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
