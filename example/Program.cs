@@ -11,11 +11,12 @@ public static class Program
 {
 	static readonly Assembly _game = typeof(MainSystemManager).Assembly;
 
-	const string FakeTime = "/usr/lib/x86_64-linux-gnu/faketime/libfaketime.so.1";
+	// libfaketime in the machine's multiarch folder (/usr/lib/<architecture>-linux-gnu/faketime), whatever the architecture.
+	static readonly string FakeTime = Directory.Exists("/usr/lib") ? Directory.GetDirectories("/usr/lib").Select(d => Path.Combine(d, "faketime", "libfaketime.so.1")).FirstOrDefault(File.Exists) : null;
 
 	public static int Main(string[] args)
 	{
-		if (Environment.GetEnvironmentVariable("FAKETIME_TIMESTAMP_FILE") == null && File.Exists(FakeTime))
+		if (Environment.GetEnvironmentVariable("FAKETIME_TIMESTAMP_FILE") == null && FakeTime != null)
 			return WithDeviceClock(args);
 		Console.OutputEncoding = new UTF8Encoding(false);
 		Console.InputEncoding = new UTF8Encoding(false);
@@ -60,6 +61,8 @@ public static class Program
 		foreach (string[] entry in SceneTable)
 			if (char.IsDigit(entry[1][0])) EngineHost.ArrayLengths[entry[0]] = int.Parse(entry[1]);
 			else EngineHost.FieldContents[entry[0]] = entry[1];
+		foreach (string[] panel in Panels)
+			foreach (string part in panel.Skip(2)) EngineHost.FieldContents[panel[0] + "." + part] = "parent:" + panel[1];
 		BuildScene(firstScene);
 	}
 
@@ -68,7 +71,7 @@ public static class Program
 	/// components of a GameObject field's object ("prefab:" when the field holds a prefab that is instantiated,
 	/// "active:" when the scene holds that object active); "Screen/child/path" -> the components of that child of a screen's template;
 	/// a game-class field's own child: "inactive" and/or "name:X" (its name in the prefab, last); a GameObject field's object
-	/// also "name:X", "parent:P" (under child P) and "text:T" (the text of the part listed before it); a number for an int field.
+	/// also "name:X", "parent:P" (under child P), "text:T" (the text of the part listed before it) and "child:C" (the parts after it are on C, an inactive child); a number for an int field.
 	/// </summary>
 	static readonly string[][] SceneTable =
 	{
@@ -128,8 +131,6 @@ public static class Program
 		new[] { "ChargePopup.purchaseBoxes", "6" },
 		new[] { "BGM.arrayClip", "2" },
 		new[] { "EffectSound.arrayClip", "21" },
-		// online login
-		new[] { "MainInfo.texts", "4" },
 		// play
 		new[] { "Ready_Album/ReadyAnimation/SongInfo", "SongInfoUI" }, new[] { "Ready_Album/ReadyAnimation/Rank", "RankUI" }, new[] { "Ready_Album/ReadyAnimation/Graph", "GraphUI" },
 		new[] { "RankUI.ranks", "5" }, new[] { "Graph.pointObj", "5" }, new[] { "Graph.lineObj", "4" },
@@ -144,12 +145,19 @@ public static class Program
 		new[] { "NoteGame.tutorial", "UnityEngine.TextMesh,text:[first game tutorial]" }, new[] { "NoteGame.readyObject", "UnityEngine.TextMesh,text:[ready 3 2 1]" },
 		new[] { "PausePopup._goNoteSpeed", "active:" }, new[] { "PausePopup._goBtnPlayAgain", "active:" }, new[] { "PausePopup._goBtnResume", "active:" }, new[] { "PausePopup._goBtnQuit", "active:" },
 		new[] { "FailPopup._goPlayAgain", "active:" }, new[] { "FailPopup._goQuit", "active:" },
+		// the tutorials of songs 1001 and 1243 on the ready screen: a page a text
+		new[] { "Ready.readyUITutorial", "inactive" }, new[] { "Ready.consumableItemTutorial", "inactive" },
+		new[] { "ReadyUITutorial.TutorialList", "9" }, new[] { "ReadyUITutorial.TutorialList0", "active:" }, new[] { "ReadyUITutorial.text_List", "9" },
+		new[] { "ReadyUITutorial.text_List0", "parent:TutorialList0" }, new[] { "ReadyUITutorial.text_List1", "parent:TutorialList1" }, new[] { "ReadyUITutorial.text_List2", "parent:TutorialList2" }, new[] { "ReadyUITutorial.text_List3", "parent:TutorialList3" }, new[] { "ReadyUITutorial.text_List4", "parent:TutorialList4" }, new[] { "ReadyUITutorial.text_List5", "parent:TutorialList5" }, new[] { "ReadyUITutorial.text_List6", "parent:TutorialList6" }, new[] { "ReadyUITutorial.text_List7", "parent:TutorialList7" }, new[] { "ReadyUITutorial.text_List8", "parent:TutorialList8" },
+		new[] { "ConsumableItemTutorial.TutorialList", "7" }, new[] { "ConsumableItemTutorial.TutorialList0", "active:" }, new[] { "ConsumableItemTutorial.text_List", "7" },
+		new[] { "ConsumableItemTutorial.text_List0", "parent:TutorialList0" }, new[] { "ConsumableItemTutorial.text_List1", "parent:TutorialList1" }, new[] { "ConsumableItemTutorial.text_List2", "parent:TutorialList2" }, new[] { "ConsumableItemTutorial.text_List3", "parent:TutorialList3" }, new[] { "ConsumableItemTutorial.text_List4", "parent:TutorialList4" }, new[] { "ConsumableItemTutorial.text_List5", "parent:TutorialList5" }, new[] { "ConsumableItemTutorial.text_List6", "parent:TutorialList6" },
 		// shop
 		new[] { "PopupManager._goPopupVipInfo", "prefab:PopupVipInfo,UIPanel" },
 		new[] { "MainInfo.chargePopup", "inactive,name:ChargePopup" }, new[] { "ChargePopup.freeDiaPopup", "name:FreeDiaPopup" },
 		new[] { "EventPopup.purchaseBoxes", "3" },
 		new[] { "Ready_Album/ConsumableItem", "ConsumableItem" },
 		new[] { "ConsumableItem.item_life", "UnityEngine.TextMesh,text:ON" }, new[] { "ConsumableItem.item_perfect", "UnityEngine.TextMesh,text:ON" },
+		new[] { "NoteGame.consumable_life", "parent:consumable_item,UnityEngine.TextMesh,text:[life item]" }, new[] { "NoteGame.consumable_perfect", "parent:consumable_item,UnityEngine.TextMesh,text:[perfect item]" },
 		// versus
 		new[] { "PopupMultiPlay.cost_sprite", "3" }, new[] { "PopupMultiPlay.cost_text", "3" },
 		new[] { "PopupMultiPlay.diskEffect", "3" },
@@ -166,11 +174,26 @@ public static class Program
 		new[] { "MultiResult.winPointTexts", "2" }, new[] { "MultiResult.tiersSprites", "2" },
 		// notices, preview, boast
 		new[] { "Notice.Tab_Arr", "3" }, new[] { "Notice.movePageBugtton_Obj", "UnityEngine.TextMesh,text:[< page >]" },
-		new[] { "Notice.Tab_Arr0", "UnityEngine.TextMesh,text:[tab 1]" }, new[] { "Notice.Tab_Arr1", "UnityEngine.TextMesh,text:[tab 2]" }, new[] { "Notice.Tab_Arr2", "UnityEngine.TextMesh,text:[tab 3]" },
+		new[] { "Notice.Tab_Arr0", "UnityEngine.TextMesh,text:[tab 1],child:ON,UnityEngine.TextMesh,text:[on]" }, new[] { "Notice.Tab_Arr1", "UnityEngine.TextMesh,text:[tab 2],child:ON,UnityEngine.TextMesh,text:[on]" }, new[] { "Notice.Tab_Arr2", "UnityEngine.TextMesh,text:[tab 3],child:ON,UnityEngine.TextMesh,text:[on]" },
 		new[] { "Music.downLoadButton", "UnityEngine.TextMesh,text:[preview download]" },
 		new[] { "Notice.sprite_Obj", "active:" },
 		new[] { "MainInfo/Tip", "Tip" },
 		new[] { "GraphUI.graphScreenShot", "inactive" }, new[] { "GraphScreenShot.music", "name:music" }, new[] { "Ready_Album/FacebookBoastPopup", "FacebookBoastPopup" },
+	};
+
+	/// <summary>The parts of a tab or panel, under the object the game shows and hides: { class, that object's field, the parts' fields }.</summary>
+	static readonly string[][] Panels =
+	{
+		new[] { "SettingPopup", "boxes0", "BackMusic_ON", "BackMusic_OFF", "BackMusic_ON_text", "BackMusic_OFF_text", "_textBGM", "_textEffectSound",
+			"NoticeAlarm_ON", "NoticeAlarm_OFF", "NoticeAlarm_ON_text", "NoticeAlarm_OFF_text", "syncButton", "curSyncText", "minSyncText", "maxSyncText" },
+		new[] { "SettingPopup", "boxes1", "Graphic_text0", "Graphic_text1", "Graphic_text2", "GraphicQuality_LOW", "GraphicQuality_MEDIUM", "GraphicQuality_HIGH",
+			"GraphicQuality_LOW_text", "GraphicQuality_MEDIUM_text", "GraphicQuality_HIGH_text", "GraphicEffect_ON", "GraphicEffect_OFF", "GraphicEffect_ON_text",
+			"GraphicEffect_OFF_text", "ScreenRotation_ON", "ScreenRotation_OFF", "ScreenRotation_ON_text", "ScreenRotation_OFF_text" },
+		new[] { "SettingPopup", "boxes2", "versionText", "idText", "_textGameCenterLogin", "_textFacebookLogin", "_goBtnGameExit", "reviewButton", "gamecenterIcon0", "gamecenterIcon1" },
+		new[] { "ChargePopup", "contentsBG", "purchaseBoxes0", "purchaseBoxes1", "purchaseBoxes2", "purchaseBoxes3", "purchaseBoxes4", "purchaseBoxes5" },
+		new[] { "PopupClause", "_goContent_L", "_lableTitle_L", "_labelContent_L", "_labelNextPage_L" },
+		new[] { "PopupClause", "_goContent_R", "_lableTitle_R", "_labelContent_R", "_labelNextPage_R" },
+		new[] { "PopupClause", "_goContent_C", "_lableTitle_C", "_labelContent_C", "_labelNextPage_C" },
 	};
 
 	static Type T(string name) { return _game.GetType(name) ?? typeof(EngineHost).Assembly.GetType(name); }
@@ -232,6 +255,7 @@ public static class Program
 		foreach (string child in new[] { "AlbumResult", "MultiResult" })
 		{
 			GameObject go = EngineHost.CreateAsset(child);
+			go.SetActive(false);	// the game turns on the one it shows (AlbumResult / MultiResult.Init)
 			if (T(child) != null) go.AddComponent(T(child));
 			go.transform.SetParent(result.transform, false);
 		}

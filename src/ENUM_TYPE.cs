@@ -252,7 +252,13 @@ public enum POPUP_TYPE
     CLAUSE,
     APP_QUIT,
     IMAGE,
-    POPUP_PURCHASE = 19, POPUP_GOTO_BUY_DIAMOND = 66, POPUP_NETWORKERROR69 = 69, CONNECT_FAIL = 76, POPUP_NETWORKERROR77 = 77, POPUP_RELOAD = 50, // popup-data ids for OpenPopup(POPUP_TYPE, ...), not kinds
+    // popup-data ids for OpenPopup(POPUP_TYPE, ...), not kinds
+    POPUP_PURCHASE = 19,
+    POPUP_GOTO_BUY_DIAMOND = 66,
+    POPUP_NETWORKERROR69 = 69,
+    CONNECT_FAIL = 76,
+    POPUP_NETWORKERROR77 = 77,
+    POPUP_RELOAD = 50,
 }
 
 public enum GameDataType
@@ -314,7 +320,12 @@ public enum SKIN_PARTS
     FEVER,
     TOUCH,
     COUNT,
-    MAX = COUNT, NUM = COUNT, NOTE_LINE = NOTE, FEVER_TIME_AFTER = BG, FEVER_UI_AFTER = FEVER, // after the parts, so ToString() keeps the part names
+    // after the parts, so ToString() keeps the part names
+    MAX = COUNT,
+    NUM = COUNT,
+    NOTE_LINE = NOTE,
+    FEVER_TIME_AFTER = BG,
+    FEVER_UI_AFTER = FEVER,
 }
 
 public enum TRACK_TYPE

@@ -109,42 +109,53 @@ public class MainScreenTests
 	public void SettingsSwitchSoundGraphicsRotationSyncAndShowHelpAndVersion()
 	{
 		string home = HomeWithProfile(p => { }, "\"Sync\": 500, ");
+		// Sound (the sync slider), Graphics and Info tabs, each showing its own parts.
 		string output = GameProcess.Run(home, Login + "send MainInfo OnSetup\nwait 1\nscreen\n"
-			+ "send SettingPopup OnClickBackMusic 0\nsend SettingPopup OnClickNoticeAlarm 0\nsend SettingPopup OnTap 1\nscreen\n"
-			+ "send SettingPopup OnGraphicQuality 3\nsend SettingPopup OnGraphicEffect 1\nsend SettingPopup OnScreenRotation 1\n"
+			+ "send SettingPopup OnClickBackMusic 0\nsend SettingPopup OnClickNoticeAlarm 0\nsend SettingPopup OnTap 0\nscreen\n"
+			+ "send SettingPopup OnTap 1\nsend SettingPopup OnGraphicQuality 3\nsend SettingPopup OnGraphicEffect 1\nsend SettingPopup OnScreenRotation 1\n"
 			+ "send SettingPopup OnSyncReset\nsend SettingPopup OnHelp\nsend SettingPopup OnMovePage 1\nwait 1\nscreen\n"
-			+ "send SettingPopup OnHelpClose\nsend SettingPopup OnClickBackMusic 1\nsend SettingPopup OnClickNoticeAlarm 1\nsend SettingPopup OnTap 0\nscreen\n");
-		Assert.Contains("settingPopup/versionText: Ver.1.0.0", GameProcess.Screen(output, 1));
-		Assert.Contains("settingPopup/curSyncText: 0.50", GameProcess.Screen(output, 1));	// the saved 500 ms on the slider
-		Assert.Contains("settingPopup/BackMusic_ON: [sprite check_btn_on]", GameProcess.Screen(output, 1));
+			+ "send SettingPopup OnHelpClose\nsend SettingPopup OnClickBackMusic 1\nsend SettingPopup OnClickNoticeAlarm 1\nsend SettingPopup OnTap 0\nscreen\n"
+			+ "send SettingPopup OnTap 2\nscreen\n");
+		Assert.Contains("settingPopup/boxes0/curSyncText: 0.50", GameProcess.Screen(output, 1));	// the saved 500 ms on the slider
+		Assert.Contains("settingPopup/boxes0/BackMusic_ON: [sprite check_btn_on]", GameProcess.Screen(output, 1));
 		Assert.Contains("BGMAudio: [sound arrayClip0]", GameProcess.Screen(output, 1));
+		Assert.DoesNotContain("GraphicQuality", GameProcess.Screen(output, 1));
 		Assert.DoesNotContain("BGMAudio", GameProcess.Screen(output, 2));				// music off
 		Assert.DoesNotContain("EffectSound: [sound", GameProcess.Screen(output, 2));		// effects off: the tab's click is silent
-		Assert.Contains("settingPopup/BackMusic_OFF: [sprite check_btn_on]", GameProcess.Screen(output, 2));
+		Assert.Contains("settingPopup/boxes0/BackMusic_OFF: [sprite check_btn_on]", GameProcess.Screen(output, 2));
 		Assert.Contains("[display 1152x648]", GameProcess.Screen(output, 3));			// quality 3: 60 %
-		Assert.Contains("GraphicQuality_LOW: [sprite check_btn_on]", GameProcess.Screen(output, 3));
-		Assert.Contains("ScreenRotation_OFF: [sprite check_btn_on]", GameProcess.Screen(output, 3));
+		Assert.Contains("boxes1/GraphicQuality_LOW: [sprite check_btn_on]", GameProcess.Screen(output, 3));
+		Assert.Contains("boxes1/ScreenRotation_OFF: [sprite check_btn_on]", GameProcess.Screen(output, 3));
 		Assert.Contains("_goHelp/_goHelpPage1: [help page 2]", GameProcess.Screen(output, 3));
-		Assert.Contains("settingPopup/curSyncText: 0.00", GameProcess.Screen(output, 3));
+		Assert.DoesNotContain("BackMusic", GameProcess.Screen(output, 3));
+		Assert.Contains("settingPopup/boxes0/curSyncText: 0.00", GameProcess.Screen(output, 4));
 		Assert.Contains("BGMAudio: [sound arrayClip0]", GameProcess.Screen(output, 4));		// music on again
 		Assert.Contains("EffectSound: [sound]", GameProcess.Screen(output, 4));
 		Assert.DoesNotContain("_goHelp", GameProcess.Screen(output, 4));
+		Assert.Contains("settingPopup/boxes2/versionText: Ver.1.0.0", GameProcess.Screen(output, 5));
+		Assert.DoesNotContain("curSyncText", GameProcess.Screen(output, 5));
 		foreach (string pref in new[] { "\"BgmSound\": 0", "\"EffectSound\": 0", "\"GraphicQuality\": 3", "\"GraphicEffect\": 1", "\"Rotation\": 1", "\"Sync\": 0", "\"CustomSync\": 1" })
 			Assert.Contains(pref, GameProcess.Prefs(home));
 	}
 
 	[Fact]
-	public void LanguageChangeAsksToReloadAndShowsTheKoreanTexts()
+	public void EveryLanguageShowsItsTextsTheOthersTheEnglishOnesAndAChangeAsksToReload()
 	{
+		// The system language Japanese has the English tables; Korean is chosen in Settings, then Japanese (LANGUAGE = button + 1).
 		string home = HomeWithProfile(p => { });
-		string output = GameProcess.Run(home, Login + "send MainInfo OnSetup\nwait 1\nsend SettingPopup OnTap 2\nwait 1\nscreen\n"
-			+ "send LanguageBox OnTap 0\nwait 1\nscreen\nsend PopupBase OnOK\nwait 2\nscreen\n");
-		Assert.Contains("LanguageButton0/languageText: 한국어", GameProcess.Screen(output, 1));
-		Assert.Contains("_labelContent: Change the language?", GameProcess.Screen(output, 2));
-		Assert.Contains("Album(Clone)/TapBT_Text0: 전체", GameProcess.Screen(output, 3));
-		Assert.Contains("Album(Clone)/_textCurrKey: 3키", GameProcess.Screen(output, 3));
-		Assert.DoesNotContain("settingPopup", GameProcess.Screen(output, 3));
-		Assert.Contains("\"LanguageType\": 1", GameProcess.Prefs(home));
+		const string Choose = "send MainInfo OnSetup\nwait 1\nsend SettingPopup OnTap 2\nwait 1\nscreen\nsend LanguageBox OnTap {0}\nwait 1\nscreen\nsend PopupBase OnOK\nwait 2\nscreen\n";
+		var japanese = new Dictionary<string, string> { ["GAME_LANGUAGE"] = "Japanese" };
+		string output = GameProcess.Run(home, "wait 5\nscreen\nsend Load OnOffLineConnect\nwait 5\n" + string.Format(Choose, 0) + string.Format(Choose, 2), japanese);
+		Assert.Contains("Load(Clone)/buttonObj/Text: Touch to start", GameProcess.Screen(output, 1));
+		Assert.Contains("LanguageButton0/languageText: 한국어", GameProcess.Screen(output, 2));
+		Assert.Contains("_labelContent: Change the language?", GameProcess.Screen(output, 3));
+		Assert.Contains("Album(Clone)/TapBT_Text0: 전체", GameProcess.Screen(output, 4));
+		Assert.Contains("Album(Clone)/_textCurrKey: 3키", GameProcess.Screen(output, 4));
+		Assert.DoesNotContain("settingPopup", GameProcess.Screen(output, 4));
+		Assert.Contains("Album(Clone)/TapBT_Text0: All", GameProcess.Screen(output, 7));
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("\"LanguageType\": 3", GameProcess.Prefs(home));
+		Assert.Contains("Load(Clone)/buttonObj/Text: Touch to start", GameProcess.Run(home, "wait 5\nscreen\n"));
 	}
 
 	[Fact]

@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>Issue 8: notices, the tip ticker, song preview, Facebook login and boast (through the example host, as typed).</summary>
 public class NoticeTests
 {
-	const string Page = "MainInfo(Clone)/notice/sprite_Obj/SpriteFromTexture: [sprite unnamed]";
+	const string Page = "MainInfo(Clone)/notice/sprite_Obj/SpriteFromTexture: [sprite notice";
 
 	[Fact]
 	public void NoticeShowsOnlineWithPagesAndDontShowTodayKeepsItClosedUntilTheNextDay()
@@ -18,10 +18,14 @@ public class NoticeTests
 			string home = GameProcess.NewHome();
 			string first = GameProcess.Run(home, GameProcess.OnlineLogin + "screen\nsend Notice OnNextPage\nsend Notice OnNextPage\nsend Notice OnNextPage\nsend Notice OnBackPage\nscreen\n"
 				+ "send Notice DontShowClose\nwait 1\nscreen\n", GameProcess.Online(server));
-			Assert.Contains(Page, GameProcess.Screen(first, 1));
+			Assert.Contains(Page + "1_aos_en]", GameProcess.Screen(first, 1));
+			Assert.Contains("MainInfo(Clone)/notice/Tab_Arr0/ON: [on]", GameProcess.Screen(first, 1));
 			Assert.Contains("MainInfo(Clone)/notice/movePageBugtton_Obj: [< page >]", GameProcess.Screen(first, 1));
 			Assert.Contains("MainInfo(Clone)/notice/Tab_Arr2: [tab 3]", GameProcess.Screen(first, 1));
 			Assert.Single(Regex.Matches(GameProcess.Screen(first, 2), Regex.Escape(Page)));
+			Assert.Contains(Page + "3_aos_en]", GameProcess.Screen(first, 2));
+			Assert.Single(Regex.Matches(GameProcess.Screen(first, 2), "/ON: "));
+			Assert.Contains("MainInfo(Clone)/notice/Tab_Arr2/ON: [on]", GameProcess.Screen(first, 2));
 			Assert.DoesNotContain(Page, GameProcess.Screen(first, 3));
 			Assert.DoesNotContain("at Notice.", first);
 			Assert.Contains("\"DontShowNotice\": 1", GameProcess.Prefs(home));
@@ -58,15 +62,15 @@ public class NoticeTests
 	public void FacebookLoginAndLogoutFromSettingsAndTheLoginRepliesCancelAndFailure()
 	{
 		string output = GameProcess.Run(GameProcess.NewHome(), GameProcess.OfflineLogin + "send FaceBookAction loginCallback cancel\nscreen\nsend FaceBookAction loginCallback error\nscreen\n"
-			+ "send PopupBase OnOK\nsend MainInfo OnSetup\nsend SettingPopup OnFaceBook\nwait 0.5\nscreen\nsend PopupBase OnOK\nscreen\nsend SettingPopup OnFaceBook\nscreen\nsend PopupBase OnOK\nscreen\n");
+			+ "send PopupBase OnOK\nsend MainInfo OnSetup\nwait 1\nsend SettingPopup OnTap 2\nsend SettingPopup OnFaceBook\nwait 0.5\nscreen\nsend PopupBase OnOK\nscreen\nsend SettingPopup OnFaceBook\nscreen\nsend PopupBase OnOK\nscreen\n");
 		Assert.DoesNotContain("_goPopupBase", GameProcess.Screen(output, 1));
 		Assert.Contains("_goPopupBase(Clone)/_labelContent: Facebook login failed.", GameProcess.Screen(output, 2));
 		Assert.Contains("[native] facebook.login", output);
 		Assert.Contains("_goPopupBase(Clone)/_labelContent: Logged in to Facebook.", GameProcess.Screen(output, 3));
-		Assert.Contains("settingPopup/_textFacebookLogin: Facebook Logout", GameProcess.Screen(output, 4));
+		Assert.Contains("settingPopup/boxes2/_textFacebookLogin: Facebook Logout", GameProcess.Screen(output, 4));
 		Assert.Contains("_goPopupBase(Clone)/_labelContent: Log out of Facebook?", GameProcess.Screen(output, 5));
 		Assert.Contains("[native] facebook.logout", output);
-		Assert.Contains("settingPopup/_textFacebookLogin: Facebook Login", GameProcess.Screen(output, 6));
+		Assert.Contains("settingPopup/boxes2/_textFacebookLogin: Facebook Login", GameProcess.Screen(output, 6));
 	}
 
 	[Fact]

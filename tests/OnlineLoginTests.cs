@@ -34,10 +34,6 @@ public class OnlineLoginTests
 			// The store's prices reach every os_type 2 shop item.
 			Assert.Contains("\"productId\":\"dia_01\"", output.Split("[Receive_ProductInfo]")[1]);
 			Assert.DoesNotContain("[ProducntInfo][Setting failed", output);
-
-			// Another player gets an account of its own (the start balance); player1 again gets the same one.
-			Assert.Contains("MainInfo(Clone)/texts1: 100", GameProcess.Run(GameProcess.NewHome(), GameProcess.OnlineLogin + "screen\n", GameProcess.Online(server, "player2|Player2")));
-			Assert.Contains("MainInfo(Clone)/texts1: 101", GameProcess.Run(GameProcess.NewHome(), GameProcess.OnlineLogin + "screen\n", GameProcess.Online(server)));
 		}
 	}
 

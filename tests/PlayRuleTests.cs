@@ -8,22 +8,27 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Issue 5: the rules the play rests on, through the game's classes in this process: chart, WAV, judgement, score, life, fever, grades, packing.</summary>
-public class PlayRuleTests : JudgementDelegate, NoteParserDelegate
+public class PlayRuleTests
 {
-	// What NoteGame would hear, and what GameLoader would get.
-	List<JUDGE_GRADE> grades = new List<JUDGE_GRADE>();
-	double score; int combo; float life, fever; bool? over;
-	List<ModeInfo> modes; Dictionary<int, string> sounds;
-	public void OnJudgement(BaseNote note, JUDGE_GRADE judgeGrade, int judgeChangeIndex) { grades.Add(judgeGrade); }
-	public void OnScore(double totalScore, int comboCount) { score = totalScore; combo = comboCount; }
-	public void OnLife(float lifePoint, float maxLife) { life = lifePoint; }
-	public void OnFever(float feverPoint, bool isReset) { fever = feverPoint; }
-	public void OnEndGame(bool isGameOver) { over = isGameOver; }
-	public void OnResultNoteParser(string result, List<ModeInfo> listMode, Dictionary<int, string> dicAudioName) { modes = listMode; sounds = dicAudioName; }
+	/// <summary>What NoteGame would hear, and what GameLoader would get.</summary>
+	class Recorder : JudgementDelegate, NoteParserDelegate
+	{
+		public List<JUDGE_GRADE> grades = new List<JUDGE_GRADE>();
+		public double score; public int combo; public float life, fever; public bool? over;
+		public List<ModeInfo> modes; public Dictionary<int, string> sounds;
+		public void OnJudgement(BaseNote note, JUDGE_GRADE judgeGrade, int judgeChangeIndex) { grades.Add(judgeGrade); }
+		public void OnScore(double totalScore, int comboCount) { score = totalScore; combo = comboCount; }
+		public void OnLife(float lifePoint, float maxLife) { life = lifePoint; }
+		public void OnFever(float feverPoint, bool isReset) { fever = feverPoint; }
+		public void OnEndGame(bool isGameOver) { over = isGameOver; }
+		public void OnResultNoteParser(string result, List<ModeInfo> listMode, Dictionary<int, string> dicAudioName) { modes = listMode; sounds = dicAudioName; }
+	}
+
+	readonly Recorder heard = new Recorder();
 
 	static readonly Type Packing = typeof(NoteParser).Assembly.GetType("ObroRel.ObroRelMusicPacking");
 
-	void Parse(string jam) { new GameObject("parser").AddComponent<NoteParser>().ParseNote(jam, this); }
+	void Parse(string jam) { new GameObject("parser").AddComponent<NoteParser>().ParseNote(jam, heard); }
 
 	static BaseNote Note()
 	{
@@ -51,60 +56,60 @@ public class PlayRuleTests : JudgementDelegate, NoteParserDelegate
 	public void ChartTextParsesIntoModesTracksNotesAndSounds()
 	{
 		Parse("# a comment\n\nSOUND 1 song.mp3\nSOUND 2 key a.wav\nMODE 4 1\nTRACK 3\n0 0 0\nTRACK 2\n0 1 0.25\r\n2\t2 0\n1 2 0.5\n3 2 0.75\nMODE 3 0\nTRACK 2\n");
-		Assert.Equal(new Dictionary<int, string> { [1] = "song.mp3", [2] = "key a.wav" }, sounds);
-		Assert.Equal(new[] { (4, 1, 3), (4, 1, 2), (3, 0, 2) }, modes.SelectMany(m => m.listTrack.Select(t => (m.keyCount, m.difficulty, t.type))));
+		Assert.Equal(new Dictionary<int, string> { [1] = "song.mp3", [2] = "key a.wav" }, heard.sounds);
+		Assert.Equal(new[] { (4, 1, 3), (4, 1, 2), (3, 0, 2) }, heard.modes.SelectMany(m => m.listTrack.Select(t => (m.keyCount, m.difficulty, t.type))));
 		Assert.Equal(new[] { (NOTE_TYPE.NORMAL, 1f, 0.25f), (NOTE_TYPE.LONG_START, 2f, 0f), (NOTE_TYPE.LONG_MIDDLE, 2f, 0.5f), (NOTE_TYPE.LONG_END, 2f, 0.75f) },
-			modes[0].listTrack[1].listNote.Select(n => (n.type, n.tune, n.grid)));
+			heard.modes[0].listTrack[1].listNote.Select(n => (n.type, n.tune, n.grid)));
 	}
 
 	[Fact]
 	public void JudgementWindowsScoreLifeFeverTheEndAndGameOver()
 	{
 		// 120 BPM: a tune is 2 s, so the 40/80/160/180 ms windows are 0.02/0.04/0.08/0.09 tunes, early or late.
-		var judgement = new O2Judgement(3, 19, 2f, this);
-		Assert.Equal(100f, life);
+		var judgement = new O2Judgement(3, 19, 2f, heard);
+		Assert.Equal(100f, heard.life);
 		foreach (float tune in new[] { -0.02f, 0.02f, 0.021f, -0.04f, 0.05f, 0.08f, 0.085f, -0.09f })
 			Assert.True(judgement.ShortNoteJudgement(Note(), tune));
-		Assert.Equal(new[] { JUDGE_GRADE.JAM, JUDGE_GRADE.JAM, JUDGE_GRADE.EXCELLENT, JUDGE_GRADE.EXCELLENT, JUDGE_GRADE.GREATE, JUDGE_GRADE.GREATE, JUDGE_GRADE.GOOD, JUDGE_GRADE.GOOD }, grades);
+		Assert.Equal(new[] { JUDGE_GRADE.JAM, JUDGE_GRADE.JAM, JUDGE_GRADE.EXCELLENT, JUDGE_GRADE.EXCELLENT, JUDGE_GRADE.GREATE, JUDGE_GRADE.GREATE, JUDGE_GRADE.GOOD, JUDGE_GRADE.GOOD }, heard.grades);
 		// Past the last window a key judges nothing; the note is missed once it has passed it.
 		BaseNote late = Note();
 		Assert.False(judgement.ShortNoteJudgement(late, 0.0905f) || judgement.KilledNoteJudgement(late, 0.09f));
 		Assert.True(judgement.KilledNoteJudgement(late, 0.0905f));
-		Assert.Equal(JUDGE_GRADE.MISS, grades.Last());
+		Assert.Equal(JUDGE_GRADE.MISS, heard.grades.Last());
 		// Score: 300000 / 19 x judge weight (1, 0.9, 0.7, 0.5) (62 fever points: no fever score yet). A miss ends the combo,
 		// empties the fever and costs 100/21 life; a GOOD then gains 0.5 x 100/19 life and 10 x 0.5 fever.
-		Assert.Equal(8, combo);
-		Assert.True(Math.Abs(300000.0 / 19 * 6.2 - score) < 1, score.ToString());
-		Assert.Equal(0f, fever);
-		Assert.Equal(100 - 100f / 21, life, 3);
+		Assert.Equal(8, heard.combo);
+		Assert.True(Math.Abs(300000.0 / 19 * 6.2 - heard.score) < 1, heard.score.ToString());
+		Assert.Equal(0f, heard.fever);
+		Assert.Equal(100 - 100f / 21, heard.life, 3);
 		judgement.ShortNoteJudgement(Note(), 0.085f);
-		Assert.Equal((1, 5f), (combo, fever));
-		Assert.Equal(100 - 100f / 21 + 0.5f * 100f / 19, life, 3);
+		Assert.Equal((1, 5f), (heard.combo, heard.fever));
+		Assert.Equal(100 - 100f / 21 + 0.5f * 100f / 19, heard.life, 3);
 		// The end: the counts and the max combo go to the result.
 		judgement.OnEnd(false);
 		Assert.Equal(new[] { 2, 2, 2, 3, 1 }, UserInfo.I.my_Result_Info.judgement);
-		Assert.Equal((8, (bool?)false), (UserInfo.I.my_Result_Info.maxCombo, over));
+		Assert.Equal((8, (bool?)false), (UserInfo.I.my_Result_Info.maxCombo, heard.over));
 		// 21 misses empty the life (22 in floats): game over.
-		var lost = new O2Judgement(3, 19, 2f, this);
+		var lost = new O2Judgement(3, 19, 2f, heard);
 		for (int i = 0; i < 22; i++) lost.KilledNoteJudgement(Note(), 1);
-		Assert.Equal((0f, (bool?)true), (life, over));
+		Assert.Equal((0f, (bool?)true), (heard.life, heard.over));
 	}
 
 	[Fact]
 	public void ComboBonusFeverTiersGradesAndTheLastFiveRecords()
 	{
 		// Every 50th combo adds 0.8 x combo.
-		var o2score = new O2Score(100, this);
+		var o2score = new O2Score(100, heard);
 		for (int i = 0; i < 50; i++) o2score.AddScore((int)JUDGE_GRADE.JAM);
-		Assert.Equal(50 * 3000 + 40, score, 3);
+		Assert.Equal(50 * 3000 + 40, heard.score, 3);
 		// Fever climbs by its tier's weight (10, 8, 6, 4) x judge weight up to 400; from tier 1 each hit earns fever score.
-		var o2fever = new O2Fever(19, o2score, this);
+		var o2fever = new O2Fever(19, o2score, heard);
 		for (int i = 0; i < 10; i++) o2fever.AddFever((int)JUDGE_GRADE.JAM);
-		Assert.Equal(100f, fever);
+		Assert.Equal(100f, heard.fever);
 		o2fever.AddFever((int)JUDGE_GRADE.GOOD);
-		Assert.Equal(104f, fever);
+		Assert.Equal(104f, heard.fever);
 		for (int i = 0; i < 100; i++) o2fever.AddFever((int)JUDGE_GRADE.JAM);
-		Assert.Equal(400f, fever);
+		Assert.Equal(400f, heard.fever);
 		// Grades: rank_ser weights of score_ser max_score (300000 at level 1).
 		Assert.Equal(new[] { GAME_SCORE_GRADE.STAR, GAME_SCORE_GRADE.SSS, GAME_SCORE_GRADE.SS, GAME_SCORE_GRADE.S, GAME_SCORE_GRADE.A, GAME_SCORE_GRADE.D, GAME_SCORE_GRADE.E },
 			new[] { 300000, 285000, 284999, 255000, 240000, 150000, 0 }.Select(s => (GAME_SCORE_GRADE)UserInfo.I.GetGradeByScore(s, 1)));

@@ -28,6 +28,7 @@ public class PlayTests
 			"SongInfo/speedText: X 3", "Rank/ranks0/Score: -", "MainInfo(Clone)/texts2: 5");
 		Assert.DoesNotContain("bpms6", screens[1]);
 		Has(output, "[ReqScoreTops]", "Assets!/assets/1004_hide_seek.omp", "[Speed:3][Key:3][Note:19]");
+		Has(output, "[Packet is not received:Packet_ReqScoreTops][error : Cannot connect to destination host");	// offline: no name lookup
 		Has(GameProcess.Prefs(home), "\"GameSpeed\": 3");
 		Has(screens[2], "MainInfo(Clone)/texts2: 4"); // a disc spent
 		// GAMELOAD: the bar holds at 50 % while the rest of it runs for 5 s.
@@ -62,6 +63,35 @@ public class PlayTests
 		// The ready screen again: the new best, its grade, one record in the graph.
 		Has(screens[7], "SongInfo/_textScore: 270,000", "SongInfo/_sprGrade: [sprite Rank2]", "Graph/pointObj0: [point]");
 		Assert.DoesNotContain("pointObj1", screens[7]);
+	}
+
+	[Fact]
+	public void TheFirstSongTeachesTheReadyScreenPlaysFreeWithTheLifeItemAndItsClearOpensTheItemTutorialEachOnce()
+	{
+		string home = GameProcess.NewHome();
+		string ready = "send ReadyUITutorial Close\n", item = "send ConsumableItemTutorial Close\n";
+		string output = GameProcess.Run(home, Offline + "send Album OnSongBox 3\nwait 2\nscreen\n" + ready + "screen\n" + string.Concat(Enumerable.Repeat(ready, 7)) + "screen\n" + ready +
+			"send Ready OnStart\nscreen\nwait 11\nscreen\nsend NoteGame CloseTutorial\nwait 1\n" + GameProcess.At(1440, 1562, GameProcess.AllOnTime) +
+			"wait 6\nsend PopupBuyMusic OnOK\nsend AlbumResult OnExit\nwait 2\nsend Album OnSongBox 4\nwait 1\nscreen\n" + item + "screen\n" + string.Concat(Enumerable.Repeat(item, 6)) + "screen\n");
+		string[] screens = output.Split("> screen");
+		// Song 1001: the ready tutorial page by page (texts 9110-9118) to its end; the start spends no disc and gives the life item.
+		Has(screens[1], "Ready_Album(Clone)/readyUITutorial/TutorialList0/text_List0: This is the song information.\\n", "SongInfo/music/songTitleText: First Step");
+		Has(screens[2], "readyUITutorial/TutorialList1/text_List1: Your best score and grade.\\n");
+		Assert.DoesNotContain("TutorialList0", screens[2]);
+		Has(screens[3], "readyUITutorial/TutorialList8/text_List8: Good luck.\\n");
+		Assert.DoesNotContain("readyUITutorial", screens[4]);
+		Has(screens[4], "MainInfo(Clone)/texts2: 5");
+		Has(screens[5], "NoteGame(Clone)/consumable_item/consumable_life: [life item]");
+		Assert.DoesNotContain("consumable_perfect", screens[5]);
+		// Cleared, the unlock turn is 2: song 1243's ready screen shows the item tutorial (texts 9119-9125) to its end.
+		Has(screens[6], "Ready_Album(Clone)/consumableItemTutorial/TutorialList0/text_List0: Items help your play\\n", "SongInfo/music/songTitleText: Item Step");
+		Has(screens[7], "consumableItemTutorial/TutorialList1/text_List1: Life keeps your life from going down\\n");
+		Assert.DoesNotContain("consumableItemTutorial", screens[8]);
+		Has(GameProcess.Prefs(home), "\"UIReadyTutorialComplete\": 1", "\"ItemUITutorialComplete\": 1");
+		string again = GameProcess.Run(home, Offline + "send Album OnSongBox 3\nwait 2\nscreen\n") + GameProcess.Run(home, Offline + "send Album OnSongBox 4\nwait 2\nscreen\n");
+		Has(again, "songTitleText: First Step", "songTitleText: Item Step");
+		Assert.DoesNotContain("readyUITutorial", again);
+		Assert.DoesNotContain("consumableItemTutorial", again);
 	}
 
 	[Fact]
@@ -114,7 +144,7 @@ public class PlayTests
 			string home = GameProcess.NewHome();
 			// The Snow skin set (20 diamonds) bought and worn, then the paid song 1021 (10) bought and played all on time.
 			string snow = "send MainInfo OnShop 2\nsend ChargePopup OnShopItem 6003\nwait 1\nsend PopupPrice OnOK\nwait 1\nsend ChargePopup OnMovePage 1\n" +
-				"send ChargePopup OnMovePage 1\nsend PurchaseBox@MainInfo(Clone)/ChargePopup/purchaseBoxes0 OnApply\npress Escape\n";
+				"send ChargePopup OnMovePage 1\nsend PurchaseBox@MainInfo(Clone)/ChargePopup/contentsBG/purchaseBoxes0 OnApply\npress Escape\n";
 			string output = GameProcess.Run(home, GameProcess.OnlineLogin + "wait 2\n" + snow + "send Album OnSongBox 2\nwait 1\nsend PopupBuyMusic OnBuyMusic\nwait 1\n" +
 				"send PopupPrice OnOK\nwait 2\nsend Album OnSongBox 2\nwait 2\nscreen\nsend Ready OnStart\nwait 11\nsend NoteGame CloseTutorial\n" + GameProcess.At(1742, 1924, GameProcess.AllOnTime) +
 				"wait 6\nscreen\nsend AlbumResult OnPlayAgain\nwait 11\nscreen\npress Escape\nsend PausePopup OnQuit\nwait 2\nsend Album OnSongBox 2\nwait 2\nscreen\n" +

@@ -34,7 +34,8 @@ public class StartTests
 		string home = GameProcess.NewHome();
 		var korean = new Dictionary<string, string> { ["GAME_LANGUAGE"] = "Korean" };
 		string first = GameProcess.Run(home, "wait 5\nscreen\nsend PopupClause OnOK\nwait 1\n", korean);
-		Assert.Contains("_goPopupClause(Clone)/_lableTitle_L: 이용약관", first);
+		Assert.Contains("_goPopupClause(Clone)/_goContent_L/_lableTitle_L: 이용약관", first);
+		Assert.DoesNotContain("_goContent_C", first);	// the English page
 		Assert.Contains("\"CheckClause\": 1", GameProcess.Prefs(home));
 		string second = GameProcess.Run(home, "wait 5\nscreen\n", korean);
 		Assert.DoesNotContain("_goPopupClause", second);

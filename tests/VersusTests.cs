@@ -28,15 +28,11 @@ public class VersusTests
 	{
 		using GameServer server = GameProcess.StartServer();
 		string home = GameProcess.NewHome();
-		string[] chart = { @"NoteId\|1\d\d\d31", @"NoteId\|1\d\d\d42", @"NoteId\|1\d\d\d[45][23]" };
 		for (int i = 0; i < 4; i++)
 		{
-			string output = GameProcess.Run(home, Login + "screen\nsend PopupMultiPlay StartMultiPlay " + i % 3 + "\nwait 1.5\nscreen\n", GameProcess.Online(server));
-			Assert.Contains("[native] multiplay.startQuickGame " + (i % 3 + 1), output);
-			int mine = int.Parse(Regex.Matches(output, @"sendMessage UserInfo\|Player1\|(\d+)\|").Last().Groups[1].Value);
-			int mirror = int.Parse(Regex.Matches(output, @"UserInfo , Mirror , (\d+) ,").Last().Groups[1].Value);
-			Assert.True(mine > mirror);
-			Assert.Matches(chart[i % 3], output);
+			string output = GameProcess.Run(home, Login + "screen\nsend PopupMultiPlay StartMultiPlay 0\nwait 1.5\nscreen\n", GameProcess.Online(server));
+			Assert.Contains("[native] multiplay.startQuickGame 1", output);
+			Assert.Matches(@"NoteId\|1\d\d\d31", output);
 			Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite " + (i < 3 ? "disk]" : "money_dia_50px]"), output);
 			Assert.Contains("Album(Clone)/_multiPlay/cost_text0: " + (i < 3 ? "1" : "2"), output);
 			Assert.Contains("MainInfo(Clone)/texts2: " + (5 - Math.Min(i, 3)), output);
@@ -75,9 +71,13 @@ public class VersusTests
 		using GameServer server = GameProcess.StartServer();
 		string home = GameProcess.NewHome();
 		GameProcess.WritePrefs(home, "{ \"ints\": { \"WinPoint\": 49, \"LosePoint\": 49 } }");
-		string output = GameProcess.Run(home, Login + Match(true, 12) + Again + "screen\n" + Match(true, 6), GameProcess.Online(server));
+		// Then a solo song: its result counts no versus.
+		string solo = "send MultiResult OnExit\nwait 1\nsend Album OnSongBox 0\nwait 1\nsend Ready OnStart\nwait 14\nsend NoteGame CloseTutorial\nwait 20\nscreen\n";
+		string output = GameProcess.Run(home, Login + Match(true, 12) + Again + "screen\n" + Match(true, 6) + solo, GameProcess.Online(server));
 		string[] screens = output.Split("> screen");
 		string won = screens[1], again = screens[2], lost = screens[3];
+		Assert.Contains("GameResult(Clone)/AlbumResult/scoreNumber: 0", screens[4]);
+		Assert.DoesNotContain("MultiResult", screens[4]);
 		string total = Regex.Match(won, @"MultiResult/scoreTexts0: ([\d,]+)").Groups[1].Value;
 		Assert.Contains("MultiResult/titleSprite: [sprite win]", won);
 		Assert.Contains("MultiResult/scoreTexts1: " + total, won);

@@ -24,8 +24,7 @@ namespace com.cyrotix.nativemanager
 			{ "package_03", "$9.99", "9990000" },
 		};
 
-		// The music player: loaded file, playing or not, position in ms when last started or paused.
-		string _strSoundFile;
+		// The music player: playing or not, position in ms when last started or paused.
 		bool _bSoundPlaying;
 		float _fSoundPosMs;
 		float _fSoundStartTime;
@@ -41,7 +40,6 @@ namespace com.cyrotix.nativemanager
 			switch (command)
 			{
 				case "sound.mediaLoad":
-					_strSoundFile = args;
 					_bSoundPlaying = false;
 					_fSoundPosMs = 0;
 					return SoundPosition();

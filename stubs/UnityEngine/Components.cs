@@ -63,13 +63,11 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		// How long a Play() lasts on the game clock (no clip data exists headless).
-		public float clipLength = 1f;
-
 		bool _playing;
 		float _startTime;
 
-		public bool isPlaying { get { return _playing && Time.time < _startTime + clipLength; } }
+		// A Play() lasts 1 s on the game clock (no clip data exists headless).
+		public bool isPlaying { get { return _playing && Time.time < _startTime + 1f; } }
 
 		public bool Play()
 		{
@@ -85,13 +83,10 @@ namespace UnityEngine
 	{
 		AudioClip _clip;
 		bool _playing;
-		bool _paused;
 		float _startTime;
-		float _pausedAt;
 		float _oneShotEnd;
 
 		public AudioClip clip { get { return _clip; } set { _clip = value; } }
-		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
 
 		public bool isPlaying
@@ -99,21 +94,14 @@ namespace UnityEngine
 			get
 			{
 				if (Time.time < _oneShotEnd) return true;
-				if (!_playing || _paused || _clip == null) return false;
+				if (!_playing || _clip == null) return false;
 				if (loop) return _clip.length > 0f;
 				return Time.time - _startTime < _clip.length;
 			}
 		}
 
-		// Like the engine, Play() on a paused source resumes it.
 		public void Play()
 		{
-			if (_paused)
-			{
-				_paused = false;
-				_startTime += Time.time - _pausedAt;
-				return;
-			}
 			_playing = true;
 			_startTime = Time.time;
 		}
@@ -121,15 +109,7 @@ namespace UnityEngine
 		public void Stop()
 		{
 			_playing = false;
-			_paused = false;
 			_oneShotEnd = 0f;
-		}
-
-		public void Pause()
-		{
-			if (!_playing || _paused) return;
-			_paused = true;
-			_pausedAt = Time.time;
 		}
 
 		public void PlayOneShot(AudioClip clip)

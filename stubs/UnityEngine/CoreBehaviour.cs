@@ -19,14 +19,12 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get { return true; } }
-		public virtual float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour _owner;
 		internal Stack<IEnumerator> _stack = new Stack<IEnumerator>();
-		internal IEnumerator _root;
 		internal object _waitFor;
 		internal float _resumeAt;
 		internal bool _endOfFrame;
@@ -35,13 +33,11 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static float _time, _deltaTime, _realtime, _unscaledDeltaTime;
-		internal static int _frameCount;
+		internal static float _time, _deltaTime, _realtime;
 		public const float FrameSeconds = 1f / 60f;
 
 		public static float time { get { return _time; } }
 		public static float deltaTime { get { return _deltaTime; } }
-		public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return _realtime; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float maximumDeltaTime { get; set; } = 1f / 3f;
@@ -57,7 +53,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) return null;
-			Coroutine co = new Coroutine { _owner = this, _root = routine };
+			Coroutine co = new Coroutine { _owner = this };
 			co._stack.Push(routine);
 			_coroutines.Add(co);
 			EngineHost.Advance(co);

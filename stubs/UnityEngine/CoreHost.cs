@@ -85,7 +85,6 @@ namespace UnityEngine
 		public static void Step()
 		{
 			RunDestroys(); // what the host's commands destroyed between frames is gone before this frame
-			Time._unscaledDeltaTime = Time.FrameSeconds;
 			Time._deltaTime = Time.FrameSeconds * Time.timeScale;
 			Time._time += Time._deltaTime;
 			Time._realtime += Time.FrameSeconds;
@@ -361,13 +360,15 @@ namespace UnityEngine
 		/// <summary>
 		/// Before Awake, each null serialized field of an engine object type gets what the scene or prefab would have
 		/// held: a component of that type in the same root hierarchy, else a new child named after the field.
+		/// ownParts: only the engine and add-on parts (the game classes it shares are found at its Awake).
 		/// </summary>
-		static void FillSerializedFields(MonoBehaviour mb)
+		static void FillSerializedFields(MonoBehaviour mb, bool ownParts = false)
 		{
 			Type owner = mb.GetType();
 			foreach (FieldInfo f in Fields(owner, false))
 			{
 				Type ft = f.FieldType;
+				if (ownParts && (ft.IsArray ? ft.GetElementType() : ft).Assembly != typeof(EngineHost).Assembly) continue;
 				object value = f.GetValue(mb);
 				if (typeof(Object).IsAssignableFrom(ft))
 				{
@@ -428,17 +429,21 @@ namespace UnityEngine
 			{
 				string contents = Contents(mb.GetType(), childName);
 				bool prefab = contents.StartsWith("prefab:");
-				GameObject child = new GameObject(childName, prefab);
-				if (!prefab)
+				Transform made = prefab ? null : mb.transform.FindExisting(childName);	// made already when a part the table puts under it came first
+				GameObject child = made != null ? made.gameObject : new GameObject(childName, prefab);
+				if (made != null) child.SetActive(contents.StartsWith("active:"));
+				else if (!prefab)
 				{
 					child._activeSelf = contents.StartsWith("active:");
 					child.transform.SetParent(mb.transform, false);
 				}
+				GameObject holder = child;	// "child:X": the parts listed after it are on X, an inactive child of the object
 				foreach (string c in contents.Replace("prefab:", "").Replace("active:", "").Split(',', StringSplitOptions.RemoveEmptyEntries))
 					if (c.StartsWith("name:")) child.name = c.Substring(5);
 					else if (c.StartsWith("parent:")) child.transform.SetParent(mb.transform.Find(c.Substring(7)), false);
-					else if (c.StartsWith("text:")) { Component part = child.GetComponents<Component>().Last(); part.GetType().GetProperty("text").SetValue(part, c.Substring(5)); }
-					else child.AddComponent(FindType(c));
+					else if (c.StartsWith("child:")) { holder = new GameObject(c.Substring(6), false) { _activeSelf = false }; holder.transform.SetParent(child.transform, false); }
+					else if (c.StartsWith("text:")) { Component part = holder.GetComponents<Component>().Last(); part.GetType().GetProperty("text").SetValue(part, c.Substring(5)); }
+					else holder.AddComponent(FindType(c));
 				return child;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
@@ -456,6 +461,7 @@ namespace UnityEngine
 				child.transform.SetParent(contents.StartsWith("parent:") ? mb.transform.Find(contents.Substring(7).Split(',')[0]) : mb.transform, false);
 				Component part = type == typeof(Transform) ? child.transform : child.AddComponent(type);
 				if (contents.Contains("text:")) type.GetProperty("text").SetValue(part, contents.Substring(contents.IndexOf("text:") + 5));
+				if (!child._activeSelf && part is MonoBehaviour inactive) FillSerializedFields(inactive, true);	// a scene loads an inactive object's own parts too
 				return part;
 			}
 			if (type == typeof(Material)) return new Material((Material)null) { name = childName }; // a scene's material asset
@@ -496,7 +502,6 @@ namespace UnityEngine
 			GameObject copy = new GameObject(source.name, true);
 			copy._activeSelf = source._activeSelf;
 			copy.layer = source.layer;
-			copy.tag = source.tag;
 			map[source] = copy;
 			map[source.transform] = copy.transform;
 			copy.transform.localPosition = source.transform.localPosition;

@@ -74,7 +74,6 @@ namespace UnityEngine
 		internal bool _persistent;
 		Transform _transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 
 		internal GameObject(string name, bool asset)
@@ -90,7 +89,6 @@ namespace UnityEngine
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-		public string tag { get; set; } = "Untagged";
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public bool activeSelf { get { return _activeSelf; } }
 
@@ -202,8 +200,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
 		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in _components.ToArray())
@@ -220,20 +216,13 @@ namespace UnityEngine
 		public Transform transform { get { return _gameObject?.transform; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
 		internal override string GetName() { return _gameObject != null ? _gameObject.name : base.GetName(); }
 		internal override void SetName(string value) { if (_gameObject != null) _gameObject.name = value; else base.SetName(value); }
 
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T[] GetComponentsInParent<T>() { return _gameObject.GetComponentsInParent<T>(); }
-		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -261,8 +250,6 @@ namespace UnityEngine
 
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{

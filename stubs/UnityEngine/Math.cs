@@ -44,9 +44,7 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
 		// Like the engine: equal when the difference is shorter than 1e-5.
@@ -95,8 +93,6 @@ namespace UnityEngine
 				* AngleAxis(euler.x, new Vector3(1f, 0f, 0f))
 				* AngleAxis(euler.z, new Vector3(0f, 0f, 1f));
 		}
-
-		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
 
 		public Vector3 eulerAngles
 		{
@@ -172,7 +168,6 @@ namespace UnityEngine
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 
 		// Like the engine: compared as a 4-vector with the same small tolerance as Vector3.
 		public static bool operator ==(Color l, Color r)
@@ -227,24 +222,13 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
 
-		public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
 		public Vector3 max { get { return _center + _extents; } }
 	}
 
 	public struct Ray
 	{
-		Vector3 _origin;
-		Vector3 _direction;
-
-		public Ray(Vector3 origin, Vector3 direction)
-		{
-			_origin = origin;
-			direction.Normalize();
-			_direction = direction;
-		}
-
-		public Vector3 origin { get { return _origin; } set { _origin = value; } }
-		public Vector3 direction { get { return _direction; } set { value.Normalize(); _direction = value; } }
+		// Nothing reads a ray's origin or direction: no ray ever hits (Collider, Physics).
+		public Ray(Vector3 origin, Vector3 direction) { }
 	}
 
 	public struct RaycastHit
@@ -261,7 +245,6 @@ namespace UnityEngine
 		public const float Rad2Deg = 57.29578f;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
@@ -282,16 +265,11 @@ namespace UnityEngine
 	{
 		static readonly System.Random _random = new System.Random();
 
-		// int: max is excluded (min when the range is empty), float: both ends included.
+		// max is excluded (min when the range is empty).
 		public static int Range(int min, int max)
 		{
 			if (max <= min) return min;
 			return _random.Next(min, max);
-		}
-
-		public static float Range(float min, float max)
-		{
-			return min + (float)_random.NextDouble() * (max - min);
 		}
 
 		public static int RandomRange(int min, int max) { return Range(min, max); }

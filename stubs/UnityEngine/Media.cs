@@ -27,8 +27,6 @@ namespace UnityEngine
 			_format = format;
 		}
 
-		public TextureFormat format { get { return _format; } }
-
 		// Uploads to the graphics card: there is none.
 		public void Apply() { }
 
@@ -147,7 +145,6 @@ namespace UnityEngine
 		int _channels;
 		int _frequency;
 		float[] _data;
-		byte[] _bytes;
 
 		AudioClip() { }
 
@@ -162,13 +159,12 @@ namespace UnityEngine
 			return clip;
 		}
 
-		// A clip of compressed bytes (e.g. an mp3): kept as they are, nothing decodes them; an MPEG-1 Layer III
+		// A clip of compressed bytes (e.g. an mp3): nothing decodes them; an MPEG-1 Layer III
 		// file (no ID3 tag) gets the length its first frame header gives (bit rate, sample rate), other bytes none.
 		internal static AudioClip FromBytes(string name, byte[] bytes)
 		{
 			AudioClip clip = new AudioClip();
 			clip.name = name;
-			clip._bytes = bytes;
 			clip._channels = 1;
 			clip._data = new float[0];
 			if (bytes.Length > 4 && bytes[0] == 0xFF && (bytes[1] & 0xFE) == 0xFA)
@@ -180,12 +176,7 @@ namespace UnityEngine
 			return clip;
 		}
 
-		internal byte[] bytes { get { return _bytes; } }
-
 		public float length { get { return _frequency > 0 ? (float)_samples / _frequency : 0f; } }
-		public int samples { get { return _samples; } }
-		public int channels { get { return _channels; } }
-		public int frequency { get { return _frequency; } }
 
 		public bool SetData(float[] data, int offsetSamples)
 		{
@@ -207,8 +198,6 @@ namespace UnityEngine
 			this.name = name;
 			_bytes = bytes;
 		}
-
-		public byte[] bytes { get { return (byte[])_bytes.Clone(); } }
 
 		public string text
 		{
@@ -275,8 +264,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly string[] _extensions = { "", ".txt", ".json", ".bytes" };
-
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		// Text assets only: <repo>/Assets/Resources/<path> with the extensions Unity strips.
 		public static Object Load(string path, Type systemTypeInstance)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's WWW / WWWForm (HttpClient, files, $GAME_SERVER as a device proxy) and AndroidJavaObject / AndroidJavaClass (reflection on the C# class of the same name).
+// Stand-in for the Unity engine's WWW / WWWForm (HttpClient, files, $GAME_SERVER as a device proxy, offline without it) and AndroidJavaObject / AndroidJavaClass (reflection on the C# class of the same name).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,8 +58,9 @@ namespace UnityEngine
 		void Request(string url, WWWForm form)
 		{
 			string server = Environment.GetEnvironmentVariable("GAME_SERVER");
-			if (!string.IsNullOrEmpty(server))
-				url = server.TrimEnd('/') + new Uri(url).PathAndQuery;
+			// Without a proxy the device is offline: the request fails at once, with no name lookup.
+			if (string.IsNullOrEmpty(server)) throw new HttpRequestException("Cannot connect to destination host (the device is offline)");
+			url = server.TrimEnd('/') + new Uri(url).PathAndQuery;
 
 			HttpRequestMessage request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (form != null) request.Content = new FormUrlEncodedContent(form._fields);
@@ -85,14 +86,12 @@ namespace UnityEngine
 		{
 			get
 			{
-				Texture2D tex = new Texture2D(2, 2, TextureFormat.ARGB32, false);
+				Texture2D tex = new Texture2D(2, 2, TextureFormat.ARGB32, false) { name = FileName() };
 				tex.LoadImage(_bytes);
 				return tex;
 			}
 		}
 
-		public AudioClip audioClip { get { return GetAudioClip(true); } }
-		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
 		public AudioClip GetAudioClip(bool threeD, bool stream) { return AudioClip.FromBytes(FileName(), _bytes); }
 
 		public AssetBundle assetBundle
@@ -121,12 +120,6 @@ namespace UnityEngine
 	{
 		internal Type _type;
 		internal object _object;
-
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			_type = FindClass(className);
-			_object = Activator.CreateInstance(_type, args);
-		}
 
 		internal AndroidJavaObject(Type type, object instance)
 		{

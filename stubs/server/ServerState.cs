@@ -30,7 +30,6 @@ namespace ServerStandIn
 		public class Account
 		{
 			public int			_iUid;
-			public string		_strPlayerID;
 			public int			_iDiamond		= START_DIAMOND;
 			public List<int>	_listMusic		= new List<int>();
 			public List<int>	_listSkin		= new List<int>();
@@ -78,7 +77,7 @@ namespace ServerStandIn
 		{
 			if (_dicByPlayer.TryGetValue(strPlayerID, out Account account))
 				return account;
-			account = new Account { _iUid = _iNextUid++, _strPlayerID = strPlayerID };
+			account = new Account { _iUid = _iNextUid++ };
 			_dicByPlayer[strPlayerID] = account;
 			_dicByUid[account._iUid] = account;
 			return account;

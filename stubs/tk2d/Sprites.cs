@@ -52,7 +52,7 @@ public class tk2dSprite : tk2dBaseSprite
 		GameObject go = new GameObject("SpriteFromTexture");
 		tk2dSprite sprite = go.AddComponent<tk2dSprite>();
 		sprite.Collection = new GameObject("SpriteCollection").AddComponent<tk2dSpriteCollectionData>();
-		sprite.spriteName = "unnamed";
+		sprite.spriteName = string.IsNullOrEmpty(texture.name) ? "unnamed" : texture.name;	// named after its texture
 		return go;
 	}
 }

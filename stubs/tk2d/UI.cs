@@ -46,17 +46,12 @@ public class tk2dTextMesh : MonoBehaviour
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-	bool _bPlaying;
-	public bool Playing { get { return _bPlaying; } }
-
 	public void Play()
 	{
-		_bPlaying = true;
 	}
 
 	public void Stop()
 	{
-		_bPlaying = false;
 	}
 
 	public virtual void LateUpdate()
