@@ -69,13 +69,12 @@ public static class Program
 	/// <summary>
 	/// The scene table, what the scenes and prefabs give ("Class.field"): the length of a serialized array, or the
 	/// components of a GameObject field's object ("prefab:" when the field holds a prefab that is instantiated,
-	/// "active:" when the scene holds that object active); "Screen/child/path" -> the components of that child of a screen's template;
+	/// "active:" when the scene holds that object active); "Screen/child/path" -> the components of that child of a screen's template ("inactive": held inactive);
 	/// a game-class field's own child: "inactive" and/or "name:X" (its name in the prefab, last); a GameObject field's object
 	/// also "name:X", "parent:P" (under child P), "text:T" (the text of the part listed before it) and "child:C" (the parts after it are on C, an inactive child); a number for an int field.
 	/// </summary>
 	static readonly string[][] SceneTable =
 	{
-		new[] { "MainSystemManager.arrayPrefab", "22" },
 		new[] { "BGManager.bgs", "4" },
 		new[] { "PopupManager._goPopupBase", "prefab:PopupBase,UIPanel" },
 		new[] { "PopupManager._goPopupPrice", "prefab:PopupPrice,UIPanel" },
@@ -132,6 +131,7 @@ public static class Program
 		new[] { "BGM.arrayClip", "2" },
 		new[] { "EffectSound.arrayClip", "21" },
 		// play
+		new[] { "GameResult/AlbumResult", "inactive,AlbumResult" }, new[] { "GameResult/MultiResult", "inactive,MultiResult" },	// the game turns on the one it shows (Init)
 		new[] { "Ready_Album/ReadyAnimation/SongInfo", "SongInfoUI" }, new[] { "Ready_Album/ReadyAnimation/Rank", "RankUI" }, new[] { "Ready_Album/ReadyAnimation/Graph", "GraphUI" },
 		new[] { "RankUI.ranks", "5" }, new[] { "Graph.pointObj", "5" }, new[] { "Graph.lineObj", "4" },
 		new[] { "RankUI.ranks0", "active:" }, new[] { "RankUI.ranks1", "active:" }, new[] { "RankUI.ranks2", "active:" }, new[] { "RankUI.ranks3", "active:" }, new[] { "RankUI.ranks4", "active:" },
@@ -198,12 +198,13 @@ public static class Program
 
 	static Type T(string name) { return _game.GetType(name) ?? typeof(EngineHost).Assembly.GetType(name); }
 
-	static GameObject Make(string name, params string[] components)
+	static GameObject Make(string name, params string[] components) { return Holding(new GameObject(name), components); }
+
+	/// <summary>The object, inactive, with those components.</summary>
+	static GameObject Holding(GameObject go, IEnumerable<string> components)
 	{
-		GameObject go = new GameObject(name);
 		go.SetActive(false);
-		foreach (string c in components)
-			if (T(c) != null) go.AddComponent(T(c));
+		foreach (string c in components) go.AddComponent(T(c));
 		return go;
 	}
 
@@ -243,27 +244,14 @@ public static class Program
 			new[] { "TutorialPopup" }, new[] { "LoginPopup" },
 		};
 		var prefabs = new GameObject[table.Length];
-		for (int i = 0; i < table.Length; i++)
-		{
-			GameObject go = EngineHost.CreateAsset(table[i][0]);
-			go.SetActive(false);
-			foreach (string c in table[i].Skip(1))
-				if (T(c) != null) go.AddComponent(T(c));
-			prefabs[i] = go;
-		}
-		GameObject result = prefabs[(int)MainSystemManager.PREFAB_INDEX.RESULT];
-		foreach (string child in new[] { "AlbumResult", "MultiResult" })
-		{
-			GameObject go = EngineHost.CreateAsset(child);
-			go.SetActive(false);	// the game turns on the one it shows (AlbumResult / MultiResult.Init)
-			if (T(child) != null) go.AddComponent(T(child));
-			go.transform.SetParent(result.transform, false);
-		}
+		for (int i = 0; i < table.Length; i++) prefabs[i] = Holding(EngineHost.CreateAsset(table[i][0]), table[i].Skip(1));
 		foreach (string[] entry in SceneTable.Where(e => e[0].Contains('/')))
 		{
 			string[] path = entry[0].Split('/', 2);
 			GameObject child = prefabs.First(p => p.name == path[0]).transform.Find(path[1]).gameObject;
-			foreach (string c in entry[1].Split(',')) child.AddComponent(T(c));
+			foreach (string c in entry[1].Split(','))
+				if (c == "inactive") child.SetActive(false);
+				else child.AddComponent(T(c));
 		}
 		return prefabs;
 	}
@@ -304,31 +292,8 @@ public static class Program
 		var targets = type == null ? new UnityEngine.Object[0] : UnityEngine.Object.FindObjectsOfType(type);
 		if (at.Length > 1) targets = targets.OfType<Component>().Where(c => c.gameObject == GameObject.Find(at[1])).ToArray();
 		if (targets.Length == 0) { Console.WriteLine("send: no active " + typeName); return; }
-		foreach (Component c in targets.OfType<Component>())
-		{
-			MethodInfo m = null;
-			for (Type t = c.GetType(); t != null && m == null; t = t.BaseType)
-				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(x => x.Name == method).OrderBy(x => Math.Abs(x.GetParameters().Length - (arg == null ? 0 : 1))).FirstOrDefault();
-			if (m == null) { Console.WriteLine("send: no method " + typeName + "." + method); return; }
-			object[] a = m.GetParameters().Select(p => Arg(p.ParameterType, arg, c)).ToArray();
-			try
-			{
-				object r = m.Invoke(c, a);
-				if (r is System.Collections.IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
-			}
-			catch (Exception e) { EngineHost.LogException(e); }
-		}
-	}
-
-	static object Arg(Type type, string arg, Component c)
-	{
-		if (type == typeof(string)) return arg;
-		if (type.IsEnum) return Enum.Parse(type, arg, true);
-		if (type == typeof(int) || type == typeof(long) || type == typeof(float) || type == typeof(bool) || type == typeof(byte))
-			return Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
-		if (typeof(Component).IsAssignableFrom(type)) return c.GetComponent(type);
-		return null;
+		foreach (MonoBehaviour mb in targets.OfType<MonoBehaviour>())
+			if (!EngineHost.CallMethod(mb, method, arg)) { Console.WriteLine("send: no method " + typeName + "." + method); return; }
 	}
 
 	/// <summary>Prints the texts and sprite names of the active objects, by object path.</summary>

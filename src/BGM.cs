@@ -26,17 +26,11 @@ public class BGM : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Replaces what is playing. An index with no clip leaves the music stopped.
+	/// Replaces what is playing.
 	/// </summary>
 	public void Play(BGM_INDEX eIndex)
 	{
-		int index = (int)eIndex;
-		if (index >= arrayClip.Length || arrayClip[index] == null)
-		{
-			Stop();
-			return;
-		}
-		_Play(arrayClip[index], false);
+		_Play(arrayClip[(int)eIndex], false);
 	}
 
 	/// <summary>

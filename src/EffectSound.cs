@@ -25,15 +25,14 @@ public class EffectSound : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Does nothing while effects are off or when the index has no clip.
+	/// Does nothing while effects are off.
 	/// </summary>
 	public void PlayEffectSound(SOUND_INDEX eIndex)
 	{
-		int index = (int)eIndex;
-		if (BRIVONOR.Singleton<UserInfo>.I.GetEffectSound() != 0 || index >= arrayClip.Length || arrayClip[index] == null)
+		if (BRIVONOR.Singleton<UserInfo>.I.GetEffectSound() != 0)
 			return;
 
-		_audio.PlayOneShot(arrayClip[index]);
+		_audio.PlayOneShot(arrayClip[(int)eIndex]);
 	}
 
 	public void SetState(int onOff)

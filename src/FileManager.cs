@@ -5,17 +5,8 @@ using UnityEngine;
 /// The game's local file store: files sit directly under Application.persistentDataPath. Names
 /// are taken with or without a leading "/".
 /// </summary>
-public class FileManager
+public class FileManager : BRIVONOR.Singleton<FileManager>
 {
-	private static FileManager _instance;
-
-	public static FileManager Instance {
-		get {
-			if (_instance == null)
-				_instance = new FileManager();
-			return _instance;
-		}
-	}
 
 	public static string GetPath(string name)
 	{

@@ -16,28 +16,25 @@ public class Graph : MonoBehaviour
 
 	public void ShowGraph(List<int> scores)
 	{
-		int count = Mathf.Min(scores.Count, pointObj.Length);
-		int start = scores.Count - count;
-
 		int best = 0;
-		for (int i = start; i < scores.Count; i++)
+		foreach (int score in scores)
 		{
-			if (scores[i] > best)
-				best = scores[i];
+			if (score > best)
+				best = score;
 		}
 
-		float gap = (pointObj.Length > 1) ? GRAPH_WIDTH / (pointObj.Length - 1) : 0;
+		float gap = GRAPH_WIDTH / (pointObj.Length - 1);
 		Vector3 prev = Vector3.zero;
 
-		for (int i = 0; i < count; i++)
+		for (int i = 0; i < scores.Count; i++)
 		{
-			float y = (best > 0) ? GRAPH_HEIGHT * scores[start + i] / best : 0;
+			float y = (best > 0) ? GRAPH_HEIGHT * scores[i] / best : 0;
 			Vector3 pos = new Vector3(gap * i, y, 0);
 
 			pointObj[i].SetActive(true);
 			pointObj[i].transform.localPosition = pos;
 
-			if (i > 0 && i - 1 < lineObj.Length)
+			if (i > 0)
 			{
 				Vector3 dir = pos - prev;
 				GameObject line = lineObj[i - 1];

@@ -5,12 +5,9 @@ using UnityEngine;
 /// </summary>
 public class ImageNumber : MonoBehaviour
 {
-	private int _iValue;
-
 	public int Value {
 		set {
-			_iValue = value;
-			GetComponent<TextMesh>().text = _iValue.ToString();
+			GetComponent<TextMesh>().text = value.ToString();
 		}
 	}
 }

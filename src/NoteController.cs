@@ -118,7 +118,6 @@ public class NoteController : MonoBehaviour, JudgementDelegate
 		_endTune += END_DELAY_TUNE;
 
 		_judgement = new O2Judgement(modeInfo.keyCount, wholeNote, _timePerTune, this);
-		Singleton<UserInfo>.I.game_wholeNote = wholeNote;
 
 		_playTime = 0;
 		_lastTime = Time.time;
@@ -243,9 +242,7 @@ public class NoteController : MonoBehaviour, JudgementDelegate
 
 	private bool IsAutoTrack(int lane)
 	{
-		bool[] autoTrack = Singleton<UserInfo>.I.game_autoTrack;
-
-		return lane < autoTrack.Length && autoTrack[lane];
+		return Singleton<UserInfo>.I.game_autoTrack[lane];
 	}
 
 	/// <summary>

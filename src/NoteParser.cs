@@ -49,21 +49,19 @@ public class NoteParser : MonoBehaviour
 			switch(strWords[0])
 			{
 			case "SOUND":
-				dicAudioName[int.Parse(strWords[1])] = strWords[2].Trim();
+				dicAudioName[int.Parse(strWords[1])] = strWords[2];
 				break;
 
 			case "MODE":
 				modeInfo = new ModeInfo();
 				modeInfo.keyCount = int.Parse(strWords[1]);
 				modeInfo.difficulty = int.Parse(strWords[2]);
-				modeInfo.listTrack = new List<TrackInfo>();
 				listMode.Add(modeInfo);
 				break;
 
 			case "TRACK":
 				trackInfo = new TrackInfo();
 				trackInfo.type = int.Parse(strWords[1]);
-				trackInfo.listNote = new List<NoteInfo>();
 				modeInfo.listTrack.Add(trackInfo);
 				break;
 

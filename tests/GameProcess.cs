@@ -28,6 +28,17 @@ public static class GameProcess
 		return home;
 	}
 
+	/// <summary>The device's storage from an earlier session: a profile written as the game writes it.</summary>
+	public static string HomeWithProfile(Action<CustomInfo> change, string prefs = "")
+	{
+		string home = NewHome();
+		var info = new CustomInfo { nickname = "Guest7", diamond = 20, disc = 5, list_skin = new List<int> { 0, 0, 0, 0, 0 } };
+		change(info);
+		File.WriteAllText(Path.Combine(home, "custom_info.json.txt"), O2Util.Encrypt(MomoJson.Stringify(info)));
+		WritePrefs(home, "{ \"ints\": { " + prefs + "\"UITutorialComplete\": 1 } }");
+		return home;
+	}
+
 	public static string RepoRoot([CallerFilePath] string here = "") { return Path.GetDirectoryName(Path.GetDirectoryName(here)); }
 
 	public static string Prefs(string home) { return File.ReadAllText(Path.Combine(home, "PlayerPrefs.json")); }

@@ -10,19 +10,8 @@ public class MainScreenTests
 	const string Login = GameProcess.OfflineLogin + "wait 2\n";
 	const string Box = "Album(Clone)/songBoxObj(Clone)/";
 
-	/// <summary>The device's storage from an earlier session: a profile written as the game writes it.</summary>
-	static string HomeWithProfile(Action<CustomInfo> change, string prefs = "")
-	{
-		string home = GameProcess.NewHome();
-		var info = new CustomInfo { nickname = "Guest7", diamond = 20, disc = 5, list_skin = new List<int> { 0, 0, 0, 0, 0 } };
-		change(info);
-		File.WriteAllText(Path.Combine(home, "custom_info.json.txt"), O2Util.Encrypt(MomoJson.Stringify(info)));
-		GameProcess.WritePrefs(home, "{ \"ints\": { " + prefs + "\"UITutorialComplete\": 1 } }");
-		return home;
-	}
-
 	[Fact]
-	public void OfflineLoginMakesAnEncryptedGuestProfileShowsTheFirstDiscAndReadsItBack()
+	public void OfflineLoginMakesAnEncryptedGuestProfileAndShowsTheFirstDisc()
 	{
 		string home = GameProcess.NewHome();
 		string first = GameProcess.Run(home, Login + "screen\n");
@@ -37,13 +26,12 @@ public class MainScreenTests
 		Assert.DoesNotContain(nick, file);
 		Assert.Equal(nick, MomoJson.Deserialize<CustomInfo>(O2Util.Decrypt(file)).nickname);
 		Assert.Contains("\"OfflineLogin\": 1", GameProcess.Prefs(home));
-		Assert.Contains("MainInfo(Clone)/texts0: " + nick, GameProcess.Run(home, Login + "screen\n"));
 	}
 
 	[Fact]
 	public void KeyDifficultyDiscWheelAndTabsChangeTheListAndTheChoiceIsKept()
 	{
-		string home = HomeWithProfile(p => { });
+		string home = GameProcess.HomeWithProfile(p => { });
 		string first = GameProcess.Run(home, Login + "send Album OnChangeKey\nsend Album OnChangeDifficulty\nscreen\n"
 			+ "send DiskController MoveLeft\nwait 1\nscreen\nsend DiskController MoveLeft\nwait 1\nscreen\n"
 			+ "send DiskController MoveLeft\nwait 1\nsend Album SetDiff 1\nscreen\n");
@@ -71,7 +59,7 @@ public class MainScreenTests
 	[Fact]
 	public void SearchByTitleListsTheMatchesAndAShortTextIsRefused()
 	{
-		string output = GameProcess.Run(HomeWithProfile(p => { }), Login
+		string output = GameProcess.Run(GameProcess.HomeWithProfile(p => { }), Login
 			+ "send Album OnSearch 1\ntype BRIDE\nwait 1\nscreen\nsend Album OnSearch 1\ntype\nwait 1\nscreen\n");
 		Assert.Contains("1007_bride_in_dream", GameProcess.Screen(output, 1));
 		Assert.DoesNotContain("1004_hide_seek", GameProcess.Screen(output, 1));
@@ -82,7 +70,7 @@ public class MainScreenTests
 	[Fact]
 	public void TilesShowNewLockBuyAndGradeAndALockedChartOpensPopup75()
 	{
-		string home = HomeWithProfile(p => p.list_best_score.Add(new BestScore { music_note_id = 100431, score = 290000 }));
+		string home = GameProcess.HomeWithProfile(p => p.list_best_score.Add(new BestScore { music_note_id = 100431, score = 290000 }));
 		string output = GameProcess.Run(home, Login + "screen\nsend Album OnSongBox 1\nwait 1\nscreen\n");
 		string[] tiles = GameProcess.Screen(output, 1).Split(Box + "sprite: ");
 		Assert.Contains("sprGrade: [sprite", tiles[1]);		// 1004: played, graded
@@ -97,7 +85,7 @@ public class MainScreenTests
 	public void DiscsBelowTheMaximumComeBackOnePerChargePeriod()
 	{
 		// The profile's next disc fell due 1000 s ago (the app was closed); the charge period is 390 s.
-		string home = HomeWithProfile(p => { p.disc = 0; p.time_disc_regen = DateTime.Now.AddSeconds(-1000).Ticks; });
+		string home = GameProcess.HomeWithProfile(p => { p.disc = 0; p.time_disc_regen = DateTime.Now.AddSeconds(-1000).Ticks; });
 		string output = GameProcess.Run(home, Login + "screen\nwait 175\nscreen\n");
 		Assert.Contains("MainInfo(Clone)/texts2: 3", GameProcess.Screen(output, 1));		// 0 + 1000 / 390 + 1
 		Assert.Matches(@"texts3: 2:[2-5]\d", GameProcess.Screen(output, 1));			// the next in 390 - 1000 % 390 s
@@ -108,7 +96,7 @@ public class MainScreenTests
 	[Fact]
 	public void SettingsSwitchSoundGraphicsRotationSyncAndShowHelpAndVersion()
 	{
-		string home = HomeWithProfile(p => { }, "\"Sync\": 500, ");
+		string home = GameProcess.HomeWithProfile(p => { }, "\"Sync\": 500, ");
 		// Sound (the sync slider), Graphics and Info tabs, each showing its own parts.
 		string output = GameProcess.Run(home, Login + "send MainInfo OnSetup\nwait 1\nscreen\n"
 			+ "send SettingPopup OnClickBackMusic 0\nsend SettingPopup OnClickNoticeAlarm 0\nsend SettingPopup OnTap 0\nscreen\n"
@@ -142,7 +130,7 @@ public class MainScreenTests
 	public void EveryLanguageShowsItsTextsTheOthersTheEnglishOnesAndAChangeAsksToReload()
 	{
 		// The system language Japanese has the English tables; Korean is chosen in Settings, then Japanese (LANGUAGE = button + 1).
-		string home = HomeWithProfile(p => { });
+		string home = GameProcess.HomeWithProfile(p => { });
 		const string Choose = "send MainInfo OnSetup\nwait 1\nsend SettingPopup OnTap 2\nwait 1\nscreen\nsend LanguageBox OnTap {0}\nwait 1\nscreen\nsend PopupBase OnOK\nwait 2\nscreen\n";
 		var japanese = new Dictionary<string, string> { ["GAME_LANGUAGE"] = "Japanese" };
 		string output = GameProcess.Run(home, "wait 5\nscreen\nsend Load OnOffLineConnect\nwait 5\n" + string.Format(Choose, 0) + string.Format(Choose, 2), japanese);
@@ -155,7 +143,9 @@ public class MainScreenTests
 		Assert.Contains("Album(Clone)/TapBT_Text0: All", GameProcess.Screen(output, 7));
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("\"LanguageType\": 3", GameProcess.Prefs(home));
-		Assert.Contains("Load(Clone)/buttonObj/Text: Touch to start", GameProcess.Run(home, "wait 5\nscreen\n"));
+		// The saved Japanese wins over a Korean system language.
+		var korean = new Dictionary<string, string> { ["GAME_LANGUAGE"] = "Korean" };
+		Assert.Contains("Load(Clone)/buttonObj/Text: Touch to start", GameProcess.Run(home, "wait 5\nscreen\n", korean));
 	}
 
 	[Fact]
@@ -176,7 +166,7 @@ public class MainScreenTests
 	[Fact]
 	public void EscapeOnTheAlbumOpensTheQuitPopupAndMoreGamesReachesTheDevice()
 	{
-		string output = GameProcess.Run(HomeWithProfile(p => { }), Login + "press Escape\nscreen\nsend PopupAppQuit OnMoreGames\nsend MainInfo OnMain\n");
+		string output = GameProcess.Run(GameProcess.HomeWithProfile(p => { }), Login + "press Escape\nscreen\nsend PopupAppQuit OnMoreGames\nsend MainInfo OnMain\n");
 		Assert.Contains("_goPopupAppQuit(Clone)/_labelContent: Do you want to quit the game?", GameProcess.Screen(output, 1));
 		Assert.Contains("_goPopupAppQuit(Clone)/_btnMoreGames/Label: More Games", GameProcess.Screen(output, 1));
 		Assert.Equal(2, Regex.Matches(output, @"\[native\] velrovo\.callHome").Count);

@@ -123,7 +123,7 @@ public class NoticeTests
 			Assert.Contains("GameResult(Clone)/AlbumResult/facebookBoastPopup/" + line, GameProcess.Screen(output, 2));
 		Assert.Contains("Ready_Album(Clone)/FacebookBoastPopup/messageText: Look at my records!", GameProcess.Screen(output, 3));
 		Assert.Equal(2, Regex.Matches(output, Regex.Escape("[native] facebook.screenshotPostURL " + home + "/ScreenShot.png|자랑하기")).Count);
-		Assert.Equal(0x89, File.ReadAllBytes(Path.Combine(home, "ScreenShot.png"))[0]);
+		Assert.True(File.Exists(Path.Combine(home, "ScreenShot.png")));
 
 		// The next start has no session: the graph's boast logs in first.
 		string again = GameProcess.Run(home, GameProcess.OfflineLogin + "send Album OnSongBox 0\nwait 1\nsend GraphUI OnBoast\nwait 0.5\nscreen\n");

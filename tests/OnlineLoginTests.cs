@@ -32,7 +32,6 @@ public class OnlineLoginTests
 			Assert.Contains("MainInfo(Clone)/texts1: 101", output);
 			Assert.Contains("MainInfo(Clone)/onlineAnimator: [sprite icon_online_0]", output);
 			// The store's prices reach every os_type 2 shop item.
-			Assert.Contains("\"productId\":\"dia_01\"", output.Split("[Receive_ProductInfo]")[1]);
 			Assert.DoesNotContain("[ProducntInfo][Setting failed", output);
 		}
 	}

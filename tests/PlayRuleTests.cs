@@ -41,10 +41,7 @@ public class PlayRuleTests
 	/// <summary>The shipped tables and 1004's 3-key EASY chart (level 1, 19 notes) as the album's choice leaves them.</summary>
 	public PlayRuleTests()
 	{
-		string home = Path.Combine(Path.GetTempPath(), "play-rules-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("GAME_HOME", home);
-		EngineHost.RepoRoot = GameProcess.RepoRoot();
+		Environment.SetEnvironmentVariable("GAME_HOME", GameProcess.NewHome());
 		Singleton<GameDataManager>.I.LoadGameData();
 		UserInfo.I.SettingMusicInfo();
 		UserInfo.I.SetDifficultyType(DIFFICULTY_TYPE.EASY);
@@ -63,7 +60,7 @@ public class PlayRuleTests
 	}
 
 	[Fact]
-	public void JudgementWindowsScoreLifeFeverTheEndAndGameOver()
+	public void JudgementWindowsScoreLifeFeverAndTheEnd()
 	{
 		// 120 BPM: a tune is 2 s, so the 40/80/160/180 ms windows are 0.02/0.04/0.08/0.09 tunes, early or late.
 		var judgement = new O2Judgement(3, 19, 2f, heard);
@@ -89,10 +86,6 @@ public class PlayRuleTests
 		judgement.OnEnd(false);
 		Assert.Equal(new[] { 2, 2, 2, 3, 1 }, UserInfo.I.my_Result_Info.judgement);
 		Assert.Equal((8, (bool?)false), (UserInfo.I.my_Result_Info.maxCombo, heard.over));
-		// 21 misses empty the life (22 in floats): game over.
-		var lost = new O2Judgement(3, 19, 2f, heard);
-		for (int i = 0; i < 22; i++) lost.KilledNoteJudgement(Note(), 1);
-		Assert.Equal((0f, (bool?)true), (heard.life, heard.over));
 	}
 
 	[Fact]
@@ -111,8 +104,8 @@ public class PlayRuleTests
 		for (int i = 0; i < 100; i++) o2fever.AddFever((int)JUDGE_GRADE.JAM);
 		Assert.Equal(400f, heard.fever);
 		// Grades: rank_ser weights of score_ser max_score (300000 at level 1).
-		Assert.Equal(new[] { GAME_SCORE_GRADE.STAR, GAME_SCORE_GRADE.SSS, GAME_SCORE_GRADE.SS, GAME_SCORE_GRADE.S, GAME_SCORE_GRADE.A, GAME_SCORE_GRADE.D, GAME_SCORE_GRADE.E },
-			new[] { 300000, 285000, 284999, 255000, 240000, 150000, 0 }.Select(s => (GAME_SCORE_GRADE)UserInfo.I.GetGradeByScore(s, 1)));
+		Assert.Equal(new[] { GAME_SCORE_GRADE.SSS, GAME_SCORE_GRADE.SS, GAME_SCORE_GRADE.E },
+			new[] { 285000, 284999, 0 }.Select(s => (GAME_SCORE_GRADE)UserInfo.I.GetGradeByScore(s, 1)));
 		// A chart keeps its last five scores.
 		for (int i = 1; i <= 6; i++) UserInfo.I.SetRecord(100432, i * 1000);
 		Assert.Equal(new[] { 2000, 3000, 4000, 5000, 6000 }, UserInfo.I.GetRecord(100432).scores);

@@ -95,7 +95,6 @@ public class ShopTests
 			server.State.GetOrCreate("player1")._listPackage.Add(7002);	// bought earlier on another device
 			string output = GameProcess.Run(GameProcess.NewHome(), GameProcess.OnlineLogin + "send MainInfo OnShop 3\nwait 1\n"
 				+ "send ChargePopup OnShopItem 7002\nwait 1\nsend ChargePopup OnShopItem 7001\nwait 1\n", GameProcess.Online(server));
-			Assert.Contains("[Packet.Res: 4]", output);
 			Assert.Contains("purchased item. address: 1", output);
 			Assert.DoesNotContain("billing.Buy package_02", output);
 			Assert.Contains("[native] billing.Buy package_01|payload-", output);

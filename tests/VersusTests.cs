@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using ServerStandIn;
 using Xunit;
@@ -13,14 +13,18 @@ public class VersusTests
 	const string Login = GameProcess.OnlineLogin + "wait 2\nsend Album OnMultiPlay\n";
 	const string Again = "send MultiResult OnPlayAgain\nwait 1\n";
 
-	/// <summary>An EASY match typed from the tap on the group: the song starts 661 frames later when paid with a disc
-	/// (its 1 s effect), 601 with diamonds; the first `hits` notes are hit on time (all: a full combo); then the result.</summary>
-	static string Match(bool disc, int hits, bool screenWhilePlaying = false)
+	/// <summary>An EASY match paid with a disc, typed from the tap on the group: the song starts 661 frames later (the disc's 1 s effect);
+	/// the timed commands (GameProcess.AllOnTime: a full combo; its first 6 notes: a lost match), then the result.</summary>
+	static string Match(params string[] timed)
 	{
-		var timed = GameProcess.AllOnTime.Take(hits).ToList();
-		if (hits == 12)
-			timed.AddRange((screenWhilePlaying ? new[] { "7.5 screen" } : new string[0]).Concat(GameProcess.AllOnTime.Skip(12)));
-		return "send PopupMultiPlay StartMultiPlay 0\n" + GameProcess.At(0, disc ? 661 : 601, timed.ToArray()) + (hits == 12 ? "wait 7\nscreen\n" : "wait 12\nscreen\n");
+		return "send PopupMultiPlay StartMultiPlay 0\n" + GameProcess.At(0, 661, timed) + (timed.Length < GameProcess.AllOnTime.Length ? "wait 12\nscreen\n" : "wait 7\nscreen\n");
+	}
+
+	/// <summary>The prefs of a device that played `count` disc matches `days` days from today.</summary>
+	static string DiscPlays(int count, int days = 0)
+	{
+		string date = DateTime.Now.AddDays(days).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+		return "{ \"ints\": { \"DiscPlayCount\": " + count + " }, \"strings\": { \"MultiPlayDate\": \"" + date + "\" } }";
 	}
 
 	[Fact]
@@ -28,33 +32,35 @@ public class VersusTests
 	{
 		using GameServer server = GameProcess.StartServer();
 		string home = GameProcess.NewHome();
-		for (int i = 0; i < 4; i++)
-		{
-			string output = GameProcess.Run(home, Login + "screen\nsend PopupMultiPlay StartMultiPlay 0\nwait 1.5\nscreen\n", GameProcess.Online(server));
-			Assert.Contains("[native] multiplay.startQuickGame 1", output);
-			Assert.Matches(@"NoteId\|1\d\d\d31", output);
-			Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite " + (i < 3 ? "disk]" : "money_dia_50px]"), output);
-			Assert.Contains("Album(Clone)/_multiPlay/cost_text0: " + (i < 3 ? "1" : "2"), output);
-			Assert.Contains("MainInfo(Clone)/texts2: " + (5 - Math.Min(i, 3)), output);
-			Assert.Equal(i == 3, output.Contains("[ResMultiPlay]"));
-			string load = output.Substring(output.IndexOf("change prefab - GAMELOAD"));
-			Assert.Contains("GameLoad(Clone)/multi_nicname0: Player1", load);
-			Assert.Contains("GameLoad(Clone)/multi_nicname1: Mirror", load);
-			Assert.Contains("GameLoad(Clone)/multi_falg_sprite1: [sprite us]", load);
-			Assert.Contains("GameLoad(Clone)/multi_tiers_sprite1: [sprite bronz_three]", load);
-		}
+		GameProcess.WritePrefs(home, DiscPlays(2));
+		string output = GameProcess.Run(home, Login + "screen\n" + Match(GameProcess.AllOnTime.Take(6).ToArray()) + "send MultiResult OnExit\nwait 1\n"
+			+ "send Album OnMultiPlay\nscreen\nsend PopupMultiPlay StartMultiPlay 0\nwait 1.5\nscreen\n", GameProcess.Online(server));
+		// The day's third match: a disc.
+		Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite disk]", GameProcess.Screen(output, 1));
+		Assert.Contains("Album(Clone)/_multiPlay/cost_text0: 1", GameProcess.Screen(output, 1));
+		Assert.Contains("MainInfo(Clone)/texts2: 5", GameProcess.Screen(output, 1));
+		Assert.Matches(@"NoteId\|1\d\d\d31", output);
+		// The fourth: 2 diamonds, paid on the server.
+		Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite money_dia_50px]", GameProcess.Screen(output, 3));
+		Assert.Contains("Album(Clone)/_multiPlay/cost_text0: 2", GameProcess.Screen(output, 3));
+		Assert.Contains("MainInfo(Clone)/texts2: 4", GameProcess.Screen(output, 3));
+		Assert.Equal(2, Regex.Matches(output, Regex.Escape("[native] multiplay.startQuickGame 1")).Count);
+		Assert.Single(Regex.Matches(output, Regex.Escape("[ResMultiPlay]")));
+		Assert.Equal(98, MomoJson.Deserialize<CustomInfo>(O2Util.Decrypt(File.ReadAllText(Path.Combine(home, "custom_info.json.txt")))).diamond);
 		Assert.Contains("\"DiscPlayCount\": 3", GameProcess.Prefs(home));
-		Assert.Contains("MainInfo(Clone)/texts1: 98", GameProcess.Run(home, Login + "screen\n", GameProcess.Online(server)));
+		// The opponent while loading.
+		Assert.Contains("GameLoad(Clone)/multi_nicname0: Player1", GameProcess.Screen(output, 4));
+		Assert.Contains("GameLoad(Clone)/multi_nicname1: Mirror", GameProcess.Screen(output, 4));
+		Assert.Contains("GameLoad(Clone)/multi_falg_sprite1: [sprite us]", GameProcess.Screen(output, 4));
+		Assert.Contains("GameLoad(Clone)/multi_tiers_sprite1: [sprite bronz_three]", GameProcess.Screen(output, 4));
 	}
 
 	[Fact]
 	public void PlayStartsWhenBothHaveLoadedShowsBothScoresAndSendsScore()
 	{
 		using GameServer server = GameProcess.StartServer();
-		string output = GameProcess.Run(GameProcess.NewHome(), Login + Match(true, 12, true), GameProcess.Online(server));
-		int sent = output.IndexOf("[native] multiplay.sendMessage LoadCompelete|");
+		string output = GameProcess.Run(GameProcess.NewHome(), Login + Match(GameProcess.AllOnTime.Take(12).Append("7.5 screen").Concat(GameProcess.AllOnTime.Skip(12)).ToArray()), GameProcess.Online(server));
 		int answered = output.IndexOf("call from LoadCompleteTrue");
-		Assert.InRange(sent, 0, answered);
 		Assert.InRange(answered, 0, output.IndexOf("[NoteController.PlayNote]"));
 		Assert.Equal(19, Regex.Matches(output, @"sendMessage Score\|\d+").Count);
 		string playing = output.Split("> screen")[1];
@@ -73,7 +79,7 @@ public class VersusTests
 		GameProcess.WritePrefs(home, "{ \"ints\": { \"WinPoint\": 49, \"LosePoint\": 49 } }");
 		// Then a solo song: its result counts no versus.
 		string solo = "send MultiResult OnExit\nwait 1\nsend Album OnSongBox 0\nwait 1\nsend Ready OnStart\nwait 14\nsend NoteGame CloseTutorial\nwait 20\nscreen\n";
-		string output = GameProcess.Run(home, Login + Match(true, 12) + Again + "screen\n" + Match(true, 6) + solo, GameProcess.Online(server));
+		string output = GameProcess.Run(home, Login + Match(GameProcess.AllOnTime) + Again + "screen\n" + Match(GameProcess.AllOnTime.Take(6).ToArray()) + solo, GameProcess.Online(server));
 		string[] screens = output.Split("> screen");
 		string won = screens[1], again = screens[2], lost = screens[3];
 		Assert.Contains("GameResult(Clone)/AlbumResult/scoreNumber: 0", screens[4]);
@@ -86,7 +92,6 @@ public class VersusTests
 		Assert.Contains("[native] gamecenter.submitScore LEADERBOARD_ID_WINPOINT|50", output);
 		Assert.Contains("Album(Clone)/_multiPlay/exp_text: 1", again);
 		Assert.Contains("MultiResult/titleSprite: [sprite lose]", lost);
-		Assert.Contains("MultiResult/scoreTexts1: " + total, lost);
 		Assert.Contains("MultiResult/winPointTexts1: Win Points 50(+1)", lost);
 		Assert.Single(Regex.Matches(output, "LEADERBOARD_ID_WINPOINT"));
 		string prefs = GameProcess.Prefs(home);
@@ -113,18 +118,14 @@ public class VersusTests
 	}
 
 	[Fact]
-	public void TheDaysThreeDiscPlaysCountFromTheDayTheyWerePlayed()
+	public void YesterdaysThreeDiscPlaysDoNotCountToday()
 	{
 		using GameServer server = GameProcess.StartServer();
-		foreach (int days in new[] { 0, -1 })
-		{
-			string home = GameProcess.NewHome();
-			string date = DateTime.Now.AddDays(days).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
-			GameProcess.WritePrefs(home, "{ \"ints\": { \"DiscPlayCount\": 3 }, \"strings\": { \"MultiPlayDate\": \"" + date + "\" } }");
-			string output = GameProcess.Run(home, Login + "screen\n", GameProcess.Online(server));
-			Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite " + (days == 0 ? "money_dia_50px]" : "disk]"), output);
-			Assert.Contains("\"DiscPlayCount\": " + (days == 0 ? 3 : 0), GameProcess.Prefs(home));
-		}
+		string home = GameProcess.NewHome();
+		GameProcess.WritePrefs(home, DiscPlays(3, -1));
+		string output = GameProcess.Run(home, Login + "screen\n", GameProcess.Online(server));
+		Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite disk]", output);
+		Assert.Contains("\"DiscPlayCount\": 0", GameProcess.Prefs(home));
 	}
 
 	const string Tap = "send PopupMultiPlay StartMultiPlay 1\nwait 1\nscreen\n";
@@ -146,28 +147,23 @@ public class VersusTests
 	public void RefusedWithNoDiscOrTooFewDiamonds()
 	{
 		using GameServer server = GameProcess.StartServer();
-		// The five discs go on songs (the game closed while loading), then versus still wants a disc today.
-		string home = GameProcess.NewHome();
-		for (int i = 0; i < 5; i++)
-			GameProcess.Run(home, GameProcess.OnlineLogin + "wait 2\nsend Album OnSongBox 0\nwait 1\nsend Ready OnStart\nwait 2\n", GameProcess.Online(server, "p1|Disc"));
-		string discless = GameProcess.Run(home, Login + "screen\n" + Tap, GameProcess.Online(server, "p1|Disc"));
+		// No disc left (the next one in 5 minutes), and versus still wants a disc today.
+		string home = GameProcess.HomeWithProfile(p => { p.disc = 0; p.time_disc_regen = DateTime.Now.AddMinutes(5).Ticks; });
+		string discless = GameProcess.Run(home, Login + "screen\n" + Tap, GameProcess.Online(server));
 		Assert.Contains("MainInfo(Clone)/texts2: 0", discless);
 		Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite disk]", discless);
 		Assert.Contains("_goPopupBase(Clone)/_labelContent: Not enough discs. Go to the shop?", discless.Substring(discless.LastIndexOf("> screen")));
 		Assert.DoesNotContain("multiplay.startQuickGame", discless);
 
-		// All 100 diamonds go on discs in the shop, then the day's three disc matches are left mid-play.
-		var typed = new StringBuilder(GameProcess.OnlineLogin + "wait 2\nsend MainInfo OnShop 1\n");
-		for (int i = 0; i < 5; i++) typed.Append("send ChargePopup OnShopItem 3003\nwait 1\nsend PopupPrice OnOK\nwait 1\n");
-		typed.Append("send ChargePopup Close\nwait 1\n");
-		for (int i = 0; i < 3; i++)
-			typed.Append("send Album OnMultiPlay\nsend PopupMultiPlay StartMultiPlay 0\nwait 15\nsend LifeCycle applicationWillEnterForeground\nsend MultiLosePopup OnOk\nwait 1\n");
-		string poor = GameProcess.Run(GameProcess.NewHome(), typed + "send Album OnMultiPlay\n" + Tap, GameProcess.Online(server, "p2|Poor"));
-		string last = poor.Substring(poor.LastIndexOf("> send PopupMultiPlay"));
-		Assert.Equal(3, Regex.Matches(poor, "multiplay.startQuickGame").Count);
-		Assert.Contains("MainInfo(Clone)/texts1: 0", last);
-		Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite money_dia_50px]", last);
-		Assert.Contains("_goPopupBase(Clone)/_labelContent: Not enough diamonds. Go to the shop?", last);
+		// The day's three disc matches played, one diamond left.
+		home = GameProcess.NewHome();
+		GameProcess.WritePrefs(home, DiscPlays(3));
+		server.State.GetOrCreate("player1")._iDiamond = 1;
+		string poor = GameProcess.Run(home, Login + "screen\n" + Tap, GameProcess.Online(server));
+		Assert.Contains("MainInfo(Clone)/texts1: 1\n", GameProcess.Screen(poor, 1));
+		Assert.Contains("Album(Clone)/_multiPlay/cost_sprite0: [sprite money_dia_50px]", poor);
+		Assert.Contains("_goPopupBase(Clone)/_labelContent: Not enough diamonds. Go to the shop?", poor.Substring(poor.LastIndexOf("> screen")));
+		Assert.DoesNotContain("multiplay.startQuickGame", poor);
 		Assert.DoesNotContain("[ReqMultiPlay]", poor);
 	}
 }

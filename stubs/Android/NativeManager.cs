@@ -82,8 +82,6 @@ namespace com.cyrotix.nativemanager
 					}
 					EngineHost.UnitySendMessage("BillingAction", "Receive_ProductInfo", MiniJSON.Json.Serialize(products));
 					return string.Empty;
-				case "billing.getPurchases":
-					return string.Empty;
 				case "billing.Buy":
 					EngineHost.UnitySendMessage("BillingAction", "Receive_BillingCancel", "cancel");
 					return string.Empty;
@@ -114,9 +112,6 @@ namespace com.cyrotix.nativemanager
 
 				case "system.getNetworkCountry": return "us";
 				case "system.getVersion": return "1.0.0";
-				case "system.getOsVersion": return "26";
-				case "system.getDeviceModel": return "Headless Device";
-				case "system.getMediaDelay": return "0";
 			}
 			return string.Empty;
 		}

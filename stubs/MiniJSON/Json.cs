@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -57,7 +56,7 @@ namespace MiniJSON
 			}
 		}
 
-		// Writes dictionaries, lists, strings, numbers, bools and null; anything else as its string.
+		// Writes dictionaries, lists, strings, integers (long, int), doubles, bools and null; anything else as its string.
 		public static string Serialize(object obj)
 		{
 			using (MemoryStream ms = new MemoryStream())
@@ -94,15 +93,8 @@ namespace MiniJSON
 				w.WriteEndArray();
 				return;
 			}
-			if (value is char) { w.WriteStringValue(value.ToString()); return; }
-			if (value is float) { w.WriteNumberValue((float)value); return; }
-			if (value is double || value is decimal) { w.WriteNumberValue(Convert.ToDouble(value, CultureInfo.InvariantCulture)); return; }
-			if (value is ulong) { w.WriteNumberValue((ulong)value); return; }
-			if (value is sbyte || value is byte || value is short || value is ushort || value is int || value is uint || value is long)
-			{
-				w.WriteNumberValue(Convert.ToInt64(value, CultureInfo.InvariantCulture));
-				return;
-			}
+			if (value is double) { w.WriteNumberValue((double)value); return; }
+			if (value is long || value is int) { w.WriteNumberValue(Convert.ToInt64(value)); return; }
 			w.WriteStringValue(value.ToString());
 		}
 	}

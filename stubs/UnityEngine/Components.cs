@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's built-in components (Renderer, Material, TextMesh, Animation, AudioSource, Camera, ParticleSystem, Collider, Physics), headless: nothing is drawn or heard.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,7 +10,7 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 
 		// Nothing is drawn, so the bounds are an empty box at the object's position.
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		public Bounds bounds { get { return new Bounds(transform.position); } }
 
 		public Material material
 		{
@@ -23,36 +22,19 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] materials
-		{
-			get { return (Material[])_materials.Clone(); }
-			set { _materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-		}
+		public Material[] materials { get { return (Material[])_materials.Clone(); } }
 	}
 
+	// Nothing is drawn, so a material's colours, offsets and scales go nowhere.
 	public class Material : Object
 	{
-		readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Vector2> _scales = new Dictionary<string, Vector2>();
-
-		public Material(Material source)
-		{
-			if (source == null) return;
-			name = source.name;
-			mainTexture = source.mainTexture;
-			foreach (var kv in source._colors) _colors[kv.Key] = kv.Value;
-			foreach (var kv in source._offsets) _offsets[kv.Key] = kv.Value;
-			foreach (var kv in source._scales) _scales[kv.Key] = kv.Value;
-		}
-
 		public Texture mainTexture { get; set; }
 
-		public void SetColor(string propertyName, Color color) { _colors[propertyName] = color; }
+		public void SetColor(string propertyName, Color color) { }
 
-		public void SetTextureOffset(string propertyName, Vector2 offset) { _offsets[propertyName] = offset; }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { }
 
-		public void SetTextureScale(string propertyName, Vector2 scale) { _scales[propertyName] = scale; }
+		public void SetTextureScale(string propertyName, Vector2 scale) { }
 	}
 
 	public class TextMesh : Component
@@ -130,7 +112,6 @@ namespace UnityEngine
 			get
 			{
 				Object[] cameras = Object.FindObjectsOfType(typeof(Camera));
-				if (cameras == null) return null;
 				foreach (Object o in cameras)
 				{
 					Camera c = o as Camera;
@@ -140,33 +121,10 @@ namespace UnityEngine
 			}
 		}
 
-		// A perspective camera looking along its forward (+z) axis.
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Quaternion q = transform.rotation;
-			Quaternion inverse = new Quaternion(-q.x, -q.y, -q.z, q.w);
-			Vector3 local = inverse * (position - transform.position);
-			float pixelWidth = rect.width * Screen.width;
-			float pixelHeight = rect.height * Screen.height;
-			float halfHeight = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f) * local.z;
-			float halfWidth = halfHeight * pixelWidth / pixelHeight;
-			return new Vector3(
-				rect.x * Screen.width + (local.x / halfWidth * 0.5f + 0.5f) * pixelWidth,
-				rect.y * Screen.height + (local.y / halfHeight * 0.5f + 0.5f) * pixelHeight,
-				local.z);
-		}
+		// Nothing is drawn: no point has a place on the screen, and no ray ever hits (Collider, Physics).
+		public Vector3 WorldToScreenPoint(Vector3 position) { return Vector3.zero; }
 
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			float pixelWidth = rect.width * Screen.width;
-			float pixelHeight = rect.height * Screen.height;
-			float nx = (position.x - rect.x * Screen.width) / pixelWidth * 2f - 1f;
-			float ny = (position.y - rect.y * Screen.height) / pixelHeight * 2f - 1f;
-			float tan = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f);
-			Vector3 direction = transform.rotation * new Vector3(nx * tan * pixelWidth / pixelHeight, ny * tan, 1f);
-			// The ray starts on the near clip plane (0.3).
-			return new Ray(transform.position + direction * 0.3f, direction);
-		}
+		public Ray ScreenPointToRay(Vector3 position) { return default(Ray); }
 	}
 
 	public class ParticleSystem : Component

@@ -18,7 +18,7 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public virtual bool isDone { get { return true; } }
+		public bool isDone { get { return true; } }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -60,6 +60,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopAllCoroutines() { foreach (Coroutine c in _coroutines) c._finished = true; }
+		internal void StopAllCoroutines() { foreach (Coroutine c in _coroutines) c._finished = true; }
 	}
 }

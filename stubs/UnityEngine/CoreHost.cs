@@ -12,7 +12,7 @@ namespace UnityEngine
 	public static class EngineHost
 	{
 		static readonly List<GameObject> _objects = new List<GameObject>();
-		static readonly List<(Object obj, float at)> _pendingDestroy = new List<(Object, float)>();
+		static readonly List<Object> _pendingDestroy = new List<Object>();
 		static readonly List<(string obj, string method, string arg)> _messages = new List<(string, string, string)>();
 		static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
 		static string _pendingLevel;
@@ -38,7 +38,6 @@ namespace UnityEngine
 							return _repoRoot = d.FullName;
 				return _repoRoot = Directory.GetCurrentDirectory();
 			}
-			set { _repoRoot = value; }
 		}
 
 		internal static void Register(GameObject go) { _objects.Add(go); }
@@ -53,15 +52,15 @@ namespace UnityEngine
 		/// <summary>A prefab-like object: not in the scene, no life cycle; Instantiate makes a live copy.</summary>
 		public static GameObject CreateAsset(string name) { return new GameObject(name, true); }
 
-		public static void Quit()
+		internal static void Quit()
 		{
 			QuitRequested = true;
 		}
 
-		public static void LoadLevel(string name) { _pendingLevel = name; }
+		internal static void LoadLevel(string name) { _pendingLevel = name; }
 
 		/// <summary>As the device's UnitySendMessage: the call reaches the named object on the next frame.</summary>
-		public static void UnitySendMessage(string objectName, string method, string arg)
+		internal static void UnitySendMessage(string objectName, string method, string arg)
 		{
 			lock (_messages) _messages.Add((objectName, method, arg));
 		}
@@ -163,13 +162,9 @@ namespace UnityEngine
 		static bool Ready(Coroutine co)
 		{
 			object w = co._waitFor;
-			if (w == null) return true;
 			if (w is WaitForSeconds) return Time.time >= co._resumeAt - 0.0001f;
 			if (w is Coroutine c) return c._finished;
-			if (w is AsyncOperation op) return op.isDone;
-			PropertyInfo done = w.GetType().GetProperty("isDone");
-			if (done != null && done.PropertyType == typeof(bool)) return (bool)done.GetValue(w);
-			return true;
+			return true;	// null, and a WWW or an AsyncOperation: done as soon as they exist
 		}
 
 		/// <summary>Runs a coroutine until its next yield.</summary>
@@ -219,11 +214,12 @@ namespace UnityEngine
 			catch (Exception e) { LogException(e); return null; }
 		}
 
-		/// <summary>Calls a method by name with no argument or one (SendMessage, Invoke, the native callbacks).</summary>
-		internal static void CallMethod(MonoBehaviour mb, string name, object value)
+		/// <summary>Calls a method by name with no argument or one (SendMessage, Invoke, the native callbacks, the host's send);
+		/// false when mb has no such method.</summary>
+		public static bool CallMethod(MonoBehaviour mb, string name, object value)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name, value == null ? 0 : 1);
-			if (m == null) return;
+			if (m == null) return false;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = null;
 			if (ps.Length == 1)
@@ -239,6 +235,7 @@ namespace UnityEngine
 				if (r is IEnumerator e) mb.StartCoroutine(e);
 			}
 			catch (Exception e) { LogException(e); }
+			return true;
 		}
 
 		/// <summary>A component comes alive on an active object: fill, Awake, OnEnable.</summary>
@@ -289,16 +286,14 @@ namespace UnityEngine
 					ChangeActive(child.gameObject, active);
 		}
 
-		internal static void ScheduleDestroy(Object obj, float t) { _pendingDestroy.Add((obj, Time.time + t)); }
+		internal static void ScheduleDestroy(Object obj) { _pendingDestroy.Add(obj); }
 
 		static void RunDestroys()
 		{
-			foreach (var d in _pendingDestroy.ToArray())
-			{
-				if (d.at > Time.time + 0.0001f) continue;
-				_pendingDestroy.Remove(d);
-				if (Object.Alive(d.obj)) DestroyNow(d.obj);
-			}
+			Object[] due = _pendingDestroy.ToArray();
+			_pendingDestroy.Clear();
+			foreach (Object obj in due)
+				if (Object.Alive(obj)) DestroyNow(obj);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -359,7 +354,9 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Before Awake, each null serialized field of an engine object type gets what the scene or prefab would have
-		/// held: a component of that type in the same root hierarchy, else a new child named after the field.
+		/// held: for a game class (a field, not an array or list element, the scene table gives no contents), a component
+		/// of that type in the same root hierarchy; else, and always for an engine or add-on part (a text, a sprite), a new
+		/// child named after the field.
 		/// ownParts: only the engine and add-on parts (the game classes it shares are found at its Awake).
 		/// </summary>
 		static void FillSerializedFields(MonoBehaviour mb, bool ownParts = false)
@@ -464,7 +461,6 @@ namespace UnityEngine
 				if (!child._activeSelf && part is MonoBehaviour inactive) FillSerializedFields(inactive, true);	// a scene loads an inactive object's own parts too
 				return part;
 			}
-			if (type == typeof(Material)) return new Material((Material)null) { name = childName }; // a scene's material asset
 			if (type == typeof(AudioClip)) return AudioClip.Create(childName, 4410, 1, 44100, false, false); // a blank sound asset (0.1 s)
 			if (!type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
 			{

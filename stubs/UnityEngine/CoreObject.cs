@@ -36,8 +36,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if (Alive(obj)) EngineHost.ScheduleDestroy(obj, t); }
+		public static void Destroy(Object obj) { if (Alive(obj)) EngineHost.ScheduleDestroy(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -58,7 +57,6 @@ namespace UnityEngine
 			foreach (GameObject go in EngineHost.LiveObjects())
 			{
 				if (!go.activeInHierarchy) continue;
-				if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
 				foreach (Component c in go._components)
 					if (Alive(c) && type.IsInstanceOfType(c)) found.Add(c);
 			}
@@ -200,7 +198,7 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void SendMessage(string methodName, object value)
+		internal void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in _components.ToArray())
 				if (Alive(c) && c is MonoBehaviour mb)
@@ -235,7 +233,7 @@ namespace UnityEngine
 		public Vector3 localScale { get; set; } = new Vector3(1f, 1f, 1f);
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
+		internal Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
 		public int childCount { get { return _children.Count; } }
 		public int GetChildCount() { return _children.Count; }
 		public Transform GetChild(int index) { return _children[index]; }
@@ -249,7 +247,7 @@ namespace UnityEngine
 		}
 
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { set { localRotation = Quaternion.Euler(value); } }
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{

@@ -92,56 +92,28 @@ namespace UnityEngine
 
 	public enum ScreenOrientation
 	{
-		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
 		LandscapeLeft = 3,
 		LandscapeRight = 4,
-		AutoRotation = 5,
-		Landscape = 3,
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
 	}
 
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
 		RGB24 = 3,
-		RGBA32 = 4,
 		ARGB32 = 5,
-		RGB565 = 7,
 	}
 
 	public enum TouchPhase
 	{
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4,
 	}
 
 	public enum TouchScreenKeyboardType
 	{
 		Default = 0,
-		ASCIICapable = 1,
-		NumbersAndPunctuation = 2,
-		URL = 3,
-		NumberPad = 4,
-		PhonePad = 5,
-		NamePhonePad = 6,
-		EmailAddress = 7,
 	}
 
 	public struct Touch

@@ -94,38 +94,6 @@ namespace UnityEngine
 				* AngleAxis(euler.z, new Vector3(0f, 0f, 1f));
 		}
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				double sinX = 2.0 * (w * x - y * z);
-				double ex, ey, ez;
-				if (sinX > 0.99999) sinX = 1.0;
-				if (sinX < -0.99999) sinX = -1.0;
-				ex = Math.Asin(sinX);
-				if (Math.Abs(sinX) < 1.0)
-				{
-					ey = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
-					ez = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
-				}
-				else
-				{
-					ey = Math.Atan2(-2.0 * (x * z - w * y), 1.0 - 2.0 * (y * y + z * z));
-					ez = 0.0;
-				}
-				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
-			}
-			set { this = Euler(value); }
-		}
-
-		static float Wrap(double rad)
-		{
-			double deg = rad * Mathf.Rad2Deg % 360.0;
-			if (deg < 0.0) deg += 360.0;
-			if (deg >= 359.9999) deg = 0.0;
-			return (float)deg;
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(
@@ -133,21 +101,6 @@ namespace UnityEngine
 				a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
 				a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
 				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		}
-
-		public static Vector3 operator *(Quaternion q, Vector3 v)
-		{
-			// v + 2w(u x v) + 2(u x (u x v)), u = (x, y, z)
-			float cx = q.y * v.z - q.z * v.y;
-			float cy = q.z * v.x - q.x * v.z;
-			float cz = q.x * v.y - q.y * v.x;
-			float ccx = q.y * cz - q.z * cy;
-			float ccy = q.z * cx - q.x * cz;
-			float ccz = q.x * cy - q.y * cx;
-			return new Vector3(
-				v.x + 2f * (q.w * cx + ccx),
-				v.y + 2f * (q.w * cy + ccy),
-				v.z + 2f * (q.w * cz + ccz));
 		}
 
 		public override string ToString()
@@ -198,8 +151,6 @@ namespace UnityEngine
 
 		public Rect(float x, float y, float width, float height) { _x = x; _y = y; _width = width; _height = height; }
 
-		public float x { get { return _x; } set { _x = value; } }
-		public float y { get { return _y; } set { _y = value; } }
 		public float width { get { return _width; } set { _width = value; } }
 		public float height { get { return _height; } set { _height = value; } }
 
@@ -215,20 +166,19 @@ namespace UnityEngine
 		}
 	}
 
+	// Nothing is drawn, so every bounds is an empty box: its max is its centre.
 	public struct Bounds
 	{
 		Vector3 _center;
-		Vector3 _extents;
 
-		public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
+		internal Bounds(Vector3 center) { _center = center; }
 
-		public Vector3 max { get { return _center + _extents; } }
+		public Vector3 max { get { return _center; } }
 	}
 
+	// A ray has no origin or direction: no ray ever hits (Collider, Physics).
 	public struct Ray
 	{
-		// Nothing reads a ray's origin or direction: no ray ever hits (Collider, Physics).
-		public Ray(Vector3 origin, Vector3 direction) { }
 	}
 
 	public struct RaycastHit

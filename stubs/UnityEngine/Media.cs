@@ -245,10 +245,8 @@ namespace UnityEngine
 
 		public Object mainAsset { get { return _mainAsset; } }
 
-		public void Unload(bool unloadAllLoadedObjects)
-		{
-			if (unloadAllLoadedObjects && _mainAsset) Object.Destroy(_mainAsset);
-		}
+		// src only unloads the bundle (false), which keeps what was loaded from it.
+		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
 	public class AssetBundleCreateRequest : AsyncOperation
@@ -257,13 +255,12 @@ namespace UnityEngine
 
 		internal AssetBundleCreateRequest(AssetBundle bundle) { _assetBundle = bundle; }
 
-		public override bool isDone { get { return true; } }
 		public AssetBundle assetBundle { get { return _assetBundle; } }
 	}
 
 	public static class Resources
 	{
-		static readonly string[] _extensions = { "", ".txt", ".json", ".bytes" };
+		static readonly string[] _extensions = { "", ".txt", ".bytes" };
 
 		// Text assets only: <repo>/Assets/Resources/<path> with the extensions Unity strips.
 		public static Object Load(string path, Type systemTypeInstance)

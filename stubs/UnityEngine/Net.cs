@@ -129,13 +129,8 @@ namespace UnityEngine
 
 		internal static Type FindClass(string className)
 		{
-			string name = className.Replace('/', '.').Replace('$', '+');
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type type = assembly.GetType(name, false);
-				if (type != null) return type;
-			}
-			throw new Exception("java.lang.ClassNotFoundException: " + className);
+			try { return EngineHost.FindType(className.Replace('/', '.')); }
+			catch (ArgumentException) { throw new Exception("java.lang.ClassNotFoundException: " + className); }
 		}
 
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)
@@ -150,7 +145,6 @@ namespace UnityEngine
 
 		ReturnType Invoke<ReturnType>(string methodName, BindingFlags kind, object target, object[] args)
 		{
-			if (args == null) args = new object[0];
 			MethodInfo method = _type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | kind)
 				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
 			if (method == null) throw new Exception("java.lang.NoSuchMethodError: no method with name='" + methodName + "' in class " + _type.FullName);

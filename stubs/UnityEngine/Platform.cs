@@ -41,7 +41,7 @@ namespace UnityEngine
 			_strings = store?.strings ?? new Dictionary<string, string>();
 		}
 
-		public static void Save()
+		internal static void Save()
 		{
 			Load();
 			Store store = new Store { ints = _ints, strings = _strings };
@@ -158,7 +158,7 @@ namespace UnityEngine
 		public static void HostKeyUp(KeyCode key) { if (_held.Remove(key)) _up.Add(key); }
 
 		// Ends the frame: keys and buttons stay held, this frame's down / up flags are cleared.
-		public static void HostEndFrame()
+		internal static void HostEndFrame()
 		{
 			_down.Clear();
 			_up.Clear();

@@ -1,31 +1,12 @@
-// Stand-in for the Unity engine's UI text (UnityEngine.UI, UnityEngine.EventSystems), headless: texts and colours are kept, nothing is laid out or drawn.
-namespace UnityEngine.EventSystems
-{
-	public abstract class UIBehaviour : MonoBehaviour
-	{
-	}
-}
-
+// Stand-in for the Unity engine's UI text (UnityEngine.UI), headless: texts and colours are kept, nothing is laid out or drawn.
 namespace UnityEngine.UI
 {
-	public abstract class Graphic : UnityEngine.EventSystems.UIBehaviour
+	public class Text : MonoBehaviour
 	{
-		Color _color = Color.white;
-
-		public virtual Color color { get { return _color; } set { _color = value; } }
+		public Color color { get; set; } = Color.white;
+		public string text { get; set; } = "";
 
 		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
-	}
-
-	public abstract class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Text : MaskableGraphic
-	{
-		string _text = "";
-
-		public virtual string text { get { return _text; } set { _text = value; } }
 	}
 
 	public static class LayoutUtility

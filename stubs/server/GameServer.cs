@@ -101,21 +101,15 @@ namespace ServerStandIn
 				Console.WriteLine("POST {0} player_id={1} account_uid={2} -> res={3}", strPath, form["player_id"], form["account_uid"], reply["res"]);
 				return;
 			}
-			if (request.HttpMethod == "GET")
+			string strFile = Path.GetFullPath(Path.Combine(_strCdnRoot, Uri.UnescapeDataString(strPath).TrimStart('/')));
+			if (strFile.StartsWith(_strCdnRoot + Path.DirectorySeparatorChar) && File.Exists(strFile))
 			{
-				string strFile = Path.GetFullPath(Path.Combine(_strCdnRoot, Uri.UnescapeDataString(strPath).TrimStart('/')));
-				if (strFile.StartsWith(_strCdnRoot + Path.DirectorySeparatorChar) && File.Exists(strFile))
-				{
-					Send(context, 200, "application/octet-stream", File.ReadAllBytes(strFile));
-					Console.WriteLine("GET {0} -> 200", strPath);
-					return;
-				}
-				Send(context, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
-				Console.WriteLine("GET {0} -> 404", strPath);
+				Send(context, 200, "application/octet-stream", File.ReadAllBytes(strFile));
+				Console.WriteLine("GET {0} -> 200", strPath);
 				return;
 			}
-			Send(context, 405, "text/plain", Encoding.UTF8.GetBytes("method not allowed"));
-			Console.WriteLine("{0} {1} -> 405", request.HttpMethod, strPath);
+			Send(context, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
+			Console.WriteLine("GET {0} -> 404", strPath);
 		}
 
 		private static void Send(HttpListenerContext context, int iStatus, string strType, byte[] body)
@@ -160,30 +154,10 @@ namespace ServerStandIn
 				return new Dictionary<string, object> { { "res", ServerState.RES_OK }, { "scores", Tops(Int(form, "music_note_id")) } };
 			}
 
+			// Every other path is an account's.
 			ServerState.Account account = _state.Find(Int(form, "account_uid"));
-			switch (strPath)
-			{
-			case "/game/account/diamond":
-			case "/game/account/musics":
-			case "/game/account/skins":
-			case "/game/purchase/ingame":
-			case "/game/play/cashmulti":
-			case "/game/play/ad":
-			case "/game/buy/music":
-			case "/game/buy/item":
-			case "/game/play/score/update":
-			case "/purchase/google/payload":
-			case "/purchase/google/verify":
-			case "/purchase/google/verifypromotion":
-			case "/purchase/apple/verify":
-			case "/purchase/packagecheck":
-				if (account == null)
-					return Res(ServerState.RES_NO_ACCOUNT);
-				break;
-			default:
-				return null;
-			}
-
+			if (account == null)
+				return Res(ServerState.RES_NO_ACCOUNT);
 			switch (strPath)
 			{
 			case "/game/account/diamond":
@@ -198,13 +172,10 @@ namespace ServerStandIn
 			case "/game/purchase/ingame":
 			{
 				// use_items joins 4-digit ids with no separator: "4001", "4002" or "40014002".
-				string strItems = form["use_items"] ?? string.Empty;
+				string strItems = form["use_items"];
 				List<int> listItem = new List<int>();
-				for (int i = 0; i + 4 <= strItems.Length; i += 4)
-					listItem.Add(int.TryParse(strItems.Substring(i, 4), out int id) ? id : 0);
-				if (listItem.Count == 0 || strItems.Length % 4 != 0
-					|| listItem.Any(id => !ServerState.ItemPrice.TryGetValue(id, out var item) || item.type != ServerState.TYPE_INGAME))
-					return Res(ServerState.RES_NO_ITEM);
+				for (int i = 0; i < strItems.Length; i += 4)
+					listItem.Add(int.Parse(strItems.Substring(i, 4)));
 				int iCost = listItem.Sum(id => ServerState.ItemPrice[id].cost);
 				if (account._iDiamond < iCost)
 					return Res(ServerState.RES_NO_DIAMOND);
@@ -240,8 +211,7 @@ namespace ServerStandIn
 			{
 				// Discs, skins and skin sets are sold for diamonds; discs are counted by the game itself.
 				int iItemID = Int(form, "item_id");
-				if (!ServerState.ItemPrice.TryGetValue(iItemID, out var item)
-					|| (item.type != ServerState.TYPE_DISC && item.type != ServerState.TYPE_SKIN && item.type != ServerState.TYPE_SKIN_PACKAGE))
+				if (!ServerState.ItemPrice.TryGetValue(iItemID, out var item))
 					return Res(ServerState.RES_NO_ITEM);
 				if (item.type != ServerState.TYPE_DISC && account._listSkin.Contains(iItemID))
 					return Res(ServerState.RES_OWNED);
@@ -258,14 +228,8 @@ namespace ServerStandIn
 				return new Dictionary<string, object> { { "res", ServerState.RES_OK }, { "scores", Tops(Int(form, "music_note_id")) } };
 
 			case "/purchase/google/payload":
-			{
-				// Only store items (diamonds, event packages) are paid through the store.
-				int iItemID = Int(form, "item_id");
-				if (!ServerState.ItemPrice.TryGetValue(iItemID, out var item)
-					|| (item.type != ServerState.TYPE_DIAMOND && item.type != ServerState.TYPE_PACKAGE))
-					return Res(ServerState.RES_NO_ITEM);
-				return new Dictionary<string, object> { { "res", ServerState.RES_OK }, { "payload", _state.NewPayload(account, iItemID) } };
-			}
+				// Store items (diamonds, event packages) are paid through the store.
+				return new Dictionary<string, object> { { "res", ServerState.RES_OK }, { "payload", _state.NewPayload(account, Int(form, "item_id")) } };
 
 			case "/purchase/google/verify":
 			case "/purchase/google/verifypromotion":

@@ -10,7 +10,7 @@ namespace ServerStandIn
 		public const int RES_OK				= 0;
 		public const int RES_NO_ACCOUNT		= 1;	// unknown account_uid (or no player_id)
 		public const int RES_NO_DIAMOND		= 2;	// too few diamonds
-		public const int RES_NO_ITEM		= 3;	// unknown music or item, or an item not sold this way
+		public const int RES_NO_ITEM		= 3;	// unknown music or item
 		public const int RES_OWNED			= 4;	// already owned (packagecheck: the package is bought)
 		public const int RES_NO_RECEIPT		= 5;	// purchase verify: no store receipt exists here
 
@@ -21,11 +21,9 @@ namespace ServerStandIn
 
 		// Item types as shop_item.item_type (SHOP_ITEM_TYPE); INGAME marks the consumables 4001/4002.
 		public const int TYPE_INGAME		= 0;
-		public const int TYPE_DIAMOND		= 1;
 		public const int TYPE_DISC			= 3;
 		public const int TYPE_SKIN			= 11;
 		public const int TYPE_SKIN_PACKAGE	= 12;
-		public const int TYPE_PACKAGE		= 13;
 
 		public class Account
 		{
@@ -50,10 +48,9 @@ namespace ServerStandIn
 			{ 1021, 10 },
 		};
 
-		// shop item id -> (item_type, price in diamonds; store items have no diamond price).
+		// shop item id -> (item_type, price in diamonds) of the items sold for diamonds (store items are paid in the store).
 		public static readonly Dictionary<int, (int type, int cost)> ItemPrice = new Dictionary<int, (int, int)>
 		{
-			{ 2001, (TYPE_DIAMOND, 0) }, { 2002, (TYPE_DIAMOND, 0) }, { 2003, (TYPE_DIAMOND, 0) },
 			{ 3001, (TYPE_DISC, 5) }, { 3002, (TYPE_DISC, 10) }, { 3003, (TYPE_DISC, 20) },
 			{ 4001, (TYPE_INGAME, 2) }, { 4002, (TYPE_INGAME, 2) },
 			// skins: 5000 + skin_type*100 + skin_parts+1 (DRAGON 1, RAINBOW 2, SNOW 3; parts NOTE..TOUCH)
@@ -62,9 +59,6 @@ namespace ServerStandIn
 			{ 5301, (TYPE_SKIN, 5) }, { 5302, (TYPE_SKIN, 5) }, { 5303, (TYPE_SKIN, 5) }, { 5304, (TYPE_SKIN, 5) }, { 5305, (TYPE_SKIN, 5) },
 			// skin sets (all five parts of one type)
 			{ 6001, (TYPE_SKIN_PACKAGE, 20) }, { 6002, (TYPE_SKIN_PACKAGE, 20) }, { 6003, (TYPE_SKIN_PACKAGE, 20) },
-			// event packages (store), and the two Google promotion items
-			{ 7001, (TYPE_PACKAGE, 0) }, { 7002, (TYPE_PACKAGE, 0) }, { 7003, (TYPE_PACKAGE, 0) },
-			{ 1019, (TYPE_PACKAGE, 0) }, { 1020, (TYPE_PACKAGE, 0) },
 		};
 
 		private int _iNextUid = 1001;

@@ -54,10 +54,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	{
 	}
 
-	public virtual void LateUpdate()
-	{
-		UpdateAnimation(Time.deltaTime);
-	}
+	public virtual void LateUpdate() { }
 
 	// Frames are drawn nowhere; the clip keeps playing until stopped.
 	public void UpdateAnimation(float deltaTime)
