@@ -131,7 +131,7 @@ public static class Program
 		new[] { "BGM.arrayClip", "2" },
 		new[] { "EffectSound.arrayClip", "21" },
 		// play
-		new[] { "GameResult/AlbumResult", "inactive,AlbumResult" }, new[] { "GameResult/MultiResult", "inactive,MultiResult" },	// the game turns on the one it shows (Init)
+		new[] { "Result/AlbumResult", "inactive,AlbumResult" }, new[] { "Result/MultiResult", "inactive,MultiResult" },	// the game turns on the one it shows (Init)
 		new[] { "Ready_Album/ReadyAnimation/SongInfo", "SongInfoUI" }, new[] { "Ready_Album/ReadyAnimation/Rank", "RankUI" }, new[] { "Ready_Album/ReadyAnimation/Graph", "GraphUI" },
 		new[] { "RankUI.ranks", "5" }, new[] { "Graph.pointObj", "5" }, new[] { "Graph.lineObj", "4" },
 		new[] { "RankUI.ranks0", "active:" }, new[] { "RankUI.ranks1", "active:" }, new[] { "RankUI.ranks2", "active:" }, new[] { "RankUI.ranks3", "active:" }, new[] { "RankUI.ranks4", "active:" },
@@ -228,6 +228,7 @@ public static class Program
 		}
 		else
 			roots.Add(Make(scene, scene));
+		if (scene == "CameraMove") roots.Add(Make("Point"));	// the object the camera follows
 		foreach (GameObject go in roots) go.SetActive(true);
 	}
 
@@ -240,7 +241,7 @@ public static class Program
 			new[] { "MainInfo", "MainInfo" }, new[] { "BottomInfo", "BottomInfo" }, new[] { "Album", "Album" },
 			new[] { "Stage" }, new[] { "Arcade" }, new[] { "Battle" }, new[] { "Ready_Stage" }, new[] { "Ready_Arcade" },
 			new[] { "Ready_Pk" }, new[] { "Ready_Toss" }, new[] { "Ready_Album", "Ready" }, new[] { "GameLoad", "GameLoad", "GameLoader" },
-			new[] { "NoteGame", "NoteGame" }, new[] { "GameResult", "GameResult" }, new[] { "CardStore" }, new[] { "Popup" },
+			new[] { "NoteGame", "NoteGame" }, new[] { "Result", "GameResult" }, new[] { "CardStore" }, new[] { "Popup" },
 			new[] { "TutorialPopup" }, new[] { "LoginPopup" },
 		};
 		var prefabs = new GameObject[table.Length];
@@ -296,7 +297,7 @@ public static class Program
 			if (!EngineHost.CallMethod(mb, method, arg)) { Console.WriteLine("send: no method " + typeName + "." + method); return; }
 	}
 
-	/// <summary>Prints the texts and sprite names of the active objects, by object path.</summary>
+	/// <summary>Prints the texts, sprite names, playing sounds and cameras of the active objects, by object path.</summary>
 	static void Screen()
 	{
 		Console.WriteLine("[display " + UnityEngine.Screen.width + "x" + UnityEngine.Screen.height + "]");
@@ -316,6 +317,7 @@ public static class Program
 			else if (c is tk2dBaseSprite sp && !string.IsNullOrEmpty(sp.spriteName)) text = "[sprite " + sp.spriteName + "]";
 			else if (c is UISprite us && !string.IsNullOrEmpty(us.spriteName)) text = "[sprite " + us.spriteName + "]";
 			else if (c is AudioSource au && au.isPlaying) text = "[sound" + (au.clip != null ? " " + au.clip.name : "") + "]";
+			else if (c is tk2dCamera cam) text = FormattableString.Invariant($"[camera {go.transform.position.x}, {go.transform.position.y}, {go.transform.position.z}, {cam.CameraSettings.orthographicPixelsPerMeter} pixels per meter]");
 			if (!string.IsNullOrEmpty(text)) Console.WriteLine(path + ": " + text.Replace("\n", "\\n"));
 		}
 		foreach (Transform child in go.transform)

@@ -179,4 +179,15 @@ public class PlayTests
 		Assert.Equal(new[] { "1004_hide_seek", "19", "19", "23", "36", "19", "23", "36" }, lines.Take(8));
 		Assert.Equal(new[] { "1021_do_it_arcon", "1181_goat_fantasia" }, new[] { lines[16], lines[128] });
 	}
+
+	/// <summary>Issue 16: the debug camera follows "Point", which W/A/S/D pan 20 a frame within ±1230 x ±670; the up arrow zooms out.</summary>
+	[Fact]
+	public void TheDebugCameraPansWithinItsBoundsAndZooms()
+	{
+		string output = GameProcess.Run(GameProcess.NewHome(), "down W\nwait 1\nup W\ndown D\nwait 0.1\nup D\nscreen\n"
+			+ "down A\ndown S\nwait 2\nup A\nup S\ndown UpArrow\nwait 2\nup UpArrow\nscreen\n", null, "CameraMove");
+		Has(GameProcess.Screen(output, 1), "CameraMove: [camera 140, 670, -10, 1 pixels per meter]");
+		Has(GameProcess.Screen(output, 2), "CameraMove: [camera -1230, -670, -10, ");
+		Has(output, "100 : 0.5\n");
+	}
 }

@@ -82,7 +82,7 @@ public class VersusTests
 		string output = GameProcess.Run(home, Login + Match(GameProcess.AllOnTime) + Again + "screen\n" + Match(GameProcess.AllOnTime.Take(6).ToArray()) + solo, GameProcess.Online(server));
 		string[] screens = output.Split("> screen");
 		string won = screens[1], again = screens[2], lost = screens[3];
-		Assert.Contains("GameResult(Clone)/AlbumResult/scoreNumber: 0", screens[4]);
+		Assert.Contains("Result(Clone)/AlbumResult/scoreNumber: 0", screens[4]);
 		Assert.DoesNotContain("MultiResult", screens[4]);
 		string total = Regex.Match(won, @"MultiResult/scoreTexts0: ([\d,]+)").Groups[1].Value;
 		Assert.Contains("MultiResult/titleSprite: [sprite win]", won);
@@ -115,6 +115,19 @@ public class VersusTests
 			"send LifeCycle onUserLeaveHint\nsend LifeCycle applicationWillEnterForeground\nwait 1\nscreen\nsend MultiLosePopup OnOk\nwait 1\n", GameProcess.Online(server));
 		Assert.Contains("NoteGame(Clone)/_multiLosePopup/msgText: You lost.", output);
 		Assert.Contains("loading prefab - ALBUM", output.Substring(output.IndexOf("> send MultiLosePopup OnOk")));
+	}
+
+	/// <summary>Issue 16: the opponent's rematch request on the result counts down its 10 s and is refused on leaving.</summary>
+	[Fact]
+	public void ARematchRequestCountsDownAndIsRefusedOnLeaving()
+	{
+		using GameServer server = GameProcess.StartServer();
+		string output = GameProcess.Run(GameProcess.NewHome(), Login + Match(GameProcess.AllOnTime.Take(6).ToArray())
+			+ "send MultiPlayAction MessageReceived Rematch|ask\nwait 3.5\nscreen\nsend MultiResult OnExit\nwait 1\n", GameProcess.Online(server));
+		Assert.Contains("Result(Clone)/MultiResult/waitText: Waiting for the answer... 7", GameProcess.Screen(output, 2));
+		string exit = output.Substring(output.IndexOf("> send MultiResult OnExit"));
+		Assert.Contains("[native] multiplay.sendMessage Rematch|Deny", exit);
+		Assert.Contains("loading prefab - ALBUM", exit);
 	}
 
 	[Fact]
