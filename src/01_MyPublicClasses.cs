@@ -743,6 +743,7 @@ public class Packet_ReqScoreTops : Packet {
 		dicRet.Add("player_id",			player_id);
 		dicRet.Add("account_uid",		account_uid);
 		dicRet.Add("music_note_id",		music_note_id);
+		dicRet.Add("country",			country);
 		return dicRet;
 	}
 }

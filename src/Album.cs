@@ -340,8 +340,8 @@ public class Album : MonoBehaviour
             }
 
 
-            // This reads missionMusicNoteData even when the null check above found nothing.
-            GAME_SCORE_GRADE grade = (GAME_SCORE_GRADE)missionMusicNoteData.unlock_grade;
+            // With no mission chart there is no grade to ask for.
+            GAME_SCORE_GRADE grade = missionMusicNoteData == null ? GAME_SCORE_GRADE.UNKNOWN : (GAME_SCORE_GRADE)missionMusicNoteData.unlock_grade;
             string stat = "3.4.5";
             PopupManager.I.OpenPopup(75, strMusicTitle, stat, grade.ToString());
             return;

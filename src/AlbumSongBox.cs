@@ -89,10 +89,13 @@ public class AlbumSongBox : MonoBehaviour
         else
         {
             MusicNoteData music_note_data = _music_info.GetMusicNoteData( _eKeyType, _eDifficultyType );
-            // Returning here also skips grade and level, so a song with no chart for this
-            // key/difficulty keeps its previous level text.
+            // A song with no chart for this key/difficulty still clears its grade and level.
             if ( music_note_data == null )
+            {
+                SetGrade();
+                SetMusicLevel();
                 return;
+            }
 
             // Locked while the user's unlock turn is below the chart's; e.g. turn 3 against
             // unlock_turn 5 shows the lock.
@@ -189,10 +192,9 @@ public class AlbumSongBox : MonoBehaviour
     public void SetTitle()
     {
         string sTitle = _music_info.GetTitle();
-        // Encoding.Default depends on the platform, so the same title may be trimmed on one device
-        // and not another.
+        // The title is cut, and marked, only where the trim below counts it too long.
         byte[] titleByte = System.Text.Encoding.Default.GetBytes( _music_info.GetTitle() );
-        if ( titleByte.Length > 5 )
+        if ( TrimStringWithLengthOfByte( sTitle, 5 ).Length < sTitle.Length )
         {
             _songTitle.text = TrimStringWithLengthOfByte( sTitle, 5 ) + "...";
         }

@@ -65,9 +65,10 @@ public class AudioLoader : MonoBehaviour, UrlLoaderDelegate
     {
         if (id == 2)
         {
-            // Failures are counted too, so the final completion check can still match
-            // loadingAudioNum.
+            // Failures are counted too, and the last load to report still ends the loading.
             loadingAudioCount++;
+            if (loadingAudioCount == loadingAudioNum && _audioDelegate != null)
+                _audioDelegate.OnResultAudioLoader("-1", dicAudio);
         }
 
         Debug.Log("Failed to load a asset bundle");

@@ -126,11 +126,14 @@ public class CNetwork : MonoBehaviour
 			yield return null;
 		}
 		while (!reqPacket.isDone);
-		// On a transport error the callback is never invoked. Any indicator shown by the caller
-		// stays visible, and any flag set before the send stays set.
+		// On a transport error the callback is never invoked, so the caller's indicator and the
+		// package check's flag are released here; the login's connect flag is left to Load's
+		// 20-second check, which reports the failure.
 		if (reqPacket.error != null)
 		{
 			DEBUG.LogError($"[Packet is not received:{packet.ToString()}][error : {reqPacket.error}]");
+			Indicator.I.Hide();
+			_isChecking = false;
 			yield return null;
 		}
 		else
@@ -400,8 +403,9 @@ public class CNetwork : MonoBehaviour
 		NativeCall_GoogleAnalytics.Instance.SetEventShowADFinished();
 		BRIVONOR.Singleton<UserInfo>.I.SetDiamond(packet_ResAdReward.total_dia);
 		GameObject gameObject = GameObject.Find("FreeDiaPopup");
-		// The popup is looked up by name without a null check, so it must be open when the reply
-		// arrives.
+		// The popup may have been closed before the reply arrived; the diamonds are kept all the same.
+		if (gameObject == null)
+			return;
 		FreeDiaPopup component = gameObject.GetComponent<FreeDiaPopup>();
 		component.SetGiftBox(packet_ResAdReward.get_dia, packet_ResAdReward.total_dia);
 	}
@@ -739,8 +743,7 @@ public class CNetwork : MonoBehaviour
 
 	public void ReqCheckPackage(string strNickname, int iAccountID, int iPackageID)
 	{
-		// Only one package check can be in progress at a time. If the request fails at the
-		// transport level, _isChecking stays true and all later checks are blocked.
+		// Only one package check can be in progress at a time.
 		if (!_isChecking)
 		{
 			DEBUG.Log("[ReqCheckPackage]");

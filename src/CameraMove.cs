@@ -115,7 +115,8 @@ public class CameraMove : MonoBehaviour
             SetSight();
         }
 
-        if (Input.GetKey(KeyCode.DownArrow))
+        // At -100 the divisor in SetSight reaches zero, so the zoom stops one step before.
+        if (Input.GetKey(KeyCode.DownArrow) && addSight > -99)
         {
             addSight--;
             SetSight();

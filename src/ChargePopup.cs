@@ -158,10 +158,10 @@ public class ChargePopup : MonoBehaviour, Popup
 				int nStartDiamondIndex = _iCurrPage * purchaseBoxes.Length;
 				for (int nIndex = 0; nIndex < purchaseBoxes.Length; nIndex++)
 				{
-					// On a short last page the loop stops early, so the boxes past the end are not
-					// re-initialised and still show whatever they held before.
+					// On a short last page the boxes past the end are hidden.
+					purchaseBoxes[nIndex].gameObject.SetActive(nStartDiamondIndex + nIndex < _listDiamondList.Count);
 					if (nStartDiamondIndex + nIndex >= _listDiamondList.Count)
-						break;
+						continue;
 
 					purchaseBoxes[nIndex].Init(eShopTab, _listDiamondList[nStartDiamondIndex + nIndex]);
 				}
@@ -171,8 +171,9 @@ public class ChargePopup : MonoBehaviour, Popup
 				int nStartItemIndex = _iCurrPage * purchaseBoxes.Length;
 				for (int nIndex = 0; nIndex < purchaseBoxes.Length; nIndex++)
 				{
+					purchaseBoxes[nIndex].gameObject.SetActive(nStartItemIndex + nIndex < _listItemData.Count);
 					if (nStartItemIndex + nIndex >= _listItemData.Count)
-						break;
+						continue;
 
 					purchaseBoxes[nIndex].Init(eShopTab, _listItemData[nStartItemIndex + nIndex]);
 				}
@@ -182,8 +183,9 @@ public class ChargePopup : MonoBehaviour, Popup
 				int _nStartIndex = _iCurrPage * purchaseBoxes.Length;
 				for (int nIndex = 0; nIndex < purchaseBoxes.Length; nIndex++)
 				{
+					purchaseBoxes[nIndex].gameObject.SetActive(_nStartIndex + nIndex < _listSkinData.Count);
 					if (_nStartIndex + nIndex >= _listSkinData.Count)
-						break;
+						continue;
 
 					purchaseBoxes[nIndex].Init(eShopTab, _listSkinData[_nStartIndex + nIndex]);
 				}

@@ -49,16 +49,17 @@ public class FacebookBoastPopup : MonoBehaviour ,Popup {
 		// The sprite's collection is destroyed together with the sprite so the thumbnail texture
 		// is not left behind after closing.
 		Destroy(sprite.Collection);
-		Destroy (sprite);
+		Destroy (sprite.gameObject);
 	}
 
 	private void OnBoast(){
 
 		NativeCall_FaceBook.Instance.screenshotPostDialog (FileManager.GetPath ("ScreenShot.png"),"자랑하기");
+		PopupManager.I.RemovePopup (this);
 		gameObject.SetActive (false);
 
 		Destroy(sprite.Collection);
-		Destroy (sprite);
+		Destroy (sprite.gameObject);
 	}
 
 }

@@ -37,11 +37,11 @@ public class GameLoader : MonoBehaviour, UrlLoaderDelegate, SkinLoaderDeleagte, 
 		// Clears the shared results so a half-finished load never exposes the previous song's
 		// data.
 		UserInfo.Instance.modeInfo = null;
-		UserInfo.Instance.dicAudio.Clear();
+		UserInfo.Instance.dicAudio?.Clear();
 		UserInfo.Instance.dicAudio = null;
-		UserInfo.Instance.dicAudioName.Clear();
+		UserInfo.Instance.dicAudioName?.Clear();
 		UserInfo.Instance.dicAudioName = null;
-		UserInfo.Instance.dicSkin.Clear();
+		UserInfo.Instance.dicSkin?.Clear();
 		UserInfo.Instance.dicSkin = null;
 		
 		MusicData data = UserInfo.I._musicinfoCurrPlay._music_data;
@@ -233,7 +233,7 @@ public class GameLoader : MonoBehaviour, UrlLoaderDelegate, SkinLoaderDeleagte, 
         _loadingStatus++;
 
         _lastPercent = loadingPercent;
-        // With no mp3 the audio loader step is credited directly and skins are not loaded here.
+        // With no mp3 the audio loader step is credited directly, then the skins are loaded.
         if (isMp3Exist)
         {
             AudioLoader al = gameObject.AddComponent<AudioLoader>();
@@ -245,6 +245,7 @@ public class GameLoader : MonoBehaviour, UrlLoaderDelegate, SkinLoaderDeleagte, 
             if (loadingPercent < newPercent) loadingPercent = newPercent;
             _lastPercent = loadingPercent;
             _loadingStatus++;
+            SkinLoad();
         }
 	}
 	

@@ -31,6 +31,6 @@ public class GraphScreenShot : MonoBehaviour {
 		// The composed view exists only for the capture and is hidden and freed right afterwards.
 		gameObject.SetActive (false);
 		Destroy(sprite.Collection);
-		Destroy (sprite);
+		Destroy (sprite.gameObject);
 	}
 }

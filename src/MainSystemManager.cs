@@ -93,9 +93,8 @@ public class MainSystemManager : MonoBehaviour
 
 	void Awake ()
 	{
-		// If the getter already stored this object before Awake, neither branch runs, so the child
-		// check and DontDestroyOnLoad are skipped.
-		if (instance == null)
+		// The getter may already have stored this object before Awake.
+		if (instance == null || instance == this)
 		{
 			instance = this;
 			if (instance.transform.childCount != 0)
@@ -113,8 +112,9 @@ public class MainSystemManager : MonoBehaviour
 			return;
 		}
 
-		// The start screen is instantiated before game data is loaded below.
-		_LoadPrefab(startPrefabIndex);
+		// The start screen is instantiated before game data is loaded below. A manager the getter
+		// made has no start screen.
+		if (startPrefabIndex != PREFAB_INDEX.NONE) _LoadPrefab(startPrefabIndex);
 
 		//게임정보 로드
 		BRIVONOR.Singleton<GameDataManager>.I.LoadGameData();

@@ -111,7 +111,9 @@ public class MomoJson
 
 	public static string Stringify(object obj)
 	{
-		// A null obj throws here, so null fields cannot be written.
+		// A null field is written as JSON null, which the parser skips.
+		if (obj == null)
+			return "null";
 		Type type = obj.GetType();
 		string ret = string.Empty;
 		// 값 타입이면
@@ -131,17 +133,15 @@ public class MomoJson
 			}
 			else
 			{
-				// Numbers use the current culture's ToString, so a float can come out as "1,5"
-				// under some locales.
-				ret = obj.ToString();
+				// Numbers are written in the invariant culture, whatever the device's locale.
+				ret = Convert.ToString(obj, System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 		// 문자열이면
 		else if (type == typeof(string))
 		{
-			// Characters inside the string are written unescaped, so a quote or backslash in the
-			// value breaks the output.
-			ret = '"' + obj.ToString() + '"';
+			// Backslashes, quotes and line breaks inside the string are escaped.
+			ret = '"' + obj.ToString().Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t") + '"';
 		}
 		else if (IsListType(type))
 		{

@@ -119,7 +119,8 @@ public class MultiPlayAction : MonoBehaviour
 			if (_noteGame == null)
 			{
 				GameObject noteGame = GameObject.Find ("NoteGame(Clone)");
-				_noteGame = noteGame.GetComponent<NoteGame> ();
+				if (noteGame != null)
+					_noteGame = noteGame.GetComponent<NoteGame> ();
 			}
 
 			if(_noteGame == null )
@@ -138,7 +139,8 @@ public class MultiPlayAction : MonoBehaviour
 		}
 		else if ( temp_message[0] == "Rematch")
 		{
-			MultiResult multiResult = GameObject.Find ("Result(Clone)").transform.FindChild("MultiResult").GetComponent<MultiResult>();
+			GameObject result = GameObject.Find ("Result(Clone)");
+			MultiResult multiResult = result == null ? null : result.transform.FindChild("MultiResult").GetComponent<MultiResult>();
 
 			if ( multiResult != null )
 			{

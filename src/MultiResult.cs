@@ -79,7 +79,7 @@ public class MultiResult : MonoBehaviour
 		tiersSprites[1].SetSprite(BRIVONOR.Singleton<UserInfo>.I.enemyTiers);
 
 		// Results are shown at once when the opponent's score is known or the opponent has
-		// disconnected; otherwise the indicator stays up until Update sees the result.
+		// disconnected; otherwise the indicator stays up until Update sees either.
 		if( BRIVONOR.Singleton<UserInfo>.I.isEnemyDisconnect ||
 		    BRIVONOR.Singleton<UserInfo>.I.isGetEnemyResult )
 		{
@@ -121,7 +121,7 @@ public class MultiResult : MonoBehaviour
 	
 	void Update()
 	{
-		if( !_isInit && BRIVONOR.Singleton<UserInfo>.I.isGetEnemyResult )
+		if( !_isInit && ( BRIVONOR.Singleton<UserInfo>.I.isGetEnemyResult || BRIVONOR.Singleton<UserInfo>.I.isEnemyDisconnect ) )
 		{
 			Indicator.Instance.Hide();
 			SetInfo();

@@ -287,11 +287,13 @@ public class MyGameInfo
         int diffType = 0;
 
         MusicInfo info = GetRandomMusicInfo();
+        if (info == null)
+            return null;
 
         if(eGroup == NativeCall_MultiPlay.MATCHGROUP.EASY)
         {
             // 3key만
-            while (info.IsUsingKey(KEY_TYPE._3KEY) == false)
+            while (info == null || info.IsUsingKey(KEY_TYPE._3KEY) == false)
             {
                 info = GetRandomMusicInfo();
             }

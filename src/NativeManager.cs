@@ -60,6 +60,9 @@ public class NativeManager : MonoBehaviour
 	public string Call(string command,  params System.Object[] args)
 	{
 		
+		if (!isInit)
+			return null;
+
 		string[] strArgs = new string[args.Length];
 		int i = 0;
 		foreach(System.Object arg in args)

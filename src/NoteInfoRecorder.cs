@@ -60,6 +60,8 @@ public class NoteInfoRecorder : MonoBehaviour, UrlLoaderDelegate, NoteParserDele
 	
 	public void OnFailLoad(int id, string error) {
 		Debug.LogError("id: " + id + "," + error);
+		// A song that fails is recorded with no modes, so the next one is still requested.
+		OnResultNoteParser(error, new List<ModeInfo>(), null);
 	}
 	
 	void LoadOMP(byte[] bytes) {
@@ -71,6 +73,8 @@ public class NoteInfoRecorder : MonoBehaviour, UrlLoaderDelegate, NoteParserDele
 		
 		if(pack.UnpackingFile(bytes, out listFileNames, out listFileSizes, out listOutBytes)) {
 			ParseJam(listFileNames, listOutBytes);
+		} else {
+			OnResultNoteParser("unpacking", new List<ModeInfo>(), null);
 		}
 	}
 	

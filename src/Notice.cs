@@ -94,13 +94,14 @@ public class Notice : MonoBehaviour, Popup
             if (!string.IsNullOrEmpty(www.error) || www.texture == null)
             {
             
-                // If the first image fails, the popup is closed and suppressed. Later failures
-                // just leave that page out.
+                // If the first image fails, the popup is closed and suppressed for the day. Later
+                // failures just leave that page out.
                 if (num == 0)
                 {
 					Indicator.I.Hide ();
                     Close();
                     SetDontShowNotice(true);
+                    SetDate (System.DateTime.Now);
                     yield break;
                 }
                 else

@@ -11,8 +11,8 @@ public class O2NotePos2D : BaseNotePos
     private Vector3[] _endPosList_3 = new Vector3[] { new Vector3 ( -430f , -222f , -1f ) , new Vector3 ( -149f , -222f , -1f ) , new Vector3 ( 149f , -222f , -1f ) };
     private Vector3[] _startPosList_4 = new Vector3[] { new Vector3 ( -87f , 348f , -1f ) , new Vector3 ( -32f , 348f , -1f ) , new Vector3 ( 32f , 348f , -1f ) , new Vector3 ( 87f , 348f , -1f ) };
     private Vector3[] _endPosList_4 = new Vector3[] { new Vector3 ( -430f , -222f , -1f ) , new Vector3 ( -149f , -222f , -1f ) , new Vector3 ( 149f , -222f , -1f ) , new Vector3 ( 430f , -222f , -1f ) };
-    private Vector3[] _startPosList_5 = new Vector3[] { new Vector3 ( -93f , 348f , -1f ) , new Vector3 ( -32f , 348f , -1f ) , new Vector3 ( 32f , 348f , -1f ) , new Vector3 ( 93f , 348f , -1f ) , new Vector3 ( 93f , 348f , -1f ) };
-    private Vector3[] _endPosList_5 = new Vector3[] { new Vector3 ( -430f , -222f , -1f ) , new Vector3 ( -149f , -222f , -1f ) , new Vector3 ( 149f , -222f , -1f ) , new Vector3 ( 430f , -222f , -1f ) , new Vector3 ( 93f , 348f , -1f ) };
+    private Vector3[] _startPosList_5 = new Vector3[] { new Vector3 ( -93f , 348f , -1f ) , new Vector3 ( -46.5f , 348f , -1f ) , new Vector3 ( 0f , 348f , -1f ) , new Vector3 ( 46.5f , 348f , -1f ) , new Vector3 ( 93f , 348f , -1f ) };
+    private Vector3[] _endPosList_5 = new Vector3[] { new Vector3 ( -430f , -222f , -1f ) , new Vector3 ( -215f , -222f , -1f ) , new Vector3 ( 0f , -222f , -1f ) , new Vector3 ( 215f , -222f , -1f ) , new Vector3 ( 430f , -222f , -1f ) };
 
     public O2NotePos2D ( int keyCount , float screenRate ) {
         SetPosList ( keyCount );

@@ -191,7 +191,7 @@ public class PBX_XML
             return o;
 
         // The source name is appended so the message shows which file or resource failed.
-        Debug.LogError(_deserializeErrorString = _deserializeErrorString + "::" + source);
+        Debug.LogError(_deserializeErrorString + "::" + source);
         _deserializeErrorString = _deserializeErrorString + "::" + source;
         return null;
     }

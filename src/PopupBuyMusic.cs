@@ -140,7 +140,7 @@ public class PopupBuyMusic : MonoBehaviour, Popup
     }
     
     /// <summary>
-    /// OK only hides the popup. It skips RemovePopup and the BGM restore that OnClose does.
+    /// OK leaves the popup without the BGM restore that OnClose does.
     /// </summary>
     public void OnOK()
     {
@@ -149,6 +149,7 @@ public class PopupBuyMusic : MonoBehaviour, Popup
         if ( _popupCloseHandler != null )
             _popupCloseHandler();
 
+        PopupManager.I.RemovePopup(this);
         gameObject.SetActive(false);
     }
     

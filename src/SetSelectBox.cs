@@ -47,12 +47,11 @@ public class SetSelectBox : MonoBehaviour
 		if( bOpened )
 		{
 			GetComponent<tk2dSlicedSprite>().SetSprite( "list_on" );
+			_sprLocked.gameObject.SetActive( false );
 		}
 		else
 		{
 			GetComponent<tk2dSlicedSprite>().SetSprite( "list_off" );
-			// The lock icon is only ever switched on here, so a box reused for an opened set keeps
-			// showing it.
 			_sprLocked.gameObject.SetActive( true );
 		}
 

@@ -18,6 +18,7 @@ public class SkinLoader : MonoBehaviour, UrlLoaderDelegate
 	private SkinLoaderDeleagte _skinDelegate;
 	private Dictionary<int, UnityEngine.Object> _dicSkin = new Dictionary<int, UnityEngine.Object>();
 	private float[] progress = new float[5];
+	private bool[] baseFallback = new bool[5];
 	
 	public void LoadSkin(SkinLoaderDeleagte skinDelegate)
 	{
@@ -119,5 +120,13 @@ public class SkinLoader : MonoBehaviour, UrlLoaderDelegate
 	public void OnFailLoad(int id, string error)
 	{
 		Debug.LogError("skin" + id + error);
+		// A part that fails to download is taken once from the base skin shipped with the game,
+		// so the chain goes on.
+		if (!baseFallback[id] && UserInfo.I.GetCurrSkin((SKIN_PARTS)id) != SKIN_TYPE.BASE)
+		{
+			baseFallback[id] = true;
+			UrlLoader skin = gameObject.AddComponent<UrlLoader>();
+			skin.LoadUrl(id, MyGameInfo.I.GetURL_Skin("skin0_" + ((SKIN_PARTS)id).ToString().ToLower() + "_" + skinVersion, true), this);
+		}
 	}
 }

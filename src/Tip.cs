@@ -103,6 +103,7 @@ public class Tip : MonoBehaviour
         // moved back to startPos.
         textWidth = text.renderer.bounds.max.x - text.transform.position.x;
         scrollTime = Time.time;
+        curTime = Time.time;
     }
 
 }

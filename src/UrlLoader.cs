@@ -27,6 +27,8 @@ public class UrlLoader : MonoBehaviour
 		
 		www = null;
 
+		// A load still running on this loader reads the fields set above, so it is stopped.
+		StopAllCoroutines();
 		StartCoroutine( DownloadAndCache() );
 	}
 
@@ -41,6 +43,7 @@ public class UrlLoader : MonoBehaviour
 		
 		www = null;
 		
+		StopAllCoroutines();
 		StartCoroutine( NonCachingLoad() );
 	}
 	

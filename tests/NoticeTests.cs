@@ -115,13 +115,13 @@ public class NoticeTests
 	{
 		string home = GameProcess.NewHome();
 		string output = GameProcess.Run(home, PlayToResult() + "send AlbumResult OnBoast\nwait 0.5\nscreen\nsend PopupBase OnOK\nsend AlbumResult OnBoast\nwait 0.5\nscreen\n"
-			+ "send FacebookBoastPopup OnBoast\nsend AlbumResult OnExit\nwait 2\nsend Album OnSongBox 0\nwait 1\nsend GraphUI OnBoast\nwait 0.5\nscreen\nsend FacebookBoastPopup OnBoast\n");
+			+ "send FacebookBoastPopup OnBoast\npress Escape\nwait 2\nsend Album OnSongBox 0\nwait 1\nsend GraphUI OnBoast\nwait 0.5\nscreen\nsend FacebookBoastPopup OnBoast\n");
 		Assert.Contains("Result(Clone)/AlbumResult/_goFacebook/Text: Boast", output);
 		Assert.Contains("[native] facebook.login", output.Split("> send AlbumResult OnBoast")[1]);
 		Assert.Contains("_goPopupBase(Clone)/_labelContent: Logged in to Facebook.", GameProcess.Screen(output, 1));
 		foreach (string line in new[] { "titleText: Boast", "messageText: Look at my result!", "cancelText: Cancel", "boastText: Post", "SpriteFromTexture: [sprite unnamed]" })
 			Assert.Contains("Result(Clone)/AlbumResult/facebookBoastPopup/" + line, GameProcess.Screen(output, 2));
-		Assert.Contains("Ready_Album(Clone)/FacebookBoastPopup/messageText: Look at my records!", GameProcess.Screen(output, 3));
+		Assert.Contains("Ready_Album(Clone)/FacebookBoastPopup/messageText: Look at my records!", GameProcess.Screen(output, 3));	// Back left the result: the posted popup was gone
 		Assert.Equal(2, Regex.Matches(output, Regex.Escape("[native] facebook.screenshotPostURL " + home + "/ScreenShot.png|자랑하기")).Count);
 		Assert.True(File.Exists(Path.Combine(home, "ScreenShot.png")));
 

@@ -33,6 +33,13 @@ public class OnlineLoginTests
 			Assert.Contains("MainInfo(Clone)/onlineAnimator: [sprite icon_online_0]", output);
 			// The store's prices reach every os_type 2 shop item.
 			Assert.DoesNotContain("[ProducntInfo][Setting failed", output);
+
+			// A nickname with quotes is kept in the profile, which the next start reads.
+			string home = GameProcess.NewHome();
+			GameProcess.Run(home, GameProcess.OnlineLogin, GameProcess.Online(server, "q1|Jo \"Q\""));
+			string next = GameProcess.Run(home, GameProcess.OfflineLogin + "screen\n");
+			Assert.Contains("MainInfo(Clone)/texts0: Jo \"Q\"", next);
+			Assert.DoesNotContain("[Exception]", next);
 		}
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -126,6 +127,41 @@ public class PlayRuleTests
 	}
 
 	[Fact]
+	public void EveryLaneOfEachKeyCountRunsFromItsOwnStartToItsOwnEnd()
+	{
+		foreach (int keys in new[] { 3, 4, 5 })
+		{
+			O2NotePos2D lanes = new O2NotePos2D(keys, 1f);
+			List<float> ends = new List<float>();
+			for (int track = 0; track < keys; track++)
+			{
+				Vector3 start = lanes.GetNotePos(-1f, track), end = lanes.GetNotePos(0f, track);
+				Assert.True(start.y - end.y > 500f, keys + " keys, lane " + track);	// from the top down to the line
+				ends.Add(end.x);
+			}
+			Assert.Equal(ends.OrderBy(x => x), ends);
+			Assert.Equal(keys, ends.Distinct().Count());
+		}
+	}
+
+	[Fact]
+	public void TheProfileJsonWritesNullsAndPointDecimalsAndReadsBack()
+	{
+		CultureInfo was = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			CustomInfo back = MomoJson.Deserialize<CustomInfo>(MomoJson.Stringify(new CustomInfo { account_id = null, diamond = 7 }));
+			Assert.Equal(string.Empty, back.account_id);
+			Assert.Equal(7, back.diamond);
+			Assert.Equal("[1.5,2]", MomoJson.Stringify(new List<double> { 1.5, 2 }));
+		}
+		finally { CultureInfo.CurrentCulture = was; }
+	}
+
+	[Fact]
 	public void PackingThenUnpackingGivesTheFilesBack()
 	{
 		string dir = GameProcess.NewHome();
@@ -138,8 +174,13 @@ public class PlayRuleTests
 		Assert.Equal(-1, packed.AsSpan().IndexOf(File.ReadAllBytes(jam))); // stored bit-rotated
 		object[] a = { packed, null, null, null };
 		Assert.True((bool)Packing.GetMethods().First(m => m.Name == "UnpackingFile" && m.GetParameters().Length == 4).Invoke(packer, a));
-		Assert.Equal(new[] { jam, wav }, (List<string>)a[1]);	// names are cut at '\\' only (Windows paths)
+		Assert.Equal(new[] { "song.jam", "key0.wav" }, (List<string>)a[1]);	// names are cut at '\\' or '/'
 		Assert.Equal(File.ReadAllBytes(jam), ((List<byte[]>)a[3])[0]);
 		Assert.Equal(File.ReadAllBytes(wav), ((List<byte[]>)a[3])[1]);
+		// The file form unpacks beside the pack.
+		byte[] jamBytes = File.ReadAllBytes(jam);
+		File.Delete(jam);
+		Assert.True((bool)Packing.GetMethod("UnpackingFile", new[] { typeof(string) }).Invoke(packer, new object[] { omp }));
+		Assert.Equal(jamBytes, File.ReadAllBytes(jam));
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -165,7 +166,33 @@ public class PlayTests
 			Has(output, "gamecenter.achievementUnLock achievement_03", "gamecenter.achievementUnLock achievement_06", "gamecenter.achievementUnLock achievement_13",
 				"gamecenter.achievementUnLock achievement_20", "[native] gamecenter.showAchievementUI", "[native] gamecenter.showLeaderBoardUI");
 			Has(GameProcess.Prefs(home), "\"3KeySTARCount\": 1");
+
+			// A kept copy of the song that holds no music still loads to the play.
+			string bare = GameProcess.NewHome();
+			WithoutMusic(Path.Combine(AppContext.BaseDirectory, "cdn", "music", "omp", "1021_do_it_arcon.omp"), Path.Combine(bare, "1021_do_it_arcon.omp"));
+			string silent = GameProcess.Run(bare, GameProcess.OnlineLogin + "wait 2\nsend Album OnSongBox 2\nwait 1\nsend PopupBuyMusic OnBuyMusic\nwait 1\n" +
+				"send PopupPrice OnOK\nwait 2\nsend Album OnSongBox 2\nwait 2\nsend Ready OnStart\nwait 11\n", GameProcess.Online(server));
+			Assert.DoesNotContain("bundle url - http://cdn.rhythm-server.example/music/omp/", silent);
+			Has(silent, "change prefab - GAME\n");
 		}
+	}
+
+	/// <summary>Packs the song's files but its mp3 again, as ObroRelMusicPacking does.</summary>
+	static void WithoutMusic(string omp, string to)
+	{
+		Type packing = typeof(NoteParser).Assembly.GetType("ObroRel.ObroRelMusicPacking");
+		object packer = Activator.CreateInstance(packing, true);
+		object[] a = { File.ReadAllBytes(omp), null, null, null };
+		packing.GetMethods().First(m => m.Name == "UnpackingFile" && m.GetParameters().Length == 4).Invoke(packer, a);
+		string dir = GameProcess.NewHome();
+		List<string> files = new List<string>();
+		for (int i = 0; i < ((List<string>)a[1]).Count; i++)
+		{
+			if (((List<string>)a[1])[i].EndsWith(".mp3")) continue;
+			files.Add(Path.Combine(dir, ((List<string>)a[1])[i]));
+			File.WriteAllBytes(files[files.Count - 1], ((List<byte[]>)a[3])[i]);
+		}
+		packing.GetMethod("PackingFile").Invoke(packer, new object[] { to, files.ToArray() });
 	}
 
 	[Fact]
@@ -185,9 +212,11 @@ public class PlayTests
 	public void TheDebugCameraPansWithinItsBoundsAndZooms()
 	{
 		string output = GameProcess.Run(GameProcess.NewHome(), "down W\nwait 1\nup W\ndown D\nwait 0.1\nup D\nscreen\n"
-			+ "down A\ndown S\nwait 2\nup A\nup S\ndown UpArrow\nwait 2\nup UpArrow\nscreen\n", null, "CameraMove");
+			+ "down A\ndown S\nwait 2\nup A\nup S\ndown UpArrow\nwait 2\nup UpArrow\nscreen\ndown DownArrow\nwait 5\nup DownArrow\nscreen\n", null, "CameraMove");
 		Has(GameProcess.Screen(output, 1), "CameraMove: [camera 140, 670, -10, 1 pixels per meter]");
 		Has(GameProcess.Screen(output, 2), "CameraMove: [camera -1230, -670, -10, ");
 		Has(output, "100 : 0.5\n");
+		// The down arrow zooms in as far as 100 pixels per meter, one step before the divisor is zero.
+		Assert.Matches(@"CameraMove: \[camera -1230, -670, -10, 100(\.\d+)? pixels per meter\]", GameProcess.Screen(output, 3));
 	}
 }

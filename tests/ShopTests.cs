@@ -18,7 +18,8 @@ public class ShopTests
 		using (GameServer server = GameProcess.StartServer())
 		{
 			string output = GameProcess.Run(GameProcess.NewHome(), GameProcess.OnlineLogin + "send MainInfo OnShop 0\nscreen\nsend ChargePopup OnShopTab 1\nscreen\n"
-				+ "send ChargePopup OnShopTab 2\nscreen\nsend ChargePopup OnMovePage 1\nscreen\nsend ChargePopup OnShopTab 3\nwait 1\nscreen\nsend ChargePopup OnShopTab 4\nscreen\n", GameProcess.Online(server));
+				+ "send ChargePopup OnShopTab 2\nscreen\nsend ChargePopup OnMovePage 1\nscreen\nsend ChargePopup OnShopTab 3\nwait 1\nscreen\nsend ChargePopup OnShopTab 4\nscreen\n"
+				+ "send ChargePopup OnShopTab 2\nsend ChargePopup OnShopTab 0\nscreen\n", GameProcess.Online(server));
 			Assert.Contains(Box + "0/_textItemName: 10 Diamonds", GameProcess.Screen(output, 1));
 			Assert.Contains(Box + "1/_textItemName: 3 Discs", GameProcess.Screen(output, 2));
 			Assert.Contains(Box + "1/_textCost: 10", GameProcess.Screen(output, 2));
@@ -27,6 +28,9 @@ public class ShopTests
 			Assert.Contains("ChargePopup/eventPopup/purchaseBoxes1/_textItemName: Disc Package", GameProcess.Screen(output, 5));
 			Assert.Contains("ChargePopup/eventPopup/purchaseBoxes1/_textCost: $4.99", GameProcess.Screen(output, 5));
 			Assert.Contains("ChargePopup/FreeDiaPopup/count_text: (5/5)", GameProcess.Screen(output, 6));
+			// Three diamond rows after six skins: the other boxes are hidden, not left showing skins.
+			Assert.Contains(Box + "2/_textItemName: 60 Diamonds", GameProcess.Screen(output, 7));
+			Assert.DoesNotContain(Box + "3/", GameProcess.Screen(output, 7));
 		}
 	}
 
@@ -84,6 +88,12 @@ public class ShopTests
 			Assert.Contains("Album(Clone)/_arrApplySkin0: [sprite skin100_1]", GameProcess.Screen(output, 2));
 			Assert.Contains("[LoadSkin][SkinURL:http://media.example/music/skin/skin1_touch_103.assetbundle]", output);
 			Assert.Contains("NoteGame(Clone)/skin1_note_103(Clone)/3key/button/button0", GameProcess.Screen(output, 4));
+
+			// The server goes away once the set is on: its bundles can't be downloaded, so the song plays with the base skin's parts.
+			string down = GameProcess.Run(GameProcess.NewHome(), GameProcess.OnlineLogin + "send MainInfo OnShop 2\n" + Buy(6001) + "send PurchaseBox@" + Box + "0 OnApply\nwait 1\n",
+				() => server.Dispose(), "press Escape\nsend Album OnSongBox 0\nwait 1\nsend Ready OnStart\nwait 10\nscreen\n", GameProcess.Online(server));
+			Assert.Contains("[LoadSkin][SkinURL:http://media.example/music/skin/skin1_note_103.assetbundle]", down);
+			Assert.Contains("NoteGame(Clone)/skin0_note_103(Clone)/3key/button/button0", GameProcess.Screen(down, 1));
 		}
 	}
 
@@ -99,6 +109,12 @@ public class ShopTests
 			Assert.DoesNotContain("billing.Buy package_02", output);
 			Assert.Contains("[native] billing.Buy package_01|payload-", output);
 			Assert.Contains(Cancelled, output);
+
+			// The server goes away: the check fails, and its indicator goes with it, so Back closes the shop.
+			string down = GameProcess.Run(GameProcess.NewHome(), GameProcess.OnlineLogin, () => server.Dispose(),
+				"send MainInfo OnShop 3\nwait 1\npress Escape\nwait 1\nscreen\n", GameProcess.Online(server));
+			Assert.Contains("[Packet is not received:Packet_ReqCheckPackage]", down);
+			Assert.DoesNotContain("/ChargePopup/", GameProcess.Screen(down, 1));
 		}
 	}
 

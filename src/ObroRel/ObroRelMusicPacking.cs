@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 
@@ -58,8 +59,8 @@ namespace ObroRel
 
 			for (int i = 0; i < fileNames.Length; i++)
 			{   
-				// 경로를 '\' 로 나눈 조각들
-				string[] strFileName = fileNames[i].Split('\\');
+				// 경로를 '\' 나 '/' 로 나눈 조각들
+				string[] strFileName = fileNames[i].Split('\\', '/');
 				if (strFileName.Length > 0)
 				{
 					//파일 이름을 가져옴 (경로의 마지막 조각)
@@ -144,7 +145,7 @@ namespace ObroRel
 		public bool UnpackingFile(string packedFileName)
 		{
 			Stream streamReadFile = new FileStream(packedFileName, FileMode.Open);
-			BinaryFormatter binaryFormater = new BinaryFormatter();
+			BinaryFormatter binaryFormater = new BinaryFormatter { Binder = new PackHeaderBinder() };
 
 			//문서 정보가 몇개 인지 읽어서 들이고
 			int nFiles = (int)binaryFormater.Deserialize(streamReadFile);
@@ -155,14 +156,14 @@ namespace ObroRel
 			//파일 크기가 몇인지 읽어들이고 
 			List<int> listFileSizes = (List<int>)binaryFormater.Deserialize(streamReadFile);
 
-			string[] strFileProperty = packedFileName.Split('\\');
+			string[] strFileProperty = packedFileName.Split('\\', '/');
 
 			string rootFileProperty = String.Empty;
 			//압축 파일이 있는 디렉토리 경로를 만든다
 			for (int i = 0; i < strFileProperty.Length - 1; i++)
 			{
 				rootFileProperty += strFileProperty[i];
-				rootFileProperty += "\\";
+				rootFileProperty += Path.DirectorySeparatorChar;
 			}
 
 			for (int i = 0; i < listFileSizes.Count; i++)
@@ -220,7 +221,7 @@ namespace ObroRel
 			{
 				MemoryStream memStream = new MemoryStream();
 
-				BinaryFormatter binaryFormater = new BinaryFormatter();
+				BinaryFormatter binaryFormater = new BinaryFormatter { Binder = new PackHeaderBinder() };
 
 				//문서 정보가 몇개 인지 읽어서 들이고
 				memStream.Write(packedBytes, 0, packedBytes.Length);
@@ -291,6 +292,24 @@ namespace ObroRel
 			}
             
             return retBytes;
+		}
+	}
+
+	/// <summary>
+	/// A pack's header holds only the file count and the name and size lists, so only those types
+	/// are read back; any other type named in a pack stops the unpacking.
+	/// </summary>
+	class PackHeaderBinder : SerializationBinder
+	{
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			if (typeName == "System.Int32")
+				return typeof(int);
+			if (typeName.StartsWith("System.Collections.Generic.List`1[[System.String,"))
+				return typeof(List<string>);
+			if (typeName.StartsWith("System.Collections.Generic.List`1[[System.Int32,"))
+				return typeof(List<int>);
+			throw new SerializationException("unexpected type in a pack: " + typeName);
 		}
 	}
 }

@@ -60,6 +60,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal void StopAllCoroutines() { foreach (Coroutine c in _coroutines) c._finished = true; }
+		public void StopAllCoroutines() { foreach (Coroutine c in _coroutines) c._finished = true; }
 	}
 }
