@@ -27,7 +27,7 @@ public class PlayRuleTests
 
 	readonly Recorder heard = new Recorder();
 
-	static readonly Type Packing = typeof(NoteParser).Assembly.GetType("ObroRel.ObroRelMusicPacking");
+	internal static readonly Type Packing = typeof(NoteParser).Assembly.GetType("ObroRel.ObroRelMusicPacking");
 
 	void Parse(string jam) { new GameObject("parser").AddComponent<NoteParser>().ParseNote(jam, heard); }
 

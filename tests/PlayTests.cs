@@ -180,7 +180,7 @@ public class PlayTests
 	/// <summary>Packs the song's files but its mp3 again, as ObroRelMusicPacking does.</summary>
 	static void WithoutMusic(string omp, string to)
 	{
-		Type packing = typeof(NoteParser).Assembly.GetType("ObroRel.ObroRelMusicPacking");
+		Type packing = PlayRuleTests.Packing;
 		object packer = Activator.CreateInstance(packing, true);
 		object[] a = { File.ReadAllBytes(omp), null, null, null };
 		packing.GetMethods().First(m => m.Name == "UnpackingFile" && m.GetParameters().Length == 4).Invoke(packer, a);
