@@ -834,7 +834,7 @@ public class Album : MonoBehaviour
             // Any other value, including NONE, falls back to 3 keys so the label and state stay
             // valid.
             default:
-                DEBUG.LogError("[ChangeKey][KeyType({0}) is failed]", _eCurrKeyType);
+                DEBUG.LogError("[ChangeKey][KeyType({0}) is failed]", eKeyType);
                 _textCurrKey.text = MyGameInfo.I.GetText(8001);
                 _eCurrKeyType = KEY_TYPE._3KEY;
                 break;

@@ -155,9 +155,8 @@ public class CNetwork : MonoBehaviour
 		{
 			return 0;
 		}
-		// Dots are stripped and the digits compared as one integer, so "1.2.3" becomes 123.
-		// "1.10.0" (1100) then outranks "1.9.9" (199), but a shorter version string can compare
-		// low.
+		// Dots are stripped into one integer, so "1.2.3" becomes 123. ResAppVersion compares the
+		// versions part by part and uses this number only to see that the version reads.
 		if (!int.TryParse(version.Replace(".", string.Empty), out num))
 		{
 			DEBUG.LogError("[GetCurrVersion][Version is failed.]");
@@ -195,8 +194,9 @@ public class CNetwork : MonoBehaviour
 		{
 			int currVersion = I.GetCurrVersion();
 			// A current version of 0 means it could not be read, and then the update popup is
-			// skipped so login can go on.
-			if (currVersion > 0 && num > currVersion)
+			// skipped so login can go on. The versions are compared part by part ("1.10" > "1.2.3").
+			if (currVersion > 0 && Version.TryParse(packet_ResAppVersion.ver, out Version storeVersion)
+				&& Version.TryParse(NativeCall_System.Instance.getVersion(), out Version appVersion) && storeVersion > appVersion)
 			{
 				DEBUG.Log($"[StoreVersion:{num}][CurrVersion{I.GetCurrVersion()}][URL:{_strURLNewestApp}]");
 				PopupManager.I.OpenPopup(94);

@@ -326,8 +326,8 @@ public class ChargePopup : MonoBehaviour, Popup
                     //페이지 넘기기 버튼(개수 초과시 활성화)
                     if (_listShopItemSkin.Count > purchaseBoxes.Length)
                     {                      
-                        // Each time the skin tab opens with an overflowing list, one more blink
-                        // coroutine starts.
+                        // The blink of an earlier opening is stopped, so one blink coroutine runs.
+                        StopAllCoroutines();
                         StartCoroutine(NextPageAnimation());
                         _goPrevPage.SetActive(true);
                         _goNextPage.SetActive(true);

@@ -87,9 +87,10 @@ public class NoteInfoRecorder : MonoBehaviour, UrlLoaderDelegate, NoteParserDele
 				NoteParser noteParser = this.gameObject.AddComponent<NoteParser>();
 				noteParser.ParseNote(strDecodedNoteData, this);
 				
-				break;
+				return;
 			}
 		}
+		OnResultNoteParser("no jam", new List<ModeInfo>(), null);
 	}
 	
 	ModeInfo GetModeInfo(List<ModeInfo> listMode, int keyCount, int difficulty) {

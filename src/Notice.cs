@@ -48,10 +48,9 @@ public class Notice : MonoBehaviour, Popup
     {
         if(GetDate().Length > 0)
         {
-            // Only the day of the month is compared, so a date exactly one month apart still
-            // counts as the same day. Parsing uses the current culture, the same one that wrote
+            // The whole date is compared. Parsing uses the current culture, the same one that wrote
             // the string.
-            if (Convert.ToDateTime(GetDate()).Day != System.DateTime.Now.Day)
+            if (Convert.ToDateTime(GetDate()).Date != System.DateTime.Now.Date)
                 PlayerPrefs.SetInt("DontShowNotice", 0);
         }
 

@@ -36,6 +36,7 @@ public class SongInfoUI : MonoBehaviour {
 
 		MusicNoteData data = MyGameInfo.I.GetMusicNoteData ((int)BRIVONOR.Singleton<UserInfo>.I._musicinfoCurrPlay._lCurrPlayMusicNoteID);
 		music.Init (new Vector3 (-20, -1, -1), new Vector3 (scale, scale, 1), data);
+		_strYoutubeLink = data.youtube_link;
 
 		// When music info is missing, the labels and the Music view are set but score and speed
 		// stay as they were.

@@ -320,6 +320,12 @@ public class TouchAction : MonoBehaviour
 			return index;
 		}
 
+		if( position.x >= endPos )
+		{
+			index[0] = keyCount - 1;
+			return index;
+		}
+
 		float blockXPos = position.x - startPos;
 		
 		//numbering of block

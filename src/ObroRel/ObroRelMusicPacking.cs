@@ -78,7 +78,7 @@ namespace ObroRel
 			}
 
 			//파일 라이팅
-			Stream streamWriteFile = new FileStream(writePath, FileMode.Create);
+			using Stream streamWriteFile = new FileStream(writePath, FileMode.Create);
 			BinaryFormatter binaryFormater = new BinaryFormatter();
 
 			//문서 정보가 몇개 인지 쓰기
@@ -101,7 +101,7 @@ namespace ObroRel
 				if (strFileName.Length > 1)
 				{
 					//파일을 읽기 모드로 열어 줌
-					Stream writeReadFile = new FileStream(fileNames[i], FileMode.Open);
+					using Stream writeReadFile = new FileStream(fileNames[i], FileMode.Open);
 
 					int fileLength = (int)writeReadFile.Length;
 
@@ -144,7 +144,7 @@ namespace ObroRel
 		/// </summary>
 		public bool UnpackingFile(string packedFileName)
 		{
-			Stream streamReadFile = new FileStream(packedFileName, FileMode.Open);
+			using Stream streamReadFile = new FileStream(packedFileName, FileMode.Open);
 			BinaryFormatter binaryFormater = new BinaryFormatter { Binder = new PackHeaderBinder() };
 
 			//문서 정보가 몇개 인지 읽어서 들이고
