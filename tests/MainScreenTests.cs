@@ -4,7 +4,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Issue 3: offline login and the main screens: album, discs, settings, language, tutorial (through the example host, as typed).</summary>
+/// <summary>Offline login and the main screens: album, discs, settings, language, tutorial (through the example host, as typed).</summary>
 public class MainScreenTests
 {
 	const string Login = GameProcess.OfflineLogin + "wait 2\n";

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>Issue 8: notices, the tip ticker, song preview, Facebook login and boast (through the example host, as typed).</summary>
+/// <summary>Notices, the tip ticker, song preview, Facebook login and boast (through the example host, as typed).</summary>
 public class NoticeTests
 {
 	const string Page = "MainInfo(Clone)/notice/sprite_Obj/SpriteFromTexture: [sprite notice";

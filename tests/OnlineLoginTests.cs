@@ -3,7 +3,7 @@ using System.Linq;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>Issue 4: online login through the server stand-in (in-process), the version check, connect failure, logout.</summary>
+/// <summary>Online login through the server stand-in (in-process), the version check, connect failure, logout.</summary>
 public class OnlineLoginTests
 {
 	static int IndexOf(string output, string text)

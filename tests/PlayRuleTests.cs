@@ -8,7 +8,7 @@ using BRIVONOR;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5: the rules the play rests on, through the game's classes in this process: chart, WAV, judgement, score, life, fever, grades, packing.</summary>
+/// <summary>The rules the play rests on, through the game's classes in this process: chart, WAV, judgement, score, life, fever, grades, packing.</summary>
 public class PlayRuleTests
 {
 	/// <summary>What NoteGame would hear, and what GameLoader would get.</summary>

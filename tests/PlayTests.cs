@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>Issue 5: play a song (ready, loading, notes, pause, game over, results, achievements, note-count recorder), typed.</summary>
+/// <summary>Play a song (ready, loading, notes, pause, game over, results, achievements, note-count recorder), typed.</summary>
 public class PlayTests
 {
 	const string Offline = GameProcess.OfflineLogin + "wait 2\n";
@@ -207,7 +207,7 @@ public class PlayTests
 		Assert.Equal(new[] { "1021_do_it_arcon", "1181_goat_fantasia" }, new[] { lines[16], lines[128] });
 	}
 
-	/// <summary>Issue 16: the debug camera follows "Point", which W/A/S/D pan 20 a frame within ±1230 x ±670; the up arrow zooms out.</summary>
+	/// <summary>The debug camera follows "Point", which W/A/S/D pan 20 a frame within ±1230 x ±670; the up arrow zooms out.</summary>
 	[Fact]
 	public void TheDebugCameraPansWithinItsBoundsAndZooms()
 	{

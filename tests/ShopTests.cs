@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>Issue 6: the shop, purchases, VIP, free diamonds, buying music and items (through the example host, as typed).</summary>
+/// <summary>The shop, purchases, VIP, free diamonds, buying music and items (through the example host, as typed).</summary>
 public class ShopTests
 {
 	const string Dia = "MainInfo(Clone)/texts1: ", Disc = "MainInfo(Clone)/texts2: ", Box = "MainInfo(Clone)/ChargePopup/contentsBG/purchaseBoxes";

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-/// <summary>Issue 2: boot, the title and its quit popup, the terms (through the example host, as typed).</summary>
+/// <summary>Boot, the title and its quit popup, the terms (through the example host, as typed).</summary>
 public class StartTests
 {
 	[Fact]

@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using ServerStandIn;
 using Xunit;
 
-/// <summary>Issue 7: versus against the native stand-in's mirror opponent, online (server stand-in in-process).</summary>
+/// <summary>Versus against the native stand-in's mirror opponent, online (server stand-in in-process).</summary>
 public class VersusTests
 {
 	const string Login = GameProcess.OnlineLogin + "wait 2\nsend Album OnMultiPlay\n";
@@ -117,7 +117,7 @@ public class VersusTests
 		Assert.Contains("loading prefab - ALBUM", output.Substring(output.IndexOf("> send MultiLosePopup OnOk")));
 	}
 
-	/// <summary>Issue 16: the opponent's rematch request on the result counts down its 10 s and is refused on leaving.</summary>
+	/// <summary>The opponent's rematch request on the result counts down its 10 s and is refused on leaving.</summary>
 	[Fact]
 	public void ARematchRequestCountsDownAndIsRefusedOnLeaving()
 	{
