@@ -102,7 +102,7 @@ public class CNetwork : MonoBehaviour
 
 	public IEnumerator SendPacket(Packet packet, DelegatePacket delegatePacket)
 	{
-		Dictionary<string, object> dicPacket = new Dictionary<string, object>();
+		Dictionary<string, object> dicPacket;
 		// Whatever the packet's Invoke returns becomes the form fields, one per key, each sent as
 		// its ToString() value.
 		dicPacket = packet.Invoke();
@@ -149,7 +149,7 @@ public class CNetwork : MonoBehaviour
 
 	public int GetCurrVersion()
 	{
-		int num = 0;
+		int iVersion = 0;
 		string version = NativeCall_System.Instance.getVersion();
 		if (version == null)
 		{
@@ -157,12 +157,12 @@ public class CNetwork : MonoBehaviour
 		}
 		// Dots are stripped into one integer, so "1.2.3" becomes 123. ResAppVersion compares the
 		// versions part by part and uses this number only to see that the version reads.
-		if (!int.TryParse(version.Replace(".", string.Empty), out num))
+		if (!int.TryParse(version.Replace(".", string.Empty), out iVersion))
 		{
 			DEBUG.LogError("[GetCurrVersion][Version is failed.]");
 			return 0;
 		}
-		return num;
+		return iVersion;
 	}
 
 	public void ReqAppVersion()
@@ -188,9 +188,9 @@ public class CNetwork : MonoBehaviour
 			Indicator.I.Hide();
 			return;
 		}
-		int num = 0;
+		int iStoreVersion = 0;
 		_strURLNewestApp = packet_ResAppVersion.url;
-		if (int.TryParse(packet_ResAppVersion.ver.Replace(".", string.Empty), out num))
+		if (int.TryParse(packet_ResAppVersion.ver.Replace(".", string.Empty), out iStoreVersion))
 		{
 			int currVersion = I.GetCurrVersion();
 			// A current version of 0 means it could not be read, and then the update popup is
@@ -198,7 +198,7 @@ public class CNetwork : MonoBehaviour
 			if (currVersion > 0 && Version.TryParse(packet_ResAppVersion.ver, out Version storeVersion)
 				&& Version.TryParse(NativeCall_System.Instance.getVersion(), out Version appVersion) && storeVersion > appVersion)
 			{
-				DEBUG.Log($"[StoreVersion:{num}][CurrVersion{I.GetCurrVersion()}][URL:{_strURLNewestApp}]");
+				DEBUG.Log($"[StoreVersion:{iStoreVersion}][CurrVersion{I.GetCurrVersion()}][URL:{_strURLNewestApp}]");
 				PopupManager.I.OpenPopup(94);
 				// An outdated client stops here, and the account request chain is never started.
 				return;
@@ -262,11 +262,11 @@ public class CNetwork : MonoBehaviour
 		// The next request is sent before the main UI is refreshed, so the refresh shows the new
 		// diamond count.
 		ReqAccountMusics(BRIVONOR.Singleton<UserInfo>.I.GetNickName(), BRIVONOR.Singleton<UserInfo>.I.GetAccountID());
-		GameObject gameObject = GameObject.Find("MainInfo(Clone)");
-		if (gameObject != null)
+		GameObject goMainInfo = GameObject.Find("MainInfo(Clone)");
+		if (goMainInfo != null)
 		{
-			MainInfo component = gameObject.GetComponent<MainInfo>();
-			component.Refresh();
+			MainInfo mainInfo = goMainInfo.GetComponent<MainInfo>();
+			mainInfo.Refresh();
 		}
 	}
 
@@ -343,13 +343,13 @@ public class CNetwork : MonoBehaviour
 			return;
 		}
 		BRIVONOR.Singleton<UserInfo>.I.SetDiamond(packet_ResUseItem.dia);
-		GameObject gameObject = GameObject.Find("Ready_Album(Clone)");
-		if (gameObject != null)
+		GameObject goReady = GameObject.Find("Ready_Album(Clone)");
+		if (goReady != null)
 		{
-			Ready component = gameObject.GetComponent<Ready>();
+			Ready ready = goReady.GetComponent<Ready>();
 			// The game start continues only after the server confirms the use and the Ready screen
 			// still exists.
-			component.OnStartProcess();
+			ready.OnStartProcess();
 		}
 	}
 
@@ -402,12 +402,12 @@ public class CNetwork : MonoBehaviour
 		}
 		NativeCall_GoogleAnalytics.Instance.SetEventShowADFinished();
 		BRIVONOR.Singleton<UserInfo>.I.SetDiamond(packet_ResAdReward.total_dia);
-		GameObject gameObject = GameObject.Find("FreeDiaPopup");
+		GameObject goFreeDiaPopup = GameObject.Find("FreeDiaPopup");
 		// The popup may have been closed before the reply arrived; the diamonds are kept all the same.
-		if (gameObject == null)
+		if (goFreeDiaPopup == null)
 			return;
-		FreeDiaPopup component = gameObject.GetComponent<FreeDiaPopup>();
-		component.SetGiftBox(packet_ResAdReward.get_dia, packet_ResAdReward.total_dia);
+		FreeDiaPopup freeDiaPopup = goFreeDiaPopup.GetComponent<FreeDiaPopup>();
+		freeDiaPopup.SetGiftBox(packet_ResAdReward.get_dia, packet_ResAdReward.total_dia);
 	}
 
 	public void ReqBuyMusic(string strNickname, int iAccountID, int iMusicID)
@@ -730,13 +730,13 @@ public class CNetwork : MonoBehaviour
 			DEBUG.Log("[Packet is failed]");
 			return;
 		}
-		GameObject gameObject = GameObject.Find("Ready_Album(Clone)/ReadyAnimation/Rank");
-		if ((bool)gameObject)
+		GameObject goRank = GameObject.Find("Ready_Album(Clone)/ReadyAnimation/Rank");
+		if (goRank)
 		{
-			RankUI component = gameObject.GetComponent<RankUI>();
-			if ((bool)component)
+			RankUI rankUI = goRank.GetComponent<RankUI>();
+			if (rankUI)
 			{
-				component.SettingRankUI(packet_ResScoreTops.scores);
+				rankUI.SettingRankUI(packet_ResScoreTops.scores);
 			}
 		}
 	}
