@@ -247,7 +247,7 @@ public class AlbumResult : MonoBehaviour
 
 	void SetBestScore()
 	{	
-		NativeCall_GameCenter.Instance.SubmitScoreBestScore((int)BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.totalScore);
+		NativeCall_GameCenter.Instance.SubmitScoreBestScore(BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.totalScore);
 	}
 	void CheckAchievement()
 	{

@@ -27,7 +27,7 @@ public class AnimateTextureScript : MonoBehaviour
 		if(mats.Length > 0)
 		{
 			// Offsets by playTuneCount times playSpeed, shifted by BOARD_ROW - 1 rows.
-			float scroll = ((float)playTuneCount * playSpeed + BOARD_ROW - 1.0F);
+			float scroll = playTuneCount * playSpeed + BOARD_ROW - 1.0F;
 			mats[0].SetTextureOffset("_MainTex", new Vector2(0, scroll));
 		}
 	}

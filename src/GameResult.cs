@@ -13,7 +13,7 @@ public class GameResult : MonoBehaviour
 	{
 		MusicNoteData stMusicNoteData = MyGameInfo.I.GetMusicNoteData(BRIVONOR.Singleton<UserInfo>.I._musicinfoCurrPlay._lCurrPlayMusicNoteID);
 		// The record is saved before either result screen reads it.
-		BRIVONOR.Singleton<UserInfo>.I.SetRecord(stMusicNoteData.id, (int)BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.totalScore);
+		BRIVONOR.Singleton<UserInfo>.I.SetRecord(stMusicNoteData.id, BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.totalScore);
 		// bgm change
 		BGM.Instance.Play(BGM_INDEX.RESULT);
 		// play count add
@@ -32,12 +32,12 @@ public class GameResult : MonoBehaviour
 
 			//최고 점수 갱신 조건 확인 및 갱신 
 			if( BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.totalScore > BRIVONOR.Singleton<UserInfo>.I.GetBestScore(iCurrPlayMusicNoteID) )
-				BRIVONOR.Singleton<UserInfo>.I.SetBestScore(iCurrPlayMusicNoteID, (int)BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.totalScore );
+				BRIVONOR.Singleton<UserInfo>.I.SetBestScore(iCurrPlayMusicNoteID, BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.totalScore );
 
 			// Zero scores are never sent to the server.
 			if( CNetwork.I.IsOnline() == true && BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.totalScore > 0 )
 			{
-				CNetwork.I.ReqScoreUpdate( BRIVONOR.Singleton<UserInfo>.I.GetNickName(), BRIVONOR.Singleton<UserInfo>.I.GetAccountID(), iCurrPlayMusicNoteID, (int)BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.totalScore, BRIVONOR.Singleton<UserInfo>.I.nationName );
+				CNetwork.I.ReqScoreUpdate( BRIVONOR.Singleton<UserInfo>.I.GetNickName(), BRIVONOR.Singleton<UserInfo>.I.GetAccountID(), iCurrPlayMusicNoteID, BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.totalScore, BRIVONOR.Singleton<UserInfo>.I.nationName );
 			}
 
 		}

@@ -47,7 +47,7 @@ public class GraphUI : Graph
 			return;
 		}
 
-		LoadRecord((int)data.id);
+		LoadRecord(data.id);
 	}
 
 	void LoadRecord(int id){

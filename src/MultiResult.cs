@@ -365,7 +365,7 @@ public class MultiResult : MonoBehaviour
 		// win 일때만 업로드
 		if( _isWin == true )
 		{
-			NativeCall_GameCenter.Instance.SubmitScoreWinpoint((int)BRIVONOR.Singleton<UserInfo>.I.GetWinPoint());
+			NativeCall_GameCenter.Instance.SubmitScoreWinpoint(BRIVONOR.Singleton<UserInfo>.I.GetWinPoint());
 			if( BRIVONOR.Singleton<UserInfo>.I.CheckReview() )
 				PopupManager.I.OpenPopup(80);
 		}
@@ -429,7 +429,7 @@ public class MultiResult : MonoBehaviour
 		// 보낸 사람이 받는다.
 		else if( state == "Agree" )
 		{
-			MultiPlayAction.Instance.StartGame((string)null);
+			MultiPlayAction.Instance.StartGame(null);
 			Indicator.Instance.Hide();
 		}
 		else if( state == "Deny" )

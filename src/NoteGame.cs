@@ -949,7 +949,7 @@ public class NoteGame : MonoBehaviour , TouchControllerDelegate, JudgementDelega
 			int index = (comboCount / 100) - 1;
 			comboView.View(index);
 			if(index > 2)	index = 2;
-			EffectSound.Instance.PlayEffectSound((SOUND_INDEX)(SOUND_INDEX.COMBO_BEGINNER + index));				
+			EffectSound.Instance.PlayEffectSound(SOUND_INDEX.COMBO_BEGINNER + index);				
 		}
 
 		if(BRIVONOR.Singleton<UserInfo>.I._eCurrGameMode == GAME_MODE.MULTI)

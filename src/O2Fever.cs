@@ -51,7 +51,7 @@ public class O2Fever : BaseFever
 		} else {
 			// The tier is taken before the add, so the weight comes from the current tier. The add
 			// runs only below 400, so the index here never goes above 3.
-			int idx = (int) ((float) _feverPoint / 100f);
+			int idx = (int) (_feverPoint / 100f);
 			// 기존 피버 포인트를 100으로 나눈몫
 			if ( _feverPoint < MAX_FEVER )
 				_feverPoint += feverData[idx].fever_weight * judgeData[judgementType].judge_weight;
@@ -60,7 +60,7 @@ public class O2Fever : BaseFever
 
 			// The tier is taken again after the add. Tier 0 earns no fever score, and higher tiers
 			// earn less per hit: with a rate of 40, tier 2 adds 40 / 8 = 5.
-			idx = (int) ((float) _feverPoint / 100f);
+			idx = (int) (_feverPoint / 100f);
 			if ( idx > 0 ) {
 				_score._scores[(int) O2Score.SCORE_TYPE.FEVER_SCORE] += _scoreRate / ( 4 * idx );
 			}

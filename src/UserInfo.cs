@@ -1238,7 +1238,7 @@ public class UserInfo : BRIVONOR.Singleton<UserInfo>
 		ScoreData sd = MyGameInfo.I.GetScoreData( level-1 );
 		float fBestScore = (float)sd.max_score;
 		float fCurrScore = (float)score;
-		float fRate = (float)( fCurrScore / fBestScore);
+		float fRate = fCurrScore / fBestScore;
 
 		for ( int i = 0; i < (int)RANK_TYPE.MAX-1; i++ )
 		{
