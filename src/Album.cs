@@ -131,7 +131,7 @@ public class Album : MonoBehaviour
         GameObject goMainInfo = GameObject.Find("MainInfo(Clone)");
         MainInfo mainInfo = goMainInfo.GetComponent<MainInfo>();
         if (mainInfo != null)
-            mainInfo.OnShop(3);
+            mainInfo.OnShop((int)SHOP_TAB.EVENT_PACKAGE);
     }
 
     void OpenFreeDiaShop()
@@ -139,7 +139,7 @@ public class Album : MonoBehaviour
         GameObject goMainInfo = GameObject.Find("MainInfo(Clone)");
         MainInfo mainInfo = goMainInfo.GetComponent<MainInfo>();
         if (mainInfo != null)
-            mainInfo.OnShop(4);
+            mainInfo.OnShop((int)SHOP_TAB.FREEDIA);
     }
 
     void SettingApplySkin()
@@ -995,7 +995,7 @@ public class Album : MonoBehaviour
     {
         if (CNetwork.I.IsOnline() == false)
         {
-            PopupManager.I.OpenPopup(69);
+            PopupManager.I.OpenPopup(POPUP_ID.FAIL_CONNECT);
             return;
         }
 
@@ -1025,7 +1025,7 @@ public class Album : MonoBehaviour
     void OnShop()
     {
         GameObject goMainInfo = GameObject.Find("MainInfo(Clone)");
-        goMainInfo.GetComponent<MainInfo>().OnShop(2);
+        goMainInfo.GetComponent<MainInfo>().OnShop((int)SHOP_TAB.SKIN);
     }
     public void OnUITutorial()
     {

@@ -229,7 +229,7 @@ public class AlbumResult : MonoBehaviour
 			PopupManager.I.OpenPopup (20);
 		}
 		else if( BRIVONOR.Singleton<UserInfo>.I.CheckReview() && 
-		         ((int)_eGrade) <= 5 &&
+		         _eGrade <= GAME_SCORE_GRADE.A &&
 		         !BRIVONOR.Singleton<UserInfo>.I.isEventBuild )
 		{
 			PopupManager.I.OpenPopup(80);
@@ -277,7 +277,7 @@ public class AlbumResult : MonoBehaviour
 		DEBUG.Log("[OnPlayAgain]");
 		if( !BRIVONOR.Singleton<UserInfo>.I.UseDisc() )
 		{
-			PopupManager.I.OpenPopup(23);
+			PopupManager.I.OpenPopup(POPUP.DISC_EMPTY_POPUP);
 			return;
 		}
 

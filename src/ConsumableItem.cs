@@ -15,11 +15,11 @@ public class ConsumableItem : MonoBehaviour {
 		// Selections are reset on each load so no choice carries over from an earlier song.
 		ConsumableItemInfo.I.CleanItem ();
 
-		ShopItemData life_item = GameDataManager.I.GetShopItemData (4001);
+		ShopItemData life_item = GameDataManager.I.GetShopItemData ((int)ConsumableItemInfo.CONSUMABLE_ITEM_ID.LIFE);
 		life_name_text.text = MyGameInfo.I.GetText (life_item.name_text_id);
 		life_price_text.text = life_item.pay_cost.ToString();
 		
-		ShopItemData perfect_item = GameDataManager.I.GetShopItemData (4002);
+		ShopItemData perfect_item = GameDataManager.I.GetShopItemData ((int)ConsumableItemInfo.CONSUMABLE_ITEM_ID.PERFECT);
 		perfect_name_text.text = MyGameInfo.I.GetText (perfect_item.name_text_id);
 		perfect_price_text.text = perfect_item.pay_cost.ToString();
 
@@ -84,7 +84,7 @@ public class ConsumableItem : MonoBehaviour {
 	{
 		if( !CNetwork.I.IsOnline() )
 		{
-			PopupManager.I.OpenPopup( 69 );
+			PopupManager.I.OpenPopup( POPUP_ID.FAIL_CONNECT );
 			return false;
 		}
 		return true;

@@ -49,7 +49,7 @@ public class FailPopup : MonoBehaviour,Popup
 		if( BRIVONOR.Singleton<UserInfo>.I._eCurrGameMode == GAME_MODE.SINGLE &&
 		    !BRIVONOR.Singleton<UserInfo>.I.UseDisc() )
 		{
-			PopupManager.I.OpenPopup(23);
+			PopupManager.I.OpenPopup(POPUP.DISC_EMPTY_POPUP);
 			return;
 		}
 		

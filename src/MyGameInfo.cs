@@ -145,7 +145,7 @@ public class MyGameInfo
 			{
 				if (eKey == KEY_TYPE._3KEY)
 				{
-					if (musicNoteData.key_type == (int)eKey && musicNoteData.diff_type == 1)
+					if (musicNoteData.key_type == (int)eKey && musicNoteData.diff_type == (int)DIFFICULTY_TYPE.EASY)
 						return musicNoteData;
 				}
 				else

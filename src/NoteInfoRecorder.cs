@@ -151,7 +151,7 @@ public class NoteInfoRecorder : MonoBehaviour, UrlLoaderDelegate, NoteParserDele
 		foreach (TrackInfo trackInfo in modeInfo.listTrack) {
 			switch (trackInfo.type) {
 			// Only tracks of type 2 add to the count.
-			case 2:
+			case (int)TRACK_TYPE.NOTE:
 				noteCount += trackInfo.listNote.Count;
 				break;
 			}

@@ -49,7 +49,7 @@ public class O2Score : BaseScore
 
             // Fever runs before AddScore in O2Judgement, so this total already includes this hit's
             // fever.
-            _totalScore = _scores[0] + _scores[1] + _scores[2];
+            _totalScore = _scores[(int) SCORE_TYPE.NOTE_SCORE] + _scores[(int) SCORE_TYPE.COMBO_SCORE] + _scores[(int) SCORE_TYPE.FEVER_SCORE];
             _judgementDelegate.OnScore ( _totalScore , _comboCount );
         } else {
             _comboCount = 0;

@@ -90,7 +90,7 @@ public class PopupMultiPlay : MonoBehaviour, Popup
 		// touchLock blocks further taps until a check fails or matchmaking has started.
 		touchLock.SetActive (true);
 		if (CNetwork.I.IsOnline () == false) {
-			PopupManager.I.OpenPopup (69);
+			PopupManager.I.OpenPopup (POPUP_ID.FAIL_CONNECT);
 			touchLock.SetActive (false);
 			return;
 		}

@@ -90,7 +90,7 @@ public class PurchaseBox : MonoBehaviour
 			// The skin tab always shows the info text, even when bonus_count is zero.
 			_textBonus.text = MyGameInfo.I.GetText(item_data.info_text_id);
 			// Type 11 is a single skin part; the equip mark appears only when the player owns it.
-			if( item_data.item_type == 11 )
+			if( item_data.item_type == (int)SHOP_ITEM_TYPE.SKIN )
 			{
 				//스킨 장착
 				if( BRIVONOR.Singleton<UserInfo>.I.IsOwnSkin((SKIN_TYPE)item_data.skin_type,(SKIN_PARTS)item_data.skin_parts) )
@@ -106,7 +106,7 @@ public class PurchaseBox : MonoBehaviour
 					}
 				}
 			}
-			else if( item_data.item_type == 12 )
+			else if( item_data.item_type == (int)SHOP_ITEM_TYPE.SKIN_PACKAGE )
 			{
 				//스킨셋 장착
 				int iBaseID = item_data.pack_item_id[0];
@@ -195,7 +195,7 @@ public class PurchaseBox : MonoBehaviour
 
 		EffectSound.Instance.PlayEffectSound( SOUND_INDEX.BUTTON_BASE );
 
-		if( _item_data.item_type == 11 )
+		if( _item_data.item_type == (int)SHOP_ITEM_TYPE.SKIN )
 		{
 			//토글
 			if( BRIVONOR.Singleton<UserInfo>.I.GetCurrSkin((SKIN_PARTS)_item_data.skin_parts) == (SKIN_TYPE)_item_data.skin_type )
@@ -208,7 +208,7 @@ public class PurchaseBox : MonoBehaviour
 				BRIVONOR.Singleton<UserInfo>.I.SetCurrSkin( (SKIN_PARTS)_item_data.skin_parts, (SKIN_TYPE)_item_data.skin_type );//true
 			}
 		}
-		else if( _item_data.item_type == 12 )
+		else if( _item_data.item_type == (int)SHOP_ITEM_TYPE.SKIN_PACKAGE )
 		{
 			int iBaseID = _item_data.pack_item_id[0];
 			ShopItemData set_item_data = MyGameInfo.I.GetShopItemData( iBaseID );

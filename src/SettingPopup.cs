@@ -490,7 +490,7 @@ public class SettingPopup : MonoBehaviour,Popup
 		}
 		else
 		{
-			PopupManager.I.OpenPopup( 69 );
+			PopupManager.I.OpenPopup( POPUP_ID.FAIL_CONNECT );
 			return;
         }
 	}

@@ -17,8 +17,8 @@ public class SkinLoader : MonoBehaviour, UrlLoaderDelegate
 	
 	private SkinLoaderDeleagte _skinDelegate;
 	private Dictionary<int, UnityEngine.Object> _dicSkin = new Dictionary<int, UnityEngine.Object>();
-	private float[] progress = new float[5];
-	private bool[] baseFallback = new bool[5];
+	private float[] progress = new float[(int)SKIN_PARTS.MAX];
+	private bool[] baseFallback = new bool[(int)SKIN_PARTS.MAX];
 	
 	public void LoadSkin(SkinLoaderDeleagte skinDelegate)
 	{
@@ -105,7 +105,7 @@ public class SkinLoader : MonoBehaviour, UrlLoaderDelegate
 		int next = index + 1;
 		bundle.Unload(false);
 		
-		if (next < 5)
+		if (next < (int)SKIN_PARTS.MAX)
 		{
 			LoadSkin(next);
 		}

@@ -320,7 +320,7 @@ public class UserInfo : BRIVONOR.Singleton<UserInfo>
 		BRIVONOR.Singleton<UserInfo>.I._customInfo.list_buyed_skin.Clear();
 		
 		// 현재 장착한 스킨
-		for ( int i = 0; i < 5; i++ )
+		for ( int i = 0; i < (int)SKIN_PARTS.MAX; i++ )
 		{
 			_customInfo.list_skin[ i ] = 0;
 		}
@@ -387,7 +387,7 @@ public class UserInfo : BRIVONOR.Singleton<UserInfo>
 		_customInfo.list_skin.Clear();
 		// Exactly five skin slots are created. The loops that reset or count skin parts assume
 		// this size.
-		for ( int i = 0; i < 5; i++ )
+		for ( int i = 0; i < (int)SKIN_PARTS.MAX; i++ )
 		{
 			_customInfo.list_skin.Add( 0 );
 		}
@@ -480,7 +480,7 @@ public class UserInfo : BRIVONOR.Singleton<UserInfo>
 		}
 		
 		// All five parts must show the given skin for the set to count as equipped.
-		if( 5 <= countEquiped )			// 5 is 파츠의 개수
+		if( (int)SKIN_PARTS.MAX <= countEquiped )			// 5 is 파츠의 개수
 			return true;
 		
 		return false;
