@@ -196,7 +196,7 @@ public static class Program
 		new[] { "PopupClause", "_goContent_C", "_lableTitle_C", "_labelContent_C", "_labelNextPage_C" },
 	};
 
-	static Type T(string name) { return _game.GetType(name) ?? typeof(EngineHost).Assembly.GetType(name); }
+	static Type FindType(string name) { return _game.GetType(name) ?? typeof(EngineHost).Assembly.GetType(name); }
 
 	static GameObject Make(string name, params string[] components) { return Holding(new GameObject(name), components); }
 
@@ -204,7 +204,7 @@ public static class Program
 	static GameObject Holding(GameObject go, IEnumerable<string> components)
 	{
 		go.SetActive(false);
-		foreach (string c in components) go.AddComponent(T(c));
+		foreach (string c in components) go.AddComponent(FindType(c));
 		return go;
 	}
 
@@ -252,7 +252,7 @@ public static class Program
 			GameObject child = prefabs.First(p => p.name == path[0]).transform.Find(path[1]).gameObject;
 			foreach (string c in entry[1].Split(','))
 				if (c == "inactive") child.SetActive(false);
-				else child.AddComponent(T(c));
+				else child.AddComponent(FindType(c));
 		}
 		return prefabs;
 	}
@@ -289,7 +289,7 @@ public static class Program
 	static void Send(string typeName, string method, string arg)
 	{
 		string[] at = typeName.Split('@', 2);	// "Type@path": only the one on the object at that path
-		Type type = T(at[0]);
+		Type type = FindType(at[0]);
 		var targets = type == null ? new UnityEngine.Object[0] : UnityEngine.Object.FindObjectsOfType(type);
 		if (at.Length > 1) targets = targets.OfType<Component>().Where(c => c.gameObject == GameObject.Find(at[1])).ToArray();
 		if (targets.Length == 0) { Console.WriteLine("send: no active " + typeName); return; }

@@ -341,12 +341,12 @@ public class AlbumResult : MonoBehaviour
 		// an earlier unlock changes nothing.
 		if( started.unlock_turn < BRIVONOR.Singleton<UserInfo>.I.GetUnlockTurn() )  return false;
 
-		int prev_UnlockTurn = started.unlock_turn + 1;
+		int next_UnlockTurn = started.unlock_turn + 1;
 		// The turn is saved before the list is checked, so it advances even when the next turn has
 		// no charts and false is returned.
-		BRIVONOR.Singleton<UserInfo>.I.SetUnlockTurn( prev_UnlockTurn);
+		BRIVONOR.Singleton<UserInfo>.I.SetUnlockTurn( next_UnlockTurn);
 		Debug.LogError(" unlockturn:"+ BRIVONOR.Singleton<UserInfo>.I.GetUnlockTurn());
-		BRIVONOR.Singleton<UserInfo>.I._list_music_note_dataUnlock = MyGameInfo.I.GetMusicNoteDataFromUnlockTurn_All(prev_UnlockTurn);
+		BRIVONOR.Singleton<UserInfo>.I._list_music_note_dataUnlock = MyGameInfo.I.GetMusicNoteDataFromUnlockTurn_All(next_UnlockTurn);
 		if( BRIVONOR.Singleton<UserInfo>.I._list_music_note_dataUnlock.Count < 1 ) return false;
 
 		BRIVONOR.Singleton<UserInfo>.I._bUnlockEffect = true;

@@ -22,14 +22,14 @@ public class InputKeyboard : InputBase {
 	}
 	public override void OnGUI(){
 		// The 500-wide box is centred; for example, a width of 1920 gives x = 710.
-		float width = Screen.width/2 -250;
-		float height = 0;
-		float realWidth = 500;
-		float realHeight = 100;
-		// The 100x100 button overlaps the right end of the box, at x = width + 400 and y = 0.
-		if (GUI.Button (new Rect(width+realWidth-100,height+realHeight-100,100,100),"Complete")) {
+		float x = Screen.width/2 -250;
+		float y = 0;
+		float width = 500;
+		float height = 100;
+		// The 100x100 button overlaps the right end of the box, at x + 400 and y = 0.
+		if (GUI.Button (new Rect(x+width-100,y+height-100,100,100),"Complete")) {
 			_bComplete = true;
 		}
-		_strInputText = GUI.TextArea(new Rect(width,height,realWidth,realHeight),_strInputText);
+		_strInputText = GUI.TextArea(new Rect(x,y,width,height),_strInputText);
 	}
 }

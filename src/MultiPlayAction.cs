@@ -51,13 +51,13 @@ public class MultiPlayAction : MonoBehaviour
 	{
 		string[] temp_message = msg.Split('|');
 
-		string msg3 = "call from ";
+		string strLog = "call from ";
 		for (int i = 0; i < temp_message.Length; i++)
 		{
-			msg3 = msg3 + " , " + temp_message[i];
+			strLog = strLog + " , " + temp_message[i];
 		}
 
-		Debug.LogError (msg3);
+		Debug.LogError (strLog);
 		if (temp_message[0] == "UserInfo")
 		{
 			if(CNetwork.I._strPlayerID == temp_message[4] )
@@ -87,16 +87,16 @@ public class MultiPlayAction : MonoBehaviour
 				}
 				else if(UserInfo.I.hostRandomNum > randomNum)
 				{
-					MusicNoteData temp = MyGameInfo.Instance.GetRandomMusicNoteData_BaseMusic();
+					MusicNoteData noteData = MyGameInfo.Instance.GetRandomMusicNoteData_BaseMusic();
 
-					if(temp.diff_type == 0)
+					if(noteData.diff_type == 0)
                  		Debug.LogError("3KEY_NOT_EXIST");
 
-					NativeCall_MultiPlay.Instance.sendMessage( "NoteId|" + temp.id );
+					NativeCall_MultiPlay.Instance.sendMessage( "NoteId|" + noteData.id );
 
-					UserInfo.I._musicinfoCurrPlay = UserInfo.I.GetMusicInfo(temp.music_id);
+					UserInfo.I._musicinfoCurrPlay = UserInfo.I.GetMusicInfo(noteData.music_id);
 
-					UserInfo.I._musicinfoCurrPlay._lCurrPlayMusicNoteID = temp.id;
+					UserInfo.I._musicinfoCurrPlay._lCurrPlayMusicNoteID = noteData.id;
 					StartGame();
 				}
 			}
@@ -104,9 +104,9 @@ public class MultiPlayAction : MonoBehaviour
 		else if(temp_message[0] == "NoteId")
 		{
 			int id = int.Parse (temp_message[1]);
-			MusicNoteData temp = MyGameInfo.I.GetMusicNoteData(id);
-			UserInfo.I._musicinfoCurrPlay = UserInfo.I.GetMusicInfo( temp.music_id );
-			UserInfo.I._musicinfoCurrPlay._lCurrPlayMusicNoteID = temp.id;
+			MusicNoteData noteData = MyGameInfo.I.GetMusicNoteData(id);
+			UserInfo.I._musicinfoCurrPlay = UserInfo.I.GetMusicInfo( noteData.music_id );
+			UserInfo.I._musicinfoCurrPlay._lCurrPlayMusicNoteID = noteData.id;
 			StartGame();
 		}
 		else if (temp_message[0] == "LoadCompelete")

@@ -267,13 +267,13 @@ public class MultiResult : MonoBehaviour
 		loseObj.SetActive(true);
 		if( img == "win" )
 		{
-			Vector3 scale = winObj.transform.localPosition;
-			scale.x = -330;
-			winObj.transform.localPosition = scale;
+			Vector3 pos = winObj.transform.localPosition;
+			pos.x = -330;
+			winObj.transform.localPosition = pos;
 			
-			scale = loseObj.transform.localPosition;
-			scale.x = 330;
-			loseObj.transform.localPosition = scale;
+			pos = loseObj.transform.localPosition;
+			pos.x = 330;
+			loseObj.transform.localPosition = pos;
 			lightObj.SetActive(true);
 			
 			// Mirrors this sprite horizontally so the win side sits on the left.
@@ -284,13 +284,13 @@ public class MultiResult : MonoBehaviour
 		}
 		else
 		{
-			Vector3 scale = winObj.transform.localPosition;
-			scale.x = 330;
-			winObj.transform.localPosition = scale;
+			Vector3 pos = winObj.transform.localPosition;
+			pos.x = 330;
+			winObj.transform.localPosition = pos;
 			
-			scale = loseObj.transform.localPosition;
-			scale.x = -330;
-			loseObj.transform.localPosition = scale;
+			pos = loseObj.transform.localPosition;
+			pos.x = -330;
+			loseObj.transform.localPosition = pos;
 			
 			GetComponent<tk2dSprite>().scale = new Vector3(1,1,1);
 			

@@ -715,14 +715,14 @@ public class NoteGame : MonoBehaviour , TouchControllerDelegate, JudgementDelega
 		// level 2 at half fill, and 200 gives level 2 with the remainder forced to 100, so an
 		// exact multiple shows a full bar, not an empty one.
 		int feverLevel = 	(int)(feverPoint / 100.0f);
-		float tmp = 		feverPoint % 100.0f;
+		float fill = 		feverPoint % 100.0f;
 		
-		if(feverPoint != 0 && tmp == 0)
+		if(feverPoint != 0 && fill == 0)
 		{
-			tmp = 100.0f;
+			fill = 100.0f;
 		}
 		
-		float ratio = tmp / 100.0f;
+		float ratio = fill / 100.0f;
 		
 		SKIN_TYPE skinType = BRIVONOR.Singleton<UserInfo>.I.GetCurrSkin(SKIN_PARTS.FEVER);
 		
@@ -802,10 +802,10 @@ public class NoteGame : MonoBehaviour , TouchControllerDelegate, JudgementDelega
 			
 			int index = (int)(ratio * FEVER_LIGHT_NUM);
 			
-			// Lifts the light count by one from 95 up to just under 100. With tmp 96, ratio 0.96
+			// Lifts the light count by one from 95 up to just under 100. With fill 96, ratio 0.96
 			// times 16 gives 15.36, cut to 15, then bumped to 16, so the bar looks full before the
 			// level actually changes.
-			if(tmp != 100.0f && tmp >= 95.0f)
+			if(fill != 100.0f && fill >= 95.0f)
 			{
 				index++;
 			}

@@ -219,8 +219,7 @@ public class PopupBase : MonoBehaviour, Popup
 			MainSystemManager.ChangePrefab(MainSystemManager.PREFAB_INDEX.LOAD);
 			break;
         case (int)POPUP_MSG_INDEX.STOP_PREPLAY:	// 인게임 강제종료
-			Music temp = FindObjectOfType<Music>();
-            temp.PrelisteningDown();
+            FindObjectOfType<Music>().PrelisteningDown();
 			break;
         case 76:
 		case 77:

@@ -42,16 +42,16 @@ public class ScrollUISetting : MonoBehaviour {
 	
 	private void SetBarPosition(){
 		
-		float temp_width = target_Object.transform.localPosition.x;
+		float scrollX = target_Object.transform.localPosition.x;
 		
-		if( temp_width < 0 )
-			temp_width *= -1;
+		if( scrollX < 0 )
+			scrollX *= -1;
 		
 		if( scroll_area.ContentLength == 0 ) return;
 		
-		float barWidth = temp_width / scroll_area.ContentLength;
+		float scrollRate = scrollX / scroll_area.ContentLength;
 		
-		bar.transform.localPosition = new Vector3(barStartPosition + barEndPositon * barWidth, 0 , -1 );
+		bar.transform.localPosition = new Vector3(barStartPosition + barEndPositon * scrollRate, 0 , -1 );
 		
 	}
 	
