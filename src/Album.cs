@@ -449,10 +449,6 @@ public class Album : MonoBehaviour
                             if (buyedMusicInfo.IsUsingKey(_eCurrKeyType) == false)
                                 continue;
 
-                            int step = iBoxCnt / 2;     //0 ~ 1, 2 ~ 3, ...
-                            int frame = iBoxCnt % 2;     //0, 1, 0, 1, .....
-
-
                             AlbumSongBox albumSongBox = songBoxes.Get();
                             if (buyedMusicInfo.IsNew() == true)
                             {
@@ -487,9 +483,6 @@ public class Album : MonoBehaviour
                             if (buyedMusicInfo.IsUsingKey(_eCurrKeyType) == false)
                                 continue;
 
-                            int step = iBoxCnt / 2;     //0 ~ 1, 2 ~ 3, ...
-                            int frame = iBoxCnt % 2;     //0, 1, 0, 1, .....
-
                             AlbumSongBox albumSongBox = songBoxes.Get();
                             if (buyedMusicInfo.IsNew() == true)
                             {
@@ -521,10 +514,6 @@ public class Album : MonoBehaviour
 
                             if (buyedMusicInfo.IsUsingKey(_eCurrKeyType) == false)
                                 continue;
-
-                            int step = iBoxCnt / 2;     //0 ~ 1, 2 ~ 3, ...
-                            int frame = iBoxCnt % 2;     //0, 1, 0, 1, .....
-
 
                             AlbumSongBox albumSongBox = songBoxes.Get();
                             if (buyedMusicInfo.IsNew() == true)
@@ -564,13 +553,8 @@ public class Album : MonoBehaviour
                 if (buyedMusicInfo.IsUsingKey(_eCurrKeyType) == false)
                     continue;
 
-                // Here step and frame come from the disc position i, not from the count of shown
-                // boxes, so skipped songs leave a gap in the index passed to SetMessageIndex.
-                // SetSongBoxPos renumbers the boxes afterwards.
-                int step = i / 2;     //0 ~ 1, 2 ~ 3, ...
-                int frame = i % 2;     //0, 1, 0, 1, .....
-
-
+                // The index passed to SetMessageIndex is the disc position i, not the count of shown
+                // boxes, so skipped songs leave a gap. SetSongBoxPos renumbers the boxes afterwards.
                 AlbumSongBox albumSongBox = songBoxes.Get();
                 albumSongBox.SetMessageIndex(i);
                 albumSongBox.SettingAlbum(buyedMusicInfo, _eCurrKeyType, _eCurrDifficultyType);
@@ -657,10 +641,6 @@ public class Album : MonoBehaviour
 
             if (buyedMusicInfo.IsUsingKey(_eCurrKeyType) == false)
                 continue;
-
-            int step = iBoxCnt / 2;     //0 ~ 1, 2 ~ 3, ...
-            int frame = iBoxCnt % 2;     //0, 1, 0, 1, .....
-
 
             AlbumSongBox albumSongBox = songBoxes.Get();
             albumSongBox.SetMessageIndex(iBoxCnt);

@@ -193,7 +193,6 @@ public class AlbumSongBox : MonoBehaviour
     {
         string sTitle = _music_info.GetTitle();
         // The title is cut, and marked, only where the trim below counts it too long.
-        byte[] titleByte = System.Text.Encoding.Default.GetBytes( _music_info.GetTitle() );
         if ( TrimStringWithLengthOfByte( sTitle, 5 ).Length < sTitle.Length )
         {
             _songTitle.text = TrimStringWithLengthOfByte( sTitle, 5 ) + "...";

@@ -122,8 +122,7 @@ public partial class Defines
 		// child.
 		Transform transForm = goRoot.transform.FindChild(strName);
 		if(transForm) {
-			GameObject go = transForm.gameObject;
-			goRet = go;
+			goRet = transForm.gameObject;
 		}
 
 		return goRet;

@@ -76,24 +76,24 @@ public partial class Defines
 		// Wraps around: with length 4, next of 3 is 0 and prev of 0 is 3. With length 0, next
 		// gives 0 and prev gives -1. The int overloads below follow the same rule.
 		if(__idx >= __array.Length -1) return 0;
-		return __idx = __idx + 1;
+		return __idx + 1;
 	}
 	
 	public static int GetPrevAddress(Array __array, int __idx)
 	{
 		if(__idx <= 0) return __array.Length - 1;
-		return __idx = __idx - 1;
+		return __idx - 1;
 	}
 	
 	public static int GetNextAddress(int __arrayLength, int __idx)
 	{
 		if(__idx >= __arrayLength -1) return 0;
-		return __idx = __idx + 1;
+		return __idx + 1;
 	}
 	
 	public static int GetPrevAddress(int __arrayLength, int __idx)
 	{
 		if(__idx <= 0) return __arrayLength - 1;
-		return __idx = __idx - 1;
+		return __idx - 1;
 	}
 }

@@ -27,7 +27,6 @@ public class ScreenShotManager {
 		int regionY = (int)(y * rate + deadZone);
 		int regionWidth = (int)(width * rate);
 		int regionHeight = (int)(height * rate);
-		int captureHeight = (int)(BASE_HEIGHT * rate);
 		
 		Texture2D screenShot = new Texture2D(regionWidth, regionHeight, TextureFormat.RGB24, false);
 		screenShot.ReadPixels(new Rect(regionX, regionY, regionWidth, regionHeight), 0, 0);

@@ -349,7 +349,7 @@ public class SettingPopup : MonoBehaviour,Popup
 	void OnClickLogIn()
 	{
 		Debug.Log("OnClickLogIn");
-		GameObject obj = MainSystemManager.LoadPrefab( MainSystemManager.PREFAB_INDEX.LOGIN_POPUP );
+		MainSystemManager.LoadPrefab( MainSystemManager.PREFAB_INDEX.LOGIN_POPUP );
     }
 
     void OnClickLogOut()
