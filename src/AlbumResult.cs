@@ -175,9 +175,8 @@ public class AlbumResult : MonoBehaviour
 	{
 		EffectSound.Instance.PlayEffectSound(SOUND_INDEX.RESULT_MARKER);
 		
-		// Judgement index 4 is the one that must be zero for the full-combo mark; any count there
-		// skips it.
-		if( BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.judgement[4] == 0 )
+		// The MISS count must be zero for the full-combo mark; any miss skips it.
+		if( BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.judgement[(int)JUDGE_GRADE.MISS] == 0 )
 		{
 			allComboAnimation.gameObject.SetActive(true);
 			EffectMgr.Instance.Play( allComboAnimation, OnAllComboAniOver );

@@ -222,15 +222,15 @@ public class MultiResult : MonoBehaviour
 	{	
 		EffectSound.Instance.PlayEffectSound(SOUND_INDEX.RESULT_MARKER);
 
-		// Index 4 being zero marks a full combo. Neither side full: straight to the title. Both
+		// A MISS count of zero marks a full combo. Neither side full: straight to the title. Both
 		// full: both marks, my animation drives the callback. Only mine: my mark. Otherwise the
 		// opponent's mark.
-		if(BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.judgement[4] > 0 && 
+		if(BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.judgement[(int)JUDGE_GRADE.MISS] > 0 && 
 		   !BRIVONOR.Singleton<UserInfo>.I.isEnemyAllCombo)
 		{
 			SetTitle();
 		}
-		else if(BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.judgement[4] == 0 &&
+		else if(BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.judgement[(int)JUDGE_GRADE.MISS] == 0 &&
 		        BRIVONOR.Singleton<UserInfo>.I.isEnemyAllCombo)
 		{
 			allComboAnimations[0].gameObject.SetActive(true);
@@ -238,7 +238,7 @@ public class MultiResult : MonoBehaviour
 			allComboAnimations[1].gameObject.SetActive(true);
 			allComboAnimations[1].Play();
 		}
-		else if(BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.judgement[4] == 0)
+		else if(BRIVONOR.Singleton<UserInfo>.I.my_Result_Info.judgement[(int)JUDGE_GRADE.MISS] == 0)
 		{
 			allComboAnimations[0].gameObject.SetActive(true);
 			EffectMgr.Instance.Play( allComboAnimations[0], OnAllComboAniOver );

@@ -613,7 +613,7 @@ public class SettingPopup : MonoBehaviour,Popup
 
 		// Stored sync runs from -1000 to 1000, mapped to x = -240 + 240 * sync / 1000, e.g. sync
 		// 500 gives x -120.
-		syncButton.transform.localPosition = new Vector3( -240 + syncWidth * sync / 1000, 0, 0 );
+		syncButton.transform.localPosition = new Vector3( -syncWidth + syncWidth * sync / 1000, 0, 0 );
 		_curSyncX = syncButton.transform.localPosition.x;
 		curSyncText.text = (sync / 1000f).ToString( "N2" );
 		minSyncText.text = (-1f).ToString( "N2" );
@@ -636,7 +636,7 @@ public class SettingPopup : MonoBehaviour,Popup
 		BRIVONOR.Singleton<UserInfo>.I.SetSync( 0 );
 		// Reset puts the knob at x -240 while saving 0, so the next Update reads that position and
 		// saves again through SetSync.
-		syncButton.transform.localPosition = new Vector3( -240, 0, 0 );
+		syncButton.transform.localPosition = new Vector3( -syncWidth, 0, 0 );
 		curSyncText.text = (0).ToString( "N2" );
 	}
 	#endregion
